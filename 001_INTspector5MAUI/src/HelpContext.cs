@@ -1,0 +1,1 @@
+public sealed record HelpContext(string TranslationKey, string Formatting, string Unit);

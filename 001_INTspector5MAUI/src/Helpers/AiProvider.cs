@@ -1,0 +1,9 @@
+namespace INTspector5MAUI.Helpers
+{
+    public enum AiProvider
+    {
+        OpenAI,
+        Anthropic,
+        DeepSeek
+    }
+}

@@ -1,0 +1,8 @@
+namespace INTspector5MAUI.Helpers
+{
+    public enum DiagnosticOutputFormat
+    {
+        Display,
+        Ai
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace INTspector5MAUI.Interfaces
+{
+    public interface IOpenFileExternal
+    {
+        Task<string?> PickFile();
+    }
+}

@@ -1,0 +1,21 @@
+using System.Runtime.CompilerServices;
+using Microsoft.Maui.Controls;
+using INTspector5MAUI.Resources.I18N;
+
+namespace INTspector5MAUI.Interfaces
+{
+    interface IViewModel
+    {
+        bool IsEnbTappedHome { get; set; }
+        Command CmdTappedHome { get; set; }
+
+        bool IsEnbTappedHelp { get; set; }
+        Command CmdTappedHelp { get; set; }
+
+        bool IsEnbTappedAbout { get; set; }
+        Command CmdTappedAbout { get; set; }
+
+        bool IsEnbTappedDatamanagement { get; set; }
+        Command CmdTappedDatamanagement { get; set; }
+    }
+}

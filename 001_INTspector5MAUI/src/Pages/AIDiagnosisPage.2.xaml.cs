@@ -1,0 +1,15 @@
+using INTspector5MAUI.ViewModels.AIDiagnosisViewModel;
+
+namespace INTspector5MAUI.Pages;
+
+/// <summary>
+/// Full-page view that hosts the AI-powered diagnosis chat interface.
+/// </summary>
+public partial class AIDiagnosisPage : ContentPage
+{
+    public AIDiagnosisPage()
+    {
+        InitializeComponent();
+        BindingContext = new AIDiagnosisViewModel();
+    }
+}

@@ -1,0 +1,9 @@
+namespace INTspector5MAUI.Pages;
+
+public enum LedColor
+{
+    Off,
+    Red,
+    Yellow,
+    Green
+}

@@ -1,0 +1,18 @@
+using INTspector5MAUI.Helpers;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace INTspector5MAUI.Services
+{
+    public interface IChatService
+    {
+        AiProvider Provider { get; }
+        Task StreamResponseAsync(ChatMessage assistantMessage, string userText,
+                                 List<ChatAttachment> attachments,
+                                 List<ChatMessage> conversationHistory,
+                                 bool isFirstTurn, string contextPayload,
+                                 CancellationToken cancellationToken = default);
+        void ResetConversation();
+    }
+}
