@@ -1,12 +1,9 @@
-using INTespectionXamarin.FunctionPackage;
-using INTusbLibrary;
 using System;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Interfaces;
 using XamarinDatalayerPCL.Misc;
-using static INTespectionXamarin.FunctionPackage.LizenzVariant;
 using System.IO;
 using System.Linq;
 using System.Timers;

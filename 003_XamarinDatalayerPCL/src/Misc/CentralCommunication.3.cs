@@ -1,9 +1,6 @@
 using System;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.DAO.Async;
 using XamarinDatalayerPCL.DBs;
-using static XamarinDatalayerPCL.Misc.GlobalConstants;
-using static XamarinDatalayerPCL.Misc.UDPComm;
 
 namespace XamarinDatalayerPCL.Misc
 {

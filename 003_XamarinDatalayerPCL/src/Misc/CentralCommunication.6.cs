@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.Data;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
-using XamarinDatalayerPCL.LF96;
 
 namespace XamarinDatalayerPCL.Misc
 {

@@ -6,7 +6,6 @@ using Microsoft.Maui.Storage;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
-using XamarinDatalayerPCL.Properties;
 
 namespace XamarinDatalayerPCL.Misc;
 

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mail;
 using XamarinDatalayerPCL.DBs;
-using XamarinDatalayerPCL.Commands;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Interfaces;
 using System.IO.Compression;
 
-using XamarinDatalayerPCL.RemoteServices;
 
 namespace XamarinDatalayerPCL.Misc
 {

@@ -1,6 +1,5 @@
 using System;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.DB;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using XamarinDatalayerPCL.Helper.Misc.Devices;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using XamarinDatalayerPCL.DAO;

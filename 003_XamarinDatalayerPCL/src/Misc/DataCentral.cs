@@ -4,8 +4,6 @@ using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Interfaces;
-using XamarinDatalayerPCL.Messages;
-using static XamarinDatalayerPCL.Misc.TelegramParts;
 
 namespace XamarinDatalayerPCL.Misc
 {

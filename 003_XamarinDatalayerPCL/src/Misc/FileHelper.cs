@@ -7,7 +7,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Interfaces;
-using XamarinDatalayerPCL.Services;
 using Environment = System.Environment;
 
 namespace XamarinDatalayerPCL.Misc;

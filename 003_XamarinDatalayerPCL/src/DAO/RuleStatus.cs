@@ -1,0 +1,12 @@
+namespace XamarinDatalayerPCL.DAO
+{
+    /// <summary>
+    /// Ergebnis der Parameterregeln eines Parameters (DAODisplayParameter.RuleStatus).
+    /// </summary>
+    public enum RuleStatus
+    {
+        Ok,
+        Warning,
+        WarningPopUp
+    }
+}
