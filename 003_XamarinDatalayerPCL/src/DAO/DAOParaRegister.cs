@@ -29,6 +29,11 @@ namespace XamarinDatalayerPCL.DAO
         public string Text { get; set; } = "";
         public string NeuerText { get; set; } = "";
 
+        /// <summary>
+        /// Maximalwert (z.B. Länge eines Texteingabefelds)
+        /// </summary>
+        public int Max { get => max; set => max = value; }
+
         private int id;
         private int min;
         private int max;
