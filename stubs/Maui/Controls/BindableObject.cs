@@ -36,6 +36,14 @@ namespace Microsoft.Maui.Controls
 
         public IDispatcher Dispatcher => Microsoft.Maui.Dispatching.Dispatcher.UI;
 
+        // A change that comes from another thread reaches an element on screen through the UI thread; an element
+        // that is not shown (a view model's view under test) takes it at once.
+        internal void RunForChange(Action action)
+        {
+            if (this is Element element && element.IsShown && Dispatcher.IsDispatchRequired) Dispatcher.Dispatch(action);
+            else action();
+        }
+
         public object GetValue(BindableProperty property)
         {
             if (property == null) throw new ArgumentNullException(nameof(property));

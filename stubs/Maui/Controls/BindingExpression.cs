@@ -123,11 +123,7 @@ namespace Microsoft.Maui.Controls
 
         public override void Unapply() => active?.Unsubscribe();
 
-        void OnSourceChanged()
-        {
-            if (Target.Dispatcher.IsDispatchRequired) Target.Dispatcher.Dispatch(Refresh);
-            else Refresh();
-        }
+        void OnSourceChanged() => Target.RunForChange(Refresh);
 
         void Refresh()
         {
@@ -204,11 +200,7 @@ namespace Microsoft.Maui.Controls
             foreach (var s in state) s.active.Unsubscribe();
         }
 
-        void OnSourceChanged()
-        {
-            if (Target.Dispatcher.IsDispatchRequired) Target.Dispatcher.Dispatch(Refresh);
-            else Refresh();
-        }
+        void OnSourceChanged() => Target.RunForChange(Refresh);
 
         void Refresh()
         {

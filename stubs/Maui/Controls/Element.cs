@@ -53,6 +53,20 @@ namespace Microsoft.Maui.Controls
 
         internal IReadOnlyList<Element> LogicalChildrenInternal => logicalChildren;
 
+        // Whether the element is in a window that the platform shows, or in a popup.
+        internal bool IsShown
+        {
+            get
+            {
+                for (Element e = this; e != null; e = e.Parent)
+                {
+                    if (e is Window window) return window.IsActivated;
+                    if (e is Page page && page.IsPopupShown) return true;
+                }
+                return false;
+            }
+        }
+
         public void AddLogicalChild(Element element)
         {
             if (element == null || logicalChildren.Contains(element)) return;

@@ -46,8 +46,7 @@ namespace Microsoft.Maui.Controls
 
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (container.Dispatcher.IsDispatchRequired) container.Dispatcher.Dispatch(Sync);
-            else Sync();
+            container.RunForChange(Sync);
         }
 
         // Views of items that stay are kept; new items get new views; views of items that went are removed.

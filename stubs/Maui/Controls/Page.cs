@@ -27,6 +27,9 @@ namespace Microsoft.Maui.Controls
         // Whether the page is the one shown (a top page of a window, navigation, modal or flyout detail).
         internal bool HasAppeared => appeared;
 
+        // The page is shown as a popup (over the window, outside its tree).
+        internal bool IsPopupShown { get; set; }
+
         protected virtual void OnAppearing() { }
 
         protected virtual void OnDisappearing() { }

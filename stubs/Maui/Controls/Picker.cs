@@ -104,8 +104,7 @@ namespace Microsoft.Maui.Controls
 
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (Dispatcher.IsDispatchRequired) Dispatcher.Dispatch(ResetItems);
-            else ResetItems();
+            RunForChange(ResetItems);
         }
 
         void ResetItems()

@@ -44,6 +44,8 @@ namespace Microsoft.Maui.Controls
 
         internal IReadOnlyList<Page> Modals => modals.ToList();
 
+        internal bool IsActivated => activated;
+
         // The page shown on top: the last modal page, or the window's page.
         internal Page TopPage => modals.Count > 0 ? modals[modals.Count - 1] : page;
 

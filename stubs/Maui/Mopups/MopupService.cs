@@ -36,6 +36,7 @@ namespace Mopups.Services
                 if (stack.Contains(page)) throw new InvalidOperationException("This Page is already pushed");
                 stack.Add(page);
             }
+            page.IsPopupShown = true;
             page.SendAppearing();
             return Task.CompletedTask;
         }
@@ -68,6 +69,7 @@ namespace Mopups.Services
                 if (!stack.Remove(page)) throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
             }
             page.SendRemoved();
+            page.IsPopupShown = false;
             return Task.CompletedTask;
         }
     }
