@@ -122,7 +122,7 @@ namespace INTspector5MAUI.ContentViews;
             if (commaCount + dotCount > 1) return false;
 
             var de = CultureInfo.GetCultureInfo("de-DE");
-            if (decimal.TryParse(input, NumberStyles.Number, de, out value))
+            if (decimal.TryParse(input, NumberStyles.Number & ~NumberStyles.AllowThousands, de, out value))
                 return true;
 
             // Fallback for invariant-culture input
