@@ -201,7 +201,6 @@ INSERT INTO [Texte] VALUES ('b_DataNotWritten', 'Die Daten wurden nicht geschrie
 INSERT INTO [Texte] VALUES ('b_DatabaseNotLoaded', 'Die Datenbank konnte nicht geladen werden.', 'The database could not be loaded.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_Datasheet', 'Datenblatt', 'Data sheet', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_DatpathDevice', 'Datenpfad des Geräts', 'Data path of the device', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
-INSERT INTO [Texte] VALUES ('b_DemoINT69', 'INT69 Diagnose Demo', 'INT69 Diagnose demo', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_DemodataSelection', 'Demodaten', 'Demo data', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_Description', 'Beschreibung', 'Description', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_DevInformation', 'Geräteinformationen', 'Device information', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
