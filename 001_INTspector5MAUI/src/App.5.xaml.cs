@@ -1,5 +1,4 @@
 using INTspector5MAUI.Pages;
-using INTspector5MAUI.Popup;
 
 namespace INTspector5MAUI;
 

@@ -82,18 +82,18 @@ INSERT INTO [FehlerFreierWert] VALUES (1, 0, 7, 2.0, 1.0, 4, 't_Netzspannung');
 CREATE TABLE [ErwFSpeicherInfo] ([ErwFSpeicherInfo_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [PositionInListe] INTEGER, [Anzeigetyp_ID] INTEGER, [Einheit_ID] INTEGER, [Parameter_ID] TEXT, [Uebersetzungs_ID] TEXT);
 
 CREATE TABLE [ParaDaten] ([Parameter_ID] INTEGER PRIMARY KEY, [Gruppe_ID] INTEGER, [Sort] INTEGER, [Datentypen_ID] INTEGER, [Einheit_ID] INTEGER, [Multiplikator] REAL, [Divisor] REAL, [Formatierung] TEXT, [VisuIDs] TEXT, [Regel_IDs] TEXT);
-INSERT INTO [ParaDaten] VALUES (100, 1, 1, 46, 2, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (101, 1, 2, 46, 1, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (102, 1, 3, 46, 2, 1.0, 1.0, NULL, '5', NULL);
+INSERT INTO [ParaDaten] VALUES (100, 1, 1, 46, 2, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (101, 1, 2, 46, 1, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (102, 1, 3, 46, 2, 1.0, 1.0, '%5d', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (103, 1, 4, 59, 0, 1.0, 1.0, 'b_AutoMode/b_ManualMode', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (104, 1, 5, 59, 0, 1.0, 1.0, 'x_Deaktiviert/x_Aktiv', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (105, 1, 6, 59, 0, 1.0, 1.0, 'x_Deaktiviert/x_Aktiv', '5', NULL);
-INSERT INTO [ParaDaten] VALUES (110, 2, 1, 46, 4, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (111, 2, 2, 46, 4, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (112, 2, 3, 45, 7, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (113, 2, 4, 45, 7, 1.0, 1.0, NULL, '5', '1');
-INSERT INTO [ParaDaten] VALUES (114, 2, 5, 46, 13, 1.0, 1.0, NULL, '5', NULL);
-INSERT INTO [ParaDaten] VALUES (115, 2, 6, 46, 13, 1.0, 1.0, NULL, '5', NULL);
+INSERT INTO [ParaDaten] VALUES (110, 2, 1, 46, 4, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (111, 2, 2, 46, 4, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (112, 2, 3, 45, 7, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (113, 2, 4, 45, 7, 1.0, 1.0, '%5d', '5', '1');
+INSERT INTO [ParaDaten] VALUES (114, 2, 5, 46, 13, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (115, 2, 6, 46, 13, 1.0, 1.0, '%5d', '5', NULL);
 
 CREATE TABLE [ParaRegeln] ([Parameter_Regel_ID] INTEGER PRIMARY KEY, [Regel] TEXT, [Uebersetzungs_ID] TEXT);
 INSERT INTO [ParaRegeln] VALUES (1, '$113<=$112', 'r_Regel_001');
@@ -103,18 +103,18 @@ INSERT INTO [ParaGruppenInfo] VALUES (1, 1, 5, 1, 1, 'p_g_0001');
 INSERT INTO [ParaGruppenInfo] VALUES (2, 1, 5, 2, 2, 'p_g_0002');
 
 CREATE TABLE [ParaFormat] ([ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [VisuID] INTEGER, [ParameterID] INTEGER, [Formatierung] TEXT, [DatentypenID] INTEGER, [UebersetzungsID] TEXT);
-INSERT INTO [ParaFormat] VALUES (1, 1, 5, 100, NULL, 0, 'p_b_00100');
-INSERT INTO [ParaFormat] VALUES (2, 1, 5, 101, NULL, 0, 'p_b_00101');
-INSERT INTO [ParaFormat] VALUES (3, 1, 5, 102, NULL, 0, 'p_b_00102');
+INSERT INTO [ParaFormat] VALUES (1, 1, 5, 100, '%5d', 0, 'p_b_00100');
+INSERT INTO [ParaFormat] VALUES (2, 1, 5, 101, '%5d', 0, 'p_b_00101');
+INSERT INTO [ParaFormat] VALUES (3, 1, 5, 102, '%5d', 0, 'p_b_00102');
 INSERT INTO [ParaFormat] VALUES (4, 1, 5, 103, 'b_AutoMode/b_ManualMode', 0, 'p_b_00103');
 INSERT INTO [ParaFormat] VALUES (5, 1, 5, 104, 'x_Deaktiviert/x_Aktiv', 0, 'p_b_00104');
 INSERT INTO [ParaFormat] VALUES (6, 1, 5, 105, 'x_Deaktiviert/x_Aktiv', 0, 'p_b_00105');
-INSERT INTO [ParaFormat] VALUES (7, 1, 5, 110, NULL, 0, 'p_b_00110');
-INSERT INTO [ParaFormat] VALUES (8, 1, 5, 111, NULL, 0, 'p_b_00111');
-INSERT INTO [ParaFormat] VALUES (9, 1, 5, 112, NULL, 0, 'p_b_00112');
-INSERT INTO [ParaFormat] VALUES (10, 1, 5, 113, NULL, 0, 'p_b_00113');
-INSERT INTO [ParaFormat] VALUES (11, 1, 5, 114, NULL, 0, 'p_b_00114');
-INSERT INTO [ParaFormat] VALUES (12, 1, 5, 115, NULL, 0, 'p_b_00115');
+INSERT INTO [ParaFormat] VALUES (7, 1, 5, 110, '%5d', 0, 'p_b_00110');
+INSERT INTO [ParaFormat] VALUES (8, 1, 5, 111, '%5d', 0, 'p_b_00111');
+INSERT INTO [ParaFormat] VALUES (9, 1, 5, 112, '%5d', 0, 'p_b_00112');
+INSERT INTO [ParaFormat] VALUES (10, 1, 5, 113, '%5d', 0, 'p_b_00113');
+INSERT INTO [ParaFormat] VALUES (11, 1, 5, 114, '%5d', 0, 'p_b_00114');
+INSERT INTO [ParaFormat] VALUES (12, 1, 5, 115, '%5d', 0, 'p_b_00115');
 
 CREATE TABLE [ParaDisable] ([ID] INTEGER PRIMARY KEY, [ID_ParaFormat] INTEGER, [Wert] INTEGER);
 

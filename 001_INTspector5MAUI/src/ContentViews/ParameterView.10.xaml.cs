@@ -1,19 +1,11 @@
 using CommunityToolkit.Mvvm.Messaging;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.Logbook;
-using INTspector5MAUI.Messages;
 using INTspector5MAUI.TemplateSelectors;
-using static Microsoft.Maui.ApplicationModel.Permissions;
 
 namespace INTspector5MAUI.ContentViews;
 
 public partial class ParameterView : ContentView
 {
-    public ParameterView()
-    {
-        InitializeComponent();
-    }
-
     private DataTemplate CreateModuleCardTemplate()
     {
         return new DataTemplate(() =>

@@ -1,11 +1,9 @@
-using Syncfusion.Maui.Inputs;
 
 using System;
 
 using INTspector5MAUI.Helpers;
 using INTspector5MAUI.Pages.PopupPages;
 using Mopups.Services;
-using XDevice.JsonModels;
 using Microsoft.Maui.Storage;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;

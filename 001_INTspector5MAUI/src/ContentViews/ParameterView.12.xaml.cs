@@ -1,15 +1,10 @@
 using INTspector5MAUI.Converters;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.ViewModels.Base;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
-using Syncfusion.Maui.TabView;
 using SQLite;
-using INTspector5MAUI.Models;
 using Microsoft.Maui.Controls.Internals;
-using CommunityToolkit.Maui.Core.Extensions;
 
 namespace INTspector5MAUI.ContentViews;
 

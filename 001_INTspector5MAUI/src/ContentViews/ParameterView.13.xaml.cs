@@ -6,11 +6,6 @@ namespace INTspector5MAUI.ContentViews;
 
 public partial class ParameterView : ContentView
 {
-    public ParameterView()
-    {
-        InitializeComponent();
-    }
-
     private DataTemplate CreateBitParameterTemplate()
     {
         return new DataTemplate(() =>

@@ -5,11 +5,9 @@ using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.Shapes;
 using INTspector5MAUI.Converters;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.Helpers.Constants;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using GenericAppMAUI.Helpers;
 using Microsoft.Maui.Graphics;
 using INTspector5MAUI.Pages.PopupPages;
 
@@ -17,18 +15,6 @@ namespace INTspector5MAUI.ContentViews;
 
 public partial class ParameterView : ContentView
 {
-    private void OnControlFocused(object? sender, FocusEventArgs e)
-    {
-        Debug.WriteLine($"ParameterView OnControlFocused: e.IsFocused={e.IsFocused}");
-
-        if (sender is not Visual control || control.BindingContext is not FocusableParameter p)
-            return;
-
-        p.EntryFocused = e.IsFocused;
-        if (e.IsFocused)
-            BindingContext = p;
-    }
-
     private sealed partial class wx
     {
         internal object LoadDataTemplate()

@@ -8,9 +8,9 @@ namespace INTspector5MAUI.ContentViews
 {
     public partial class ParameterView : ContentView
     {
-        private View CreateParameterTemplate()
+        private View CreateParameterTemplateLite()
         {
-            var gridStyle = (Style)Resources["ModuleCardStyle"];
+            var gridStyle = (Style)LookupResource("ModuleCardStyle");
 
             var root = new Border
             {

@@ -6,6 +6,7 @@ using XamarinDatalayerPCL.Misc;
 
 namespace INTspector5MAUI.Converters
 {
+    using Helpers = XamarinDatalayerPCL.Misc.Helpers;
     class ParameterToValueConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

@@ -15,7 +15,6 @@ using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
 using static XamarinDatalayerPCL.Misc.Helpers;
-using XamarinDatalayerPCL.Services;
 using INTspector5MAUI.ViewModels;
 using INTspector5MAUI.Services;
 

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Microsoft.Maui.Controls;
-using INTspector5MAUI.Resources.I18N;
 
 namespace INTspector5MAUI.Interfaces
 {

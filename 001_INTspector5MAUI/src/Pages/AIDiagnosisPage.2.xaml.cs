@@ -1,4 +1,4 @@
-using INTspector5MAUI.ViewModels.AIDiagnosisViewModel;
+using INTspector5MAUI.ViewModels;
 
 namespace INTspector5MAUI.Pages;
 

@@ -1,5 +1,3 @@
-using INTspector5MAUI.Behaviors;
-using INTspector5MAUI.Models;
 using INTspector5MAUI.Services;
 using INTspector5MAUI.ViewModels;
 

@@ -29,7 +29,7 @@ public partial class DeviceDocumentation : ContentPage
 			return behavior;
 		}
 
-		HorizontalStackLayout LedRow(string itemsPath)
+		HorizontalStackLayout LedRow(string itemsPath, DataTemplate itemTemplate)
 		{
 			var row = new HorizontalStackLayout
 			{
@@ -38,20 +38,7 @@ public partial class DeviceDocumentation : ContentPage
 				HeightRequest = 32
 			};
 			row.SetBinding(BindableLayout.ItemsSourceProperty, new Binding(itemsPath));
-			BindableLayout.SetItemTemplate(row, new DataTemplate(() =>
-			{
-				var led = new BoxView
-				{
-					WidthRequest = 32,
-					HeightRequest = 32
-				};
-				led.SetBinding(VisualElement.BackgroundColorProperty, new Binding("."));
-				return new HorizontalStackLayout
-				{
-					Spacing = 8,
-					Children = { led }
-				};
-			}));
+			BindableLayout.SetItemTemplate(row, itemTemplate);
 			return row;
 		}
 
@@ -183,8 +170,8 @@ public partial class DeviceDocumentation : ContentPage
 				Children =
 				{
 					numberFlashCyclesLabel,
-					LedRow("TopLeds"),
-					LedRow("BottomLeds")
+					LedRow("TopLeds", new DataTemplate(new qi { root = this }.LoadDataTemplate)),
+					LedRow("BottomLeds", CreateBottomLedTemplate())
 				}
 			}
 		};

@@ -1,8 +1,6 @@
 using System;
 using INTspector5MAUI.ViewModels;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Pages;
-using XamarinDatalayerPCL.Resources;
 
 namespace INTspector5MAUI.Pages
 {

@@ -3,9 +3,9 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using INTspector5MAUI.ContentViews;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.Resources.Strings;
 
 namespace INTspector5MAUI.Pages;
+using Misc = XamarinDatalayerPCL.Misc;
 
 public partial class DeviceInformation : ContentPage
 {

@@ -1,11 +1,7 @@
 using INTspector5MAUI.ContentViews;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.Popups;
 using INTspector5MAUI.ViewModels;
-using INTspector5MAUI.Views;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.DataManagers;
-using XamarinDatalayerPCL.DataModel;
 using XamarinDatalayerPCL.Misc;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;

@@ -5,8 +5,6 @@ using INTspector5MAUI.Helpers;
 using INTspector5MAUI.ViewModels;
 using Microsoft.Maui.Controls.Xaml;
 using System.Timers;
-using ViewModels;
-using Device = Microsoft.Maui.Controls.Device;
 
 namespace INTspector5MAUI.Pages;
 
@@ -19,6 +17,7 @@ public partial class Flashcode : ContentPage
     public Flashcode()
     {
         InitializeComponent();
+        BindingContext = new DeviceDocumentationVM();
     }
 
     private void InitializeComponent()

@@ -11,7 +11,7 @@ namespace INTspector5MAUI.Services
         Task StreamResponseAsync(ChatMessage assistantMessage, string userText,
                                  List<ChatAttachment> attachments,
                                  List<ChatMessage> conversationHistory,
-                                 bool isFirstTurn, string contextPayload,
+                                 bool isContextInput = false, string contextPayload = null,
                                  CancellationToken cancellationToken = default);
         void ResetConversation();
     }

@@ -1,5 +1,3 @@
-using INTspector5MAUI.Other;
-using INTspector5MAUI.Translation;
 using INTspector5MAUI.TemplateSelectors;
 using System;
 using System.ComponentModel;
@@ -9,7 +7,6 @@ using System.Threading.Tasks;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Misc.Android;
 
 
 namespace INTspector5MAUI.TemplateSelectors

@@ -1,13 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using INTspector5MAUI.Other;
-using INTspector5MAUI.Translation;
-using INTspector5MAUI.Views;
 using Microsoft.Maui.Graphics;
 using System;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Misc.Android;
 
 namespace INTspector5MAUI.TemplateSelectors
 {

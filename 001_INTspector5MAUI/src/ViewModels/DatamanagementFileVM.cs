@@ -8,7 +8,6 @@ using INTspector5MAUI.TemplateSelectors;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
-using Syncfusion.Maui.Picker;
 using XamarinDatalayerPCL.Enums;
 
 namespace INTspector5MAUI.ViewModels

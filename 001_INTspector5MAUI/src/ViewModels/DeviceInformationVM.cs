@@ -1,5 +1,3 @@
-using INTspector5MAUI.Base;
-using INTspector5MAUI.DatabaseAccess;
 using INTspector5MAUI.Helpers;
 using INTspector5MAUI.Interfaces;
 using INTspector5MAUI.TemplateSelectors;
@@ -8,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Input;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.DAO.DAOPYF;
+using static XamarinDatalayerPCL.DAO.DAOPYF;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
 

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 
-using CommunityToolkit.Maui.Views;
 
 using global::INTspector5MAUI.Helpers;
 using global::INTspector5MAUI.Interfaces;

@@ -1,10 +1,8 @@
-using CommunityToolkit.Maui.ApplicationModel;
 using INTspector5MAUI.Converters;
 using INTspector5MAUI.Helpers;
 using INTspector5MAUI.Interfaces;
 using INTspector5MAUI.Pages;
 using INTspector5MAUI.Pages.PopupPages;
-using INTspector5MAUI.Service;
 using INTspector5MAUI.TemplateSelectors;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;

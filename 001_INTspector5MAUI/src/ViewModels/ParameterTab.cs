@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Services;
 
 namespace INTspector5MAUI.ViewModels;
 

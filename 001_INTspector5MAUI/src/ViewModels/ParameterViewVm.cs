@@ -5,7 +5,6 @@ using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Services;
 
 namespace INTspector5MAUI.ViewModels
 {

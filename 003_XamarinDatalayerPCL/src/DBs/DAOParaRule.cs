@@ -7,5 +7,6 @@ namespace XamarinDatalayerPCL.DBs
     {
         public int Parameter_Regel_ID { get; set; }
         public string Regel { get; set; }
+        public string Uebersetzungs_ID { get; set; }
     }
 }

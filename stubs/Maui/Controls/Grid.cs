@@ -60,7 +60,7 @@ namespace Microsoft.Maui.Controls
                 SetColumn(b, column);
                 SetRow(b, row);
             }
-            Add(view);
+            base.Add(view);
         }
     }
 

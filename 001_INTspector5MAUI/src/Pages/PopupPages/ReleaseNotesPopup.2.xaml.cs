@@ -18,7 +18,6 @@ public partial class ReleaseNotesPopup : PopupPage
     public ReleaseNotesPopup()
     {
         InitializeComponent();
-        BindingContext = AppSettings.CurrentAppRelease;
         OpenMobileTelemetryLinkCommand = new RelayCommand(OpenMobileTelemetryLink);
     }
 

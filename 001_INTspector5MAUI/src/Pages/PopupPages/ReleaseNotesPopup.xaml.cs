@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using INTspector5MAUI.Pages.TemplatePages;
 using Microsoft.Maui.Controls;
 using Mopups.Pages;
 using Mopups.Services;

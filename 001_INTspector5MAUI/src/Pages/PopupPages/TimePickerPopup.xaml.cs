@@ -4,6 +4,7 @@ using Microsoft.Maui.Controls.Xaml;
 using Mopups.Pages;
 using Mopups.Services;
 using XamarinDatalayerPCL.DAO;
+using INTspector5MAUI.ViewModels;
 
 namespace INTspector5MAUI.Pages.PopupPages
 {

@@ -9,17 +9,9 @@ using XamarinDatalayerPCL;
 
 
 using INTspector5MAUI.Pages;
-using INTspector5MAUI.Pages.Setup;
-using INTspector5MAUI.Pages.Diagnose;
-using INTspector5MAUI.Pages.Usb;
-using INTspector5MAUI.Pages.Praot;
-using INTspector5MAUI.Pages.KonfigDevice;
 using INTspector5MAUI.Pages.Updater;
 using INTspector5MAUI.Helpers;
-using INTspector5MAUI.Models;
-using INTspector5MAUI.PdfModels;
 using INTspector5MAUI.Services;
-using IntspectorTA;
 using INTspector5MAUI.ContentViews;
 
 
@@ -36,10 +28,6 @@ public partial class UpdaterStartSeite : ContentPage
     {
         InitializeComponent();
     }
-
-	public void OnUSB(object sender, EventArgs e)
-	{
-	}
 
 	public void OnFirmware(object sender, EventArgs e)
 	{

@@ -1,27 +1,17 @@
 using INTspector5MAUI;
-using INTspector5MAUI.Pages.Parameter;
-using Mopups.Hosts;
 using Mopups.Pages;
-using Syncfusion.Pdf.Parsing;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Threading.Tasks;
 using XamarinDatalayerPCL;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.DAO.Measurement;
-using XamarinDatalayerPCL.DAO.Parameter;
-using XamarinDatalayerPCL.Device;
-using XamarinDatalayerPCL.Device.Communication;
 using XamarinDatalayerPCL.Enums;
-using XamarinDatalayerPCL.ErrorHandling;
 using XamarinDatalayerPCL.Misc;
-using XamarinDatalayerPCL.Modbus;
-using XamarinDatalayerPCL.ProgData;
-using XamarinDatalayerPCL.Standards;
 using static XamarinDatalayerPCL.DAO.DAODeviceSimpleNew;
 
 namespace INTspector5MAUI.Pages.Updater;
+using Helpers = XamarinDatalayerPCL.Misc.Helpers;
 
 public partial class UpdaterStartSeite : ContentPage
 {

@@ -1,6 +1,3 @@
-using Plugin.BLE.Abstractions;
-
-namespace INTspector5MAUI.View.PopupPages;
-using CommunityToolkit.Maui.Views;
+namespace INTspector5MAUI.Pages.PopupPages;
 
 public partial class PopupSensortypeChoose{}

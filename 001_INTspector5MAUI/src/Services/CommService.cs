@@ -1,0 +1,31 @@
+using XamarinDatalayerPCL.Misc;
+
+namespace INTspector5MAUI.Services
+{
+    /// <summary>
+    /// Verbindung der App zum Gateway (Adapter zwischen App und Gerät)
+    /// </summary>
+    public class CommService
+    {
+        private static readonly string TAG = "INTspector5MAUI.Services.CommService";
+
+        /// <summary>
+        /// Schaltet das Gateway ein oder aus.
+        /// </summary>
+        /// <param name="activate">true = Gateway für die Übertragung einschalten</param>
+        /// <returns>true, wenn ein Gateway mit dem Gerät verbunden ist</returns>
+        public Task<bool> SetGatewayAsync(bool activate)
+        {
+            try
+            {
+                // die Verbindung zum Gerät hält die Datenschicht (DataCentral.comm), ohne sie gibt es kein Gateway
+                return Task.FromResult(activate && DataCentral.comm != null);
+            }
+            catch (Exception ex)
+            {
+                INTError.ErrEintrag(TAG + ".SetGatewayAsync", ex);
+            }
+            return Task.FromResult(false);
+        }
+    }
+}

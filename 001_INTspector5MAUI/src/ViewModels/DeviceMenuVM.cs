@@ -1,0 +1,205 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using INTspector5MAUI.Helpers;
+using INTspector5MAUI.Interfaces;
+using INTspector5MAUI.Pages;
+using INTspector5MAUI.TemplateSelectors;
+using XamarinDatalayerPCL.DAO;
+using XamarinDatalayerPCL.Enums;
+using XamarinDatalayerPCL.Misc;
+
+namespace INTspector5MAUI.ViewModels
+{
+    /// <summary>
+    /// Menü des aktiven Geräts: die Knöpfe aus DeviceMenu, DiagnoseMenu oder ParameterMenu der Geräteversion,
+    /// jeder öffnet seine Seite
+    /// </summary>
+    public class DeviceMenuVM : BaseVM, IAppThemeChanged
+    {
+        private static readonly string TAG = "INTspector5MAUI.ViewModels.DeviceMenuVM";
+
+        private int _columns = 2;
+        public int Columns
+        {
+            get => this._columns;
+            set
+            {
+                try
+                {
+                    SetProperty(ref this._columns, value);
+                    foreach (DiagnosticBlock diagnosticBlock in this.Blocks.OfType<DiagnosticBlock>())
+                    {
+                        diagnosticBlock.Columns = Columns;
+                    }
+                }
+                catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".Columns", ex); }
+            }
+        }
+
+        public ObservableCollection<IModuleBlock> Blocks { get; } = new ObservableCollection<IModuleBlock>();
+
+        public ICommand ButtonTappedCommand { get; }
+
+        /// <summary>
+        /// Menü menu des aktiven Geräts: DiagnosticMenu, ParameterMenu oder DeviceMenu
+        /// </summary>
+        public DeviceMenuVM(EnumPages menu)
+        {
+            try
+            {
+                this.IsEnbTappedHelp = false;
+                this.ButtonTappedCommand = new Command<EnumButtonList>(this.OnButtonTapped);
+
+                DAODeviceSimpleNew device = App.mDataCentral.GetActiveDAODeviceSimple();
+                this.Title = device?.ArticleName;
+
+                List<EnumButtonList> buttons = null;
+                string titleKey;
+                switch (menu)
+                {
+                    case EnumPages.DiagnosticMenu:
+                        buttons = device?.dAOParaDeviceVersion?.DiagnoseMenu;
+                        titleKey = "b_DiagnoseMenu";
+                        break;
+                    case EnumPages.ParameterMenu:
+                        buttons = device?.dAOParaDeviceVersion?.ParameterMenu;
+                        titleKey = "b_ParameterMenu";
+                        break;
+                    default:
+                        buttons = device?.dAOParaDeviceVersion?.DeviceMenu;
+                        titleKey = "b_DeviceMenu";
+                        break;
+                }
+
+                ModuleDoubleRowBlock block = new ModuleDoubleRowBlock
+                {
+                    Title = App.mDataCentral.GetLocalizedString(titleKey),
+                    Columns = this.Columns
+                };
+
+                if (buttons != null)
+                {
+                    foreach (EnumButtonList button in buttons)
+                    {
+                        string textKey = GetTextKey(button);
+                        if (textKey != null)
+                        {
+                            block.Items.Add(new ButtomImageItem(
+                                App.mDataCentral.GetLocalizedString(textKey),
+                                GetHintKey(button) == null ? "" : App.mDataCentral.GetLocalizedString(GetHintKey(button)),
+                                null,
+                                button));
+                        }
+                    }
+                }
+
+                this.Blocks.Add(block);
+            }
+            catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".DeviceMenuVM", ex); }
+        }
+
+        /// <summary>
+        /// Textschlüssel des Knopfs; null für Knöpfe, zu denen die App keine Seite hat
+        /// </summary>
+        private static string GetTextKey(EnumButtonList button)
+        {
+            switch (button)
+            {
+                case EnumButtonList.DiagnosticData:
+                    return "b_DiagnosticData";
+                case EnumButtonList.DeviceInfo:
+                    return "b_DeviceInformation";
+                case EnumButtonList.FlashCode:
+                    return "b_DeviceDocumentation";
+                case EnumButtonList.DiagnoseMenu:
+                    return "b_DiagnoseMenu";
+                case EnumButtonList.ParameterMenu:
+                    return "b_ParameterMenu";
+                case EnumButtonList.ChangeSingleParameter:
+                case EnumButtonList.eParameter:
+                    return "b_ChangeParameter";
+                case EnumButtonList.ImportParameterFile:
+                    return "b_Openkpd";
+                case EnumButtonList.ExportParameterFile:
+                    return "b_Savekpd";
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Schlüssel des Hinweistexts des Knopfs, null ohne Hinweis
+        /// </summary>
+        private static string GetHintKey(EnumButtonList button)
+        {
+            switch (button)
+            {
+                case EnumButtonList.ImportParameterFile:
+                    return "b_OpenkpdHint";
+                case EnumButtonList.ExportParameterFile:
+                    return "b_SavekpdHint";
+                default:
+                    return null;
+            }
+        }
+
+        private async void OnButtonTapped(EnumButtonList button)
+        {
+            try
+            {
+                switch (button)
+                {
+                    case EnumButtonList.DiagnosticData:
+                        await App.Navigation.PushAsync(new DiagnosticData());
+                        break;
+                    case EnumButtonList.DeviceInfo:
+                        await App.Navigation.PushAsync(new DeviceInformation());
+                        break;
+                    case EnumButtonList.FlashCode:
+                        await App.Navigation.PushAsync(new DeviceDocumentation());
+                        break;
+                    case EnumButtonList.DiagnoseMenu:
+                        await App.Navigation.PushAsync(new DeviceMenu(EnumPages.DiagnosticMenu));
+                        break;
+                    case EnumButtonList.ParameterMenu:
+                        await App.Navigation.PushAsync(new DeviceMenu(EnumPages.ParameterMenu));
+                        break;
+                    case EnumButtonList.ChangeSingleParameter:
+                    case EnumButtonList.eParameter:
+                        await App.Navigation.PushAsync(new ParameterData());
+                        break;
+                    case EnumButtonList.ImportParameterFile:
+                        FileExternalHelper helper = new FileExternalHelper();
+                        await helper.OpenKpdMenuPage();
+                        break;
+                    case EnumButtonList.ExportParameterFile:
+                        await App.Navigation.PushAsync(new DatamanagementFile(new List<EnumDatamanagementSaveShow> { EnumDatamanagementSaveShow.kpd }));
+                        break;
+                    default:
+                        break;
+                }
+            }
+            catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".OnButtonTapped", ex); }
+        }
+
+        protected override void TappedDatamanagement()
+        {
+            try
+            {
+                List<EnumDatamanagementOpenShow> listOpen = [];
+                List<EnumDatamanagementSaveShow> listSave =
+                    [
+                        EnumDatamanagementSaveShow.kdd,
+                        EnumDatamanagementSaveShow.kpd
+                    ];
+
+                base.TappedDatamanagement(listOpen, listSave);
+            }
+            catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".TappedDatamanagement", ex); }
+        }
+
+        public void OnAppThemeChanged(object sender, AppThemeChangedEventArgs e)
+        {
+        }
+    }
+}
