@@ -21,7 +21,10 @@ static class StartedApp
     static Task<App> StartAsync()
     {
         // the app's data folder: a fresh one, so that the shipped database is built from its script
-        Environment.SetEnvironmentVariable("INTSPECTOR5_HOME", Path.Combine(Path.GetTempPath(), "intspector5-app-" + Guid.NewGuid().ToString("N")));
+        string home = Path.Combine(Path.GetTempPath(), "intspector5-app-tests");
+        if (Directory.Exists(home))
+            Directory.Delete(home, true);
+        Environment.SetEnvironmentVariable("INTSPECTOR5_HOME", home);
         return OnUi(() =>
         {
             var mauiApp = MauiProgram.CreateMauiApp();

@@ -51,7 +51,8 @@ namespace INTspector5MAUI.ViewModels
                 this.ButtonTappedCommand = new Command<EnumButtonList>(this.OnButtonTapped);
 
                 DAODeviceSimpleNew device = App.mDataCentral.GetActiveDAODeviceSimple();
-                this.Title = device?.ArticleName;
+                // Gerätename aus der Datenbank (ein Gerät aus Telegrammen hat nur die Artikelnummer)
+                this.Title = device?.dAODeviceList?.ArtikelName ?? device?.ArticleNr;
 
                 List<EnumButtonList> buttons = null;
                 string titleKey;
