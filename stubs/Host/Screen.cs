@@ -99,9 +99,6 @@ namespace INTspector5.Host
                         return new Node { Text = "NavigationPage (empty)" };
                     var node = PageNode(current);
                     node.Text = "NavigationPage: " + node.Text + (depth > 1 ? $" (page {depth}, back)" : "");
-                    var titleView = NavigationPage.GetTitleView(current);
-                    if (titleView != null)
-                        node.Children.InsertRange(0, Nodes(titleView, true));
                     return node;
                 }
                 default:
