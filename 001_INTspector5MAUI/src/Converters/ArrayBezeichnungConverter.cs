@@ -1,4 +1,5 @@
 using System.Globalization;
+using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.Misc;
 
 namespace INTspector5MAUI.Converters
@@ -17,7 +18,7 @@ namespace INTspector5MAUI.Converters
                 var sensor = App.mDataCentral.cC.dAOPYF.Info.SensorData[System.Convert.ToInt32(parameter)];
                 if (sensor != null)
                 {
-                    return App.mDataCentral.GetLocalizedString(sensor.Uebersetzungs_ID);
+                    return GetText(sensor);
                 }
             }
             catch (Exception ex)
@@ -25,6 +26,14 @@ namespace INTspector5MAUI.Converters
                 INTError.ErrEintrag(TAG + ".Convert", ex);
             }
             return "";
+        }
+
+        /// <summary>
+        /// Text zum Sensor
+        /// </summary>
+        protected virtual string GetText(ErwFSpeicher sensor)
+        {
+            return App.mDataCentral.GetLocalizedString(sensor.Uebersetzungs_ID);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -1,35 +1,15 @@
-using System.Globalization;
-using XamarinDatalayerPCL.Misc;
+using XamarinDatalayerPCL.DAO;
 
 namespace INTspector5MAUI.Converters
 {
     /// <summary>
     /// Einheit des Sensors (parameter = Sensor-Index) im erweiterten Ereignisspeicher
     /// </summary>
-    public class ArrayEinheitConverter : IValueConverter
+    public class ArrayEinheitConverter : ArrayBezeichnungConverter
     {
-        private static readonly string TAG = "INTspector5MAUI.Converters.ArrayEinheitConverter";
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        protected override string GetText(ErwFSpeicher sensor)
         {
-            try
-            {
-                var sensor = App.mDataCentral.cC.dAOPYF.Info.SensorData[System.Convert.ToInt32(parameter)];
-                if (sensor != null)
-                {
-                    return App.mDataCentral.IdUnitToUnitText(sensor.Einheit_ID, App.mDataCentral.GetActualDevice());
-                }
-            }
-            catch (Exception ex)
-            {
-                INTError.ErrEintrag(TAG + ".Convert", ex);
-            }
-            return "";
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
+            return App.mDataCentral.IdUnitToUnitText(sensor.Einheit_ID, App.mDataCentral.GetActualDevice());
         }
     }
 }

@@ -11,6 +11,12 @@ namespace INTspector5MAUI.Converters
     {
         private static readonly string TAG = "INTspector5MAUI.Converters.IPAddressConverter";
 
+        /// <summary>
+        /// Trennzeichen und Zahlenformat der Bytes
+        /// </summary>
+        protected virtual string Trenner => ".";
+        protected virtual string Format => "";
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             try
@@ -18,7 +24,7 @@ namespace INTspector5MAUI.Converters
                 if (value is DAODisplayParameter pd && pd.dAOParaRegister != null)
                 {
                     int wert = pd.dAOParaRegister.GetNeuerWert();
-                    return string.Join(".", ((wert >> 24) & 0xFF), ((wert >> 16) & 0xFF), ((wert >> 8) & 0xFF), (wert & 0xFF));
+                    return string.Join(Trenner, ((wert >> 24) & 0xFF).ToString(Format), ((wert >> 16) & 0xFF).ToString(Format), ((wert >> 8) & 0xFF).ToString(Format), (wert & 0xFF).ToString(Format));
                 }
             }
             catch (Exception ex)

@@ -1,37 +1,15 @@
-using System.Globalization;
 using XamarinDatalayerPCL.DAO;
-using XamarinDatalayerPCL.Misc;
 
 namespace INTspector5MAUI.Converters
 {
-    using Helpers = XamarinDatalayerPCL.Misc.Helpers;
-
     /// <summary>
     /// Größter zulässiger Wert eines Parameters (physikalischer Wert)
     /// </summary>
-    public class ParameterToMaxConverter : IValueConverter
+    public class ParameterToMaxConverter : ParameterToMinConverter
     {
-        private static readonly string TAG = "INTspector5MAUI.Converters.ParameterToMaxConverter";
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        protected override int GetGrenze(DAOParaRegister register)
         {
-            try
-            {
-                if (value is DAODisplayParameter pd && pd.dAOParaRegister != null)
-                {
-                    return (decimal?)(decimal)pd.dAOParaRegister.ComputeAWert(pd.dAOParaRegister.GetMax(), Helpers.isFahrenheit);
-                }
-            }
-            catch (Exception ex)
-            {
-                INTError.ErrEintrag(TAG + ".Convert", ex);
-            }
-            return null;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotImplementedException();
+            return register.GetMax();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace INTspector5MAUI.Converters
             {
                 if (value is DAODisplayParameter pd && pd.dAOParaRegister != null)
                 {
-                    return (decimal?)(decimal)pd.dAOParaRegister.ComputeAWert(pd.dAOParaRegister.GetMin(), Helpers.isFahrenheit);
+                    return (decimal?)(decimal)pd.dAOParaRegister.ComputeAWert(GetGrenze(pd.dAOParaRegister), Helpers.isFahrenheit);
                 }
             }
             catch (Exception ex)
@@ -27,6 +27,14 @@ namespace INTspector5MAUI.Converters
                 INTError.ErrEintrag(TAG + ".Convert", ex);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Grenze des Registers (Rohwert)
+        /// </summary>
+        protected virtual int GetGrenze(DAOParaRegister register)
+        {
+            return register.GetMin();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

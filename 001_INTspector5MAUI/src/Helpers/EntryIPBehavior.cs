@@ -56,9 +56,7 @@ namespace INTspector5MAUI.Helpers
         {
             try
             {
-                string text = e.NewTextValue ?? "";
-                bool valid = Allowed.IsMatch(text) && text.Split('.').All(part => part.Length == 0 || int.Parse(part) <= 255);
-                if (!valid)
+                if (!IsValid(e.NewTextValue ?? ""))
                 {
                     ((Entry)sender).Text = e.OldTextValue;
                 }
@@ -67,6 +65,14 @@ namespace INTspector5MAUI.Helpers
             {
                 INTError.ErrEintrag(TAG + ".OnTextChanged", ex);
             }
+        }
+
+        /// <summary>
+        /// Zulässige Eingabe: a.b.c.d mit Teilen von 0..255
+        /// </summary>
+        protected virtual bool IsValid(string text)
+        {
+            return Allowed.IsMatch(text) && text.Split('.').All(part => part.Length == 0 || int.Parse(part) <= 255);
         }
     }
 }
