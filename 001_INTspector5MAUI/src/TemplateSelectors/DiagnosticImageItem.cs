@@ -623,7 +623,7 @@ namespace INTspector5MAUI.TemplateSelectors
             }
         }
 
-        private readonly Microsoft.Maui.Graphics.Color[] liveColors = [
+        internal static readonly Microsoft.Maui.Graphics.Color[] liveColors = [
             Microsoft.Maui.Graphics.Colors.LightSkyBlue,
         Microsoft.Maui.Graphics.Colors.Firebrick,
         Microsoft.Maui.Graphics.Colors.Gold,

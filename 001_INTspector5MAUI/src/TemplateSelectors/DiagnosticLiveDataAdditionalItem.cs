@@ -10,28 +10,6 @@ namespace INTspector5MAUI.TemplateSelectors
     {
         private const int DigitalUnitId = 23;
 
-        private readonly Microsoft.Maui.Graphics.Color[] liveColors = [
-            Microsoft.Maui.Graphics.Colors.LightSkyBlue,
-            Microsoft.Maui.Graphics.Colors.Firebrick,
-            Microsoft.Maui.Graphics.Colors.Gold,
-            Microsoft.Maui.Graphics.Colors.ForestGreen,
-            Microsoft.Maui.Graphics.Colors.DarkBlue,
-            Microsoft.Maui.Graphics.Colors.PaleVioletRed,
-            Microsoft.Maui.Graphics.Colors.Purple,
-            Microsoft.Maui.Graphics.Colors.Sienna,
-            Microsoft.Maui.Graphics.Colors.Orange,
-            Microsoft.Maui.Graphics.Colors.LightSeaGreen,
-            Microsoft.Maui.Graphics.Colors.Red,
-            Microsoft.Maui.Graphics.Colors.Green,
-            Microsoft.Maui.Graphics.Colors.Blue,
-            Microsoft.Maui.Graphics.Colors.BlueViolet,
-            Microsoft.Maui.Graphics.Colors.Brown,
-            Microsoft.Maui.Graphics.Colors.CadetBlue,
-            Microsoft.Maui.Graphics.Colors.Crimson,
-            Microsoft.Maui.Graphics.Colors.ForestGreen,
-            Microsoft.Maui.Graphics.Colors.DarkOrange,
-            Microsoft.Maui.Graphics.Colors.Lime];
-
         public System.Collections.ObjectModel.ObservableCollection<LegendItem> LegendItems { get; } = [];
 
         /// <summary>
@@ -65,7 +43,7 @@ namespace INTspector5MAUI.TemplateSelectors
                         Index = i + 1,
                         BaseLegendText = (data.legendenText?.Length > i && data.legendenText[i] != null) ? data.legendenText[i] : "",
                         LegendChecked = i < 3,
-                        LegendColor = liveColors[i % liveColors.Length],
+                        LegendColor = DiagnosticLiveDataItem.liveColors[i % DiagnosticLiveDataItem.liveColors.Length],
                         IsDigital = isDigital,
                         Values = data.werte[i],
                         UnitText = "--"

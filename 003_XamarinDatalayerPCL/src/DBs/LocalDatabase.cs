@@ -105,54 +105,19 @@ namespace XamarinDatalayerPCL.DBs
             return device != null ? (int)device.OelTyp : (int)EnumEinzelTyp.PTC;
         }
 
-        public void setMotorTyp(int dpId, int artikelNr, int seriennr, EnumMotorTyp typ)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.Motortyp = typ;
-            update(device);
-        }
+        public void setMotorTyp(int dpId, int artikelNr, int seriennr, EnumMotorTyp typ) => change(dpId, artikelNr, seriennr, device => device.Motortyp = typ);
 
-        public void setHeissgasTyp(int dpId, int artikelNr, int seriennr, EnumEinzelTyp typ)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.HeissgasTyp = typ;
-            update(device);
-        }
+        public void setHeissgasTyp(int dpId, int artikelNr, int seriennr, EnumEinzelTyp typ) => change(dpId, artikelNr, seriennr, device => device.HeissgasTyp = typ);
 
-        public void setOelTyp(int dpId, int artikelNr, int seriennr, EnumEinzelTyp typ)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.OelTyp = typ;
-            update(device);
-        }
+        public void setOelTyp(int dpId, int artikelNr, int seriennr, EnumEinzelTyp typ) => change(dpId, artikelNr, seriennr, device => device.OelTyp = typ);
 
-        public void setKunde(int dpId, int artikelNr, int seriennr, string kunde)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.kunde = kunde;
-            update(device);
-        }
+        public void setKunde(int dpId, int artikelNr, int seriennr, string kunde) => change(dpId, artikelNr, seriennr, device => device.kunde = kunde);
 
-        public void setStandort(int dpId, int artikelNr, int seriennr, string standort)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.standort = standort;
-            update(device);
-        }
+        public void setStandort(int dpId, int artikelNr, int seriennr, string standort) => change(dpId, artikelNr, seriennr, device => device.standort = standort);
 
-        public void setAnlage(int dpId, int artikelNr, int seriennr, string anlage)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.anlage = anlage;
-            update(device);
-        }
+        public void setAnlage(int dpId, int artikelNr, int seriennr, string anlage) => change(dpId, artikelNr, seriennr, device => device.anlage = anlage);
 
-        public void setBezeichnung(int dpId, int artikelNr, int seriennr, string bezeichnung)
-        {
-            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
-            device.Bezeichnung = bezeichnung;
-            update(device);
-        }
+        public void setBezeichnung(int dpId, int artikelNr, int seriennr, string bezeichnung) => change(dpId, artikelNr, seriennr, device => device.Bezeichnung = bezeichnung);
 
         /// <summary>
         /// Das gespeicherte Gerät; ist es noch nicht gespeichert, wird es mit PTC-Sensoren angelegt
@@ -166,6 +131,16 @@ namespace XamarinDatalayerPCL.DBs
                 device = getDevice(dpId, artikelNr, seriennr);
             }
             return device;
+        }
+
+        /// <summary>
+        /// Ändert das gespeicherte Gerät (legt es bei Bedarf an) und speichert es
+        /// </summary>
+        private void change(int dpId, int artikelNr, int seriennr, Action<DAODevice> setValue)
+        {
+            DAODevice device = getOrAddDevice(dpId, artikelNr, seriennr);
+            setValue(device);
+            update(device);
         }
 
         private void update(DAODevice device)
