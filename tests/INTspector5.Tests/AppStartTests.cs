@@ -71,7 +71,7 @@ public class AppStartTests
 
             // the menu's entries, with their texts from the database
             var items = FlyoutMenuPage.viewModel.MenuItems;
-            Assert.Equal(new[] { "DeviceSelection", "DemodataSelection", "Datamanagement" }, items.Select(i => i.Key));
+            Assert.Equal(new[] { "DeviceSelection", "DemodataSelection", "Datamanagement", "UpdaterStartPage", "ReleaseNotes" }, items.Select(i => i.Key));
             Assert.Equal("Demo data", items[1].Title);
 
             // the data layer on the shipped database

@@ -157,6 +157,12 @@ INSERT INTO [DemoPara] VALUES (11, 1, '30', 'E300072223800004E20F4CB');   -- Par
 INSERT INTO [DemoPara] VALUES (12, 1, '2E', 'E2E007304D20000FFFFBF88');   -- Parameter 115 = 1234 (0..65535)
 
 CREATE TABLE [AppReleaseNotes] ([ID] INTEGER PRIMARY KEY, [AppVariante_ID] TEXT, [Version] TEXT, [Datum] TEXT, [Typ] INTEGER, [Key] TEXT);
+-- Versionshinweise der App-Version 1.0.0 für alle Varianten; Typ: 1 neue Funktionen, 2 Fehlerbehebungen, 3 Oberfläche, 4 Datenbank.
+INSERT INTO [AppReleaseNotes] VALUES (1, '0;1;2;3;4', '1.0.0', '01.12.2026', 1, 'b_ReleaseNotes_F1');
+INSERT INTO [AppReleaseNotes] VALUES (2, '0;1;2;3;4', '1.0.0', '01.12.2026', 1, 'b_ReleaseNotes_F2');
+INSERT INTO [AppReleaseNotes] VALUES (3, '0;1;2;3;4', '1.0.0', '01.12.2026', 2, 'b_ReleaseNotes_B1');
+INSERT INTO [AppReleaseNotes] VALUES (4, '0;1;2;3;4', '1.0.0', '01.12.2026', 3, 'b_ReleaseNotes_U1');
+INSERT INTO [AppReleaseNotes] VALUES (5, '0;1;2;3;4', '1.0.0', '01.12.2026', 4, 'b_ReleaseNotes_D1');
 
 CREATE TABLE [Texte] ([Uebersetzungs_ID] TEXT PRIMARY KEY, [de] TEXT, [en] TEXT, [es] TEXT, [fr] TEXT, [it] TEXT, [ko] TEXT, [pt] TEXT, [ru] TEXT, [tr] TEXT, [zh] TEXT, [cs] TEXT);
 INSERT INTO [Texte] VALUES ('??', '??', '??', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
@@ -298,10 +304,16 @@ INSERT INTO [Texte] VALUES ('b_ReadParameter', 'Parameter lesen', 'Read paramete
 INSERT INTO [Texte] VALUES ('b_ReceivedTelegramms', 'Empfangene Telegramme', 'Received telegrams', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_RefreshEventMemory', 'Ereignisspeicher aktualisieren', 'Refresh event memory', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_RefreshTime', 'Zeit aktualisieren', 'Refresh time', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes', 'Versionshinweise', 'Release notes', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_ReleaseNotesBugs', 'Fehlerbehebungen', 'Bug fixes', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_ReleaseNotesDBUpdate', 'Datenbank', 'Database', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_ReleaseNotesFeatures', 'Neue Funktionen', 'New features', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_ReleaseNotesUI', 'Oberfläche', 'User interface', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes_B1', 'Die Seiten zeigen ihre Texte in der gewählten Sprache', 'The pages show their texts in the chosen language', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes_D1', 'Gerätefamilie A481 mit Demogerät', 'Device family A481 with a demo device', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes_F1', 'Live-Daten mit Diagramm und CSV-Protokoll', 'Live data with chart and CSV log', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes_F2', 'KI-Diagnose im Chat (OpenAI, Anthropic, DeepSeek)', 'AI diagnosis chat (OpenAI, Anthropic, DeepSeek)', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_ReleaseNotes_U1', 'Updater und Versionshinweise im Menü', 'Updater and release notes in the menu', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_ResetDevice', 'Gerät zurücksetzen', 'Reset device', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_Save', 'Speichern', 'Save', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_SaveDataLog', 'Daten-Log speichern', 'Save data log', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
