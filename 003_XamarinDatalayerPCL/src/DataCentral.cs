@@ -720,6 +720,7 @@ namespace XamarinDatalayerPCL
                                 daoFactory.SetAktivesDAOGeraetSimple(0);
                             }
                         }
+                        this.SetUpHeaderAndCustomer(DeviceIndex);
                         daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).IsDataComplete=true;
                         return;
                     }

@@ -34,7 +34,7 @@ namespace INTspector5.Tests
             => new DataCentral(0, 0, "", language, new SQLConnectionService(), new FileHelperService());
 
         // The app's demo selection: the demo device's telegrams from DemoDaten, one a line, as a kdd line, then identification.
-        static DataCentral LoadDemoDevice()
+        internal static DataCentral LoadDemoDevice()
         {
             DataCentral dc = NewDataCentral();
             dc.SetConnectTyp(EnumConnectTyp.DEMO);
@@ -55,6 +55,7 @@ namespace INTspector5.Tests
         [Fact]
         public void DemoDevice_IsIdentifiedAndItsPagesAndValuesFilled()
         {
+            long logged = DiagnoseLog.Length;
             DataCentral dc = LoadDemoDevice();
             int ad = dc.GetActualDevice();
             DAODeviceSimpleNew device = dc.GetActiveDAODeviceSimple();
@@ -75,12 +76,15 @@ namespace INTspector5.Tests
             Assert.Equal("V", Value(dc, "Supply voltage").Einheit);
             Assert.Equal("50", Value(dc, "Supply frequency").Wert);
             Assert.Equal("1234", Value(dc, "Operating hours").Wert);
+            Assert.Equal("INT69 Diagnose P", device.ArticleNameHeader);
+            Assert.Equal("", DiagnoseLog.Since(logged));
         }
 
         [Fact]
         public void KddFile_OfTheDemoDevice_IdentifiesItAgain()
         {
             // what the app saves as a kdd file (GetDemoData) and reads back (its last line, Readkdd)
+            long logged = DiagnoseLog.Length;
             DataCentral dc = LoadDemoDevice();
             string[] kdd = Encoding.ASCII.GetString(dc.GetDemoData().ToArray()).Split("\r\n");
 
@@ -91,6 +95,7 @@ namespace INTspector5.Tests
 
             Assert.Equal("22 A 481 P001", dc.GetArticelNr(dc.GetActualDevice()));
             Assert.Equal("230", Value(dc, "Supply voltage").Wert);
+            Assert.Equal("", DiagnoseLog.Since(logged));
         }
 
         [Fact]
@@ -121,6 +126,7 @@ namespace INTspector5.Tests
         [Fact]
         public void DeviceSelection_ListsTheFamilysDevicesAndSetsUpThePickedOne()
         {
+            long logged = DiagnoseLog.Length;
             DataCentral dc = NewDataCentral();
             List<DAODeviceList> list = dc.diagnosticDB.GetDevicesForDocumentation(true, 0).ToList();
             Assert.Equal(new[] { "22 A 481", "22 A 481 P001" }, list.Select(d => d.ArtikelNr).OrderBy(a => a));
@@ -139,6 +145,8 @@ namespace INTspector5.Tests
             Assert.True(device.IsListedInDatabase);
             Assert.Equal(5, device.Visu_ID);
             Assert.Equal(2, device.dAODeviceFamilyVersions.FamVersion_ID); // the newest version of the family
+            Assert.Equal("INT69 Diagnose", device.ArticleNameHeader);
+            Assert.Equal("", DiagnoseLog.Since(logged));
         }
 
         [Theory]

@@ -30,6 +30,7 @@ public class DeviceSelectionTests
     {
         var page = await Open<DeviceSelection>("DeviceSelection");
         var vm = (DeviceSelectionVM)page.BindingContext;
+        long logged = DiagnoseLog.Length;
 
         await StartedApp.OnUi(() =>
         {
@@ -54,6 +55,7 @@ public class DeviceSelectionTests
             Assert.Equal(active.dAOParaDeviceVersion.DeviceMenu, Items<ButtomImageItem>(menu.Blocks).Select(i => i.Key));
             return Task.CompletedTask;
         });
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 
     [Fact]
@@ -93,6 +95,7 @@ public class DeviceSelectionTests
     {
         var page = await Open<DemodataSelection>("DemodataSelection");
         var vm = (DemodataSelectionVM)page.BindingContext;
+        long logged = DiagnoseLog.Length;
 
         await StartedApp.OnUi(() =>
         {
@@ -114,5 +117,6 @@ public class DeviceSelectionTests
             Assert.Contains(values, v => v.Uebersetzungs_ID == "t_Netzspannung" && v.Wert == "230");
             return Task.CompletedTask;
         });
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 }

@@ -100,6 +100,7 @@ namespace XamarinDatalayerPCL.Misc
                         daoFactory.SetAktivesDAOGeraetSimple(0);
                     }
                 }
+                SetUpHeaderAndCustomer(DeviceIndex);
                 daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).IsDataComplete = true;
             }
             catch(Exception ex)
@@ -149,6 +150,7 @@ namespace XamarinDatalayerPCL.Misc
                         daoFactory.SetAktivesDAOGeraetSimple(0);
                     }
                 }
+                SetUpHeaderAndCustomer(DeviceIndex);
                 daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).IsDataComplete = true;
             }
             catch(Exception ex)
@@ -200,6 +202,7 @@ namespace XamarinDatalayerPCL.Misc
                         daoFactory.SetAktivesDAOGeraetSimple(0);
                     }
                 }
+                SetUpHeaderAndCustomer(DeviceIndex);
                 daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).IsDataComplete = true;
                 
             }
@@ -207,6 +210,29 @@ namespace XamarinDatalayerPCL.Misc
             {
                 INTError.ErrEintrag(TAG + ".SetUpDeviceSelection", ex);
             } 
+        }
+
+        //Kopfzeile der Geraeteseiten mit dem Artikelnamen, dazu Kunde, Standort, Anlage und Bezeichnung, die der Benutzer
+        //zu diesem Geraet (DP_ID, Artikelnummer, Seriennummer) in der lokalen Datenbank gespeichert hat.
+        private void SetUpHeaderAndCustomer(int DeviceIndex)
+        {
+            try
+            {
+                DAODeviceSimpleNew DeviceSimple = daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex);
+                SetArticelNameHeader(DeviceSimple.dAODeviceList?.ArtikelName ?? DeviceSimple.ArticleNr, DeviceIndex);
+                DAODevice gespeichert = new LocalDatabase(intspectorImpl).getDevice(DeviceSimple.dAODevice.DP_ID, DeviceSimple.dAODevice.Artikelnr, DeviceSimple.dAODevice.Seriennr);
+                if (gespeichert != null)
+                {
+                    DeviceSimple.dAODevice.kunde = gespeichert.kunde;
+                    DeviceSimple.dAODevice.standort = gespeichert.standort;
+                    DeviceSimple.dAODevice.anlage = gespeichert.anlage;
+                    DeviceSimple.dAODevice.Bezeichnung = gespeichert.Bezeichnung;
+                }
+            }
+            catch(Exception ex)
+            {
+                INTError.ErrEintrag(TAG + ".SetUpHeaderAndCustomer", ex);
+            }
         }
 
         #endregion
@@ -411,7 +437,6 @@ namespace XamarinDatalayerPCL.Misc
                 long rauwachs = dDR.GetDiagnoseRegisterAtIndex(7).GetValue2();
                 int artHnr = Helpers.GetArtHNr(dDR.GetDiagnoseRegisterAtIndex(0).GetValue2());
                 
-                SetFamArtikel(dDR.GetDiagnoseRegisterAtIndex(0).GetLastMessage(), artHnr, ind);
                 DAODevice dD = new DAODevice()
                 {
                     Artikelnr = Helpers.MAXZAEHLER,
@@ -424,7 +449,7 @@ namespace XamarinDatalayerPCL.Misc
                     HeissgasTyp = EnumEinzelTyp.WertNichtGesetzt
                 };
                 
-                dDs.dAODeviceList = diagnosticDB.GetDevice(GetArticelNr(GetActualDevice()), appVariante);
+                dDs.dAODeviceList = diagnosticDB.GetDevice(dDs.ArticleNr, appVariante);
                 if (dDs.dAODeviceList != null)
                 {
                     dDs.dAODeviceFamily = diagnosticDB.GetDeviceFamiliy(dDs.dAODeviceList.Fam_ID);
