@@ -21,9 +21,7 @@ static class StartedApp
     static Task<App> StartAsync()
     {
         // the app's data folder: a fresh one, so that the shipped database is built from its script
-        string home = Path.Combine(Path.GetTempPath(), "intspector5-app-tests");
-        if (Directory.Exists(home))
-            Directory.Delete(home, true);
+        string home = Directory.CreateTempSubdirectory("intspector5-app-tests-").FullName;
         Environment.SetEnvironmentVariable("INTSPECTOR5_HOME", home);
         return OnUi(() =>
         {
