@@ -39,6 +39,22 @@ public partial class App : Application
     /// 0 = °C, 1 = °F
     /// </summary>
     public const int EinheitDefault = 0;
+    /// <summary>
+    /// Schlüssel der Einstellung für die Adresse des Servers der KI-Chatdienste; leer = ihre festen Adressen
+    /// </summary>
+    public const string keyAIServerAddress = "AIServerAddress";
+    public const string AIServerAddressDefault = "";
+
+    /// <summary>
+    /// Adresse eines KI-Chatdienstes: seine feste Adresse, oder derselbe Pfad auf dem Server der Einstellung AIServerAddress
+    /// </summary>
+    public static string GetAIServiceAddress(string fixedAddress)
+    {
+        string server = Preferences.Get(keyAIServerAddress, AIServerAddressDefault);
+        if (string.IsNullOrWhiteSpace(server))
+            return fixedAddress;
+        return new Uri(new Uri(server.TrimEnd('/') + "/"), new Uri(fixedAddress).AbsolutePath.TrimStart('/')).ToString();
+    }
     #endregion
 
     #region Dienste der Plattform

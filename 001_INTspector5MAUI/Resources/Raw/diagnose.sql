@@ -34,10 +34,10 @@ INSERT INTO [FamilieVersionen2] ([FamVersion_ID], [Familie_ID], [Funktionserweit
 INSERT INTO [FamilieVersionen2] ([FamVersion_ID], [Familie_ID], [Funktionserweiterungen], [Fc11], [Fc12], [Fc13], [Wc11], [vonVersion], [bisVersion], [vonVersion5], [bisVersion5]) VALUES (2, 1, '4;5', '1', '2', '3', '4', '2.0', '-->', '2.0.0', '255.255.65535');
 
 CREATE TABLE [Para_GeräteVersion] ([ParaGeraeteVersion_ID] INTEGER PRIMARY KEY, [Geraete_ID] INTEGER, [ConfigFile_PE] INTEGER, [FamVersion_ID] INTEGER, [Datenblatt] TEXT, [Variante] INTEGER, [DP_ID] INTEGER, [VISU_ID] INTEGER, [DiagnoseMenu] TEXT, [ParameterMenu] TEXT, [INTstallerMenu] TEXT, [DeviceMenu] TEXT, [GerätedokuNoStandard] TEXT, [LinksNoStandard] TEXT, [IsNoStandardlisten] INTEGER);
-INSERT INTO [Para_GeräteVersion] VALUES (1, 1, 0, 1, NULL, 0, 1, 5, '0;1;2', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (2, 1, 0, 2, NULL, 0, 1, 5, '0;1;2', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (3, 2, 0, 1, NULL, 0, 1, 5, '0;1;2', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (4, 2, 0, 2, NULL, 0, 1, 5, '0;1;2', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (1, 1, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (2, 1, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (3, 2, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (4, 2, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
 
 CREATE TABLE [Seite] ([Seite_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [Position] INTEGER, [Uebersetzungs_ID] TEXT);
 INSERT INTO [Seite] VALUES (1001, 1, 5, 0, 's_Motorschutz');

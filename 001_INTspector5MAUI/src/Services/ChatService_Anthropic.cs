@@ -42,7 +42,7 @@ namespace INTspector5MAUI.Services
 
             _httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://api.anthropic.com/"),
+                BaseAddress = new Uri(App.GetAIServiceAddress("https://api.anthropic.com/")),
                 Timeout = TimeSpan.FromMinutes(2)
             };
 

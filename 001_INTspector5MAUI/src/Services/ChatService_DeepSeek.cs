@@ -105,7 +105,7 @@ namespace INTspector5MAUI.Services
             var json = JsonSerializer.Serialize(requestBody, _jsonOptions);
             using var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            using var httpRequest = new HttpRequestMessage(HttpMethod.Post, ApiBaseUrl)
+            using var httpRequest = new HttpRequestMessage(HttpMethod.Post, App.GetAIServiceAddress(ApiBaseUrl))
             {
                 Content = httpContent
             };

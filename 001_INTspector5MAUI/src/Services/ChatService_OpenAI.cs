@@ -92,7 +92,7 @@ namespace INTspector5MAUI.Services
             };
 
             using var client = CreateHttpClient();
-            using var request = new HttpRequestMessage(HttpMethod.Post, ApiBaseUrl);
+            using var request = new HttpRequestMessage(HttpMethod.Post, App.GetAIServiceAddress(ApiBaseUrl));
 
             var jsonContent = JsonSerializer.Serialize(requestBody);
             request.Content = new StringContent(jsonContent, Encoding.UTF8, "application/json");

@@ -123,6 +123,8 @@ namespace INTspector5MAUI.ViewModels
                     return "b_Openkpd";
                 case EnumButtonList.ExportParameterFile:
                     return "b_Savekpd";
+                case EnumButtonList.AIDiagnosis:
+                    return "b_AIDiagnosis";
                 default:
                     return null;
             }
@@ -175,6 +177,9 @@ namespace INTspector5MAUI.ViewModels
                         break;
                     case EnumButtonList.ExportParameterFile:
                         await App.Navigation.PushAsync(new DatamanagementFile(new List<EnumDatamanagementSaveShow> { EnumDatamanagementSaveShow.kpd }));
+                        break;
+                    case EnumButtonList.AIDiagnosis:
+                        await App.Navigation.PushAsync(new AIDiagnosisPage());
                         break;
                     default:
                         break;

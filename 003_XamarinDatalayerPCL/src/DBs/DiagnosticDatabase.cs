@@ -968,6 +968,9 @@ namespace XamarinDatalayerPCL.DBs
                         case "13":
                             lButtons.Add(EnumButtonList.DeviceInfo);
                             break;
+                        case "14":
+                            lButtons.Add(EnumButtonList.AIDiagnosis);
+                            break;
                         case "100":
                             lButtons.Add(EnumButtonList.FUDummyDiagnose);
                             break;

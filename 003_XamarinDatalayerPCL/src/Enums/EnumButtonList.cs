@@ -2,7 +2,7 @@ namespace XamarinDatalayerPCL.Enums
 {
     /// <summary>
     /// Menüknöpfe eines Geräts (Para_GeräteVersion: DiagnoseMenu, ParameterMenu, INTstallerMenu, DeviceMenu).
-    /// <br/>Die Zahlen sind die Codes, die DiagnosticDatabase.ConvertToButtonList aus der Datenbank liest (0-13, 100-110);
+    /// <br/>Die Zahlen sind die Codes, die DiagnosticDatabase.ConvertToButtonList aus der Datenbank liest (0-14, 100-110);
     /// die Knöpfe der Datenverwaltung der App folgen ab 200.
     /// </summary>
     public enum EnumButtonList
@@ -21,6 +21,7 @@ namespace XamarinDatalayerPCL.Enums
         DiagnoseMenu = 11,
         ParameterMenu = 12,
         DeviceInfo = 13,
+        AIDiagnosis = 14,
         FUDummyDiagnose = 100,
         FUDummyParameter = 101,
         FUDummyInbetriebnahme = 102,
