@@ -96,7 +96,7 @@ namespace INTspector5MAUI.ContentViews
                 var valueBinding = new MultiBinding
                 {
                     Converter = new ParameterToValueMultiConverter(),
-                    Mode = BindingMode.OneWay
+                    Mode = BindingMode.TwoWay
                 };
                 valueBinding.Bindings.Add(new Binding("DisplayParameter"));
                 valueBinding.Bindings.Add(new Binding("DisplayParameter.UiRefreshKey"));

@@ -53,11 +53,19 @@ namespace INTspector5MAUI.ContentViews;
         }
 
         // Formatted value text, bound to the inner Entry
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(ValueWithUnitEntry), "0", BindingMode.TwoWay);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(ValueWithUnitEntry), "0", BindingMode.TwoWay, propertyChanged: OnTextChanged);
         public string Text
         {
             get => (string)GetValue(TextProperty);
             set => SetValue(TextProperty, value);
+        }
+
+        // A value shown through the binding (not typed) is the one to fall back to
+        private static void OnTextChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var ctrl = (ValueWithUnitEntry)bindable;
+            if (ctrl.NumericEntry?.IsFocused != true && !string.IsNullOrWhiteSpace(newValue as string))
+                ctrl._lastValidText = (string)newValue;
         }
 
         private static void OnValueChanged(BindableObject bindable, object oldValue, object newValue)

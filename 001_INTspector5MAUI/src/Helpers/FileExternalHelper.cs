@@ -111,6 +111,7 @@ namespace INTspector5MAUI.Helpers
         {
             try
             {
+                LoadDemoParameter();
                 int pos = App.mDataCentral.GetActualDevice();
                 var list = App.mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(pos).dAOParaRegister;
                 if (list != null)
@@ -173,6 +174,16 @@ namespace INTspector5MAUI.Helpers
             }
             return null;
         }
+        /// <summary>
+        /// The demo device's parameters come from the database (DemoPara): loaded when they are first needed.
+        /// </summary>
+        public static void LoadDemoParameter()
+        {
+            DAODeviceSimpleNew device = App.mDataCentral.GetActiveDAODeviceSimple();
+            if (device != null && device.dAOParaRegister == null && App.mDataCentral.GetConnectTyp() == EnumConnectTyp.DEMO)
+                App.mDataCentral.cC.ParaStart(PARASTATUS.INI_PARAIN, EnumFlowControl.ParaDemoDaten, "");
+        }
+
         /// <summary>
         /// build the string of the parameters
         /// </summary>

@@ -36,7 +36,7 @@ namespace INTspector5MAUI.TemplateSelectors
 							DisplayParameter.Verriegelt = _isChecked;
 							CheckboxLabel = App.mDataCentral.GetLocalizedString(LabelNames[0]);
 							DisplayParameter.WhichValue = 1;    // Altwert 1
-							DisplayParameter.Value = DisplayParameter.MinValue;
+							DisplayParameter.dAOParaRegister.SetNeuerWert(DisplayParameter.dAOParaRegister.GetMin());
 							DisplayParameter.UiRefreshKey++;
 						}
 						else
@@ -45,7 +45,7 @@ namespace INTspector5MAUI.TemplateSelectors
 							DisplayParameter.Verriegelt = _isChecked;
 							CheckboxLabel = App.mDataCentral.GetLocalizedString(LabelNames[1]);
 							DisplayParameter.WhichValue = 2;    // Altwert 2
-							DisplayParameter.Value = DisplayParameter.MaxValue;
+							DisplayParameter.dAOParaRegister.SetNeuerWert(DisplayParameter.dAOParaRegister.GetMax());
 							DisplayParameter.UiRefreshKey++;
 						}
 

@@ -116,9 +116,7 @@ namespace INTspector5MAUI.ViewModels
                 DAODeviceSimpleNew device = App.mDataCentral.GetActiveDAODeviceSimple();
                 Title = App.mDataCentral.GetLocalizedString("b_ParameterData");
 
-                // Demogerät: die Parameter kommen aus der Datenbank (DemoPara)
-                if (device != null && device.dAOParaRegister == null && App.mDataCentral.GetConnectTyp() == EnumConnectTyp.DEMO)
-                    App.mDataCentral.cC.ParaStart(XamarinDatalayerPCL.Misc.Helpers.PARASTATUS.INI_PARAIN, EnumFlowControl.ParaDemoDaten, "");
+                FileExternalHelper.LoadDemoParameter();
 
                 if (device?.dAOParaRegister != null)
                 {
@@ -126,7 +124,8 @@ namespace INTspector5MAUI.ViewModels
                     {
                         if (reg?.paraObj == null) continue;
                         _registers.Add(reg);
-                        _displayParameters.Add(new DAODisplayParameter { dAOParaRegister = reg });
+                        // der neue Wert wird angezeigt: er bleibt nach einem Import oder einer Änderung
+                        _displayParameters.Add(new DAODisplayParameter { dAOParaRegister = reg, WhichValue = 3 });
                     }
                 }
 
