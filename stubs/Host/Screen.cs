@@ -233,6 +233,8 @@ namespace INTspector5.Host
                     return new Node { Text = $"ProgressBar {progress.Progress * 100:0}%" };
                 case Slider slider:
                     return new Node { Text = string.Format(CultureInfo.InvariantCulture, "Slider {0:0.##} ({1:0.##}..{2:0.##})", slider.Value, slider.Minimum, slider.Maximum), Target = new Target { Kind = "slider", Element = slider } };
+                case Image image:
+                    return image.Source == null || image.Source.IsEmpty ? null : new Node { Text = "Image " + Quote(image.Source.ToString()) };
                 case ActivityIndicator activity:
                     return activity.IsRunning ? new Node { Text = "ActivityIndicator (busy)" } : null;
                 case BoxView:

@@ -1,5 +1,7 @@
 using INTspector5MAUI;
 using INTspector5MAUI.Pages;
+using INTspector5MAUI.TemplateSelectors;
+using INTspector5MAUI.ViewModels;
 using Xunit;
 
 namespace INTspector5.Tests;
@@ -51,6 +53,26 @@ static class StartedApp
     }
 
     public static Page TopPage => App.Navigation.NavigationStack.Last();
+
+    // The demo device chosen as a user does: the menu's demo data, then the device's tile; up to its device menu.
+    public static async Task ChooseDemoDevice()
+    {
+        await Get();
+        await OnUi(async () =>
+        {
+            await App.Navigation.PopToRootAsync();
+            FlyoutMenuPage.viewModel.MenuTappedCommand.Execute("DemodataSelection");
+        });
+        await Until(() => TopPage is DemodataSelection);
+        await OnUi(() =>
+        {
+            var demos = (DemodataSelectionVM)TopPage.BindingContext;
+            var demo = demos.Blocks.SelectMany(b => b.Items).OfType<ButtonUpperLowerDemo>().Single();
+            demos.DeviceTappedCommand.Execute(demo.Device);
+            return Task.CompletedTask;
+        });
+        await Until(() => TopPage is DeviceMenu);
+    }
 }
 
 [Collection("App")]

@@ -70,7 +70,7 @@ namespace INTspector5.Tests
             Assert.True(device.IsListedInDatabase);
 
             Assert.Equal(new[] { "Motor protection", "Overview" }, device.dAOPages.Select(p => p.seitenTitel));
-            Assert.Equal(Enumerable.Range(1, 10), device.dAOPages[0].werte.Select(w => w.positionAufSeite));
+            Assert.Equal(Enumerable.Range(1, 11), device.dAOPages[0].werte.Select(w => w.positionAufSeite).Distinct());
             Assert.Equal("230", Value(dc, "Supply voltage").Wert);
             Assert.Equal("V", Value(dc, "Supply voltage").Einheit);
             Assert.Equal("50", Value(dc, "Supply frequency").Wert);

@@ -15,21 +15,7 @@ public class PagesTests
     public async Task The_parameter_page_marks_a_cut_off_threshold_not_above_the_warning_threshold()
     {
         // the demo device, then its parameters as the device menu opens them
-        await StartedApp.Get();
-        await StartedApp.OnUi(async () =>
-        {
-            await App.Navigation.PopToRootAsync();
-            FlyoutMenuPage.viewModel.MenuTappedCommand.Execute("DemodataSelection");
-        });
-        await StartedApp.Until(() => StartedApp.TopPage is DemodataSelection);
-        await StartedApp.OnUi(() =>
-        {
-            var demos = (DemodataSelectionVM)StartedApp.TopPage.BindingContext;
-            var demo = demos.Blocks.SelectMany(b => b.Items).OfType<ButtonUpperLowerDemo>().Single();
-            demos.DeviceTappedCommand.Execute(demo.Device);
-            return Task.CompletedTask;
-        });
-        await StartedApp.Until(() => StartedApp.TopPage is DeviceMenu);
+        await StartedApp.ChooseDemoDevice();
 
         await StartedApp.OnUi(async () =>
         {

@@ -56,6 +56,14 @@ INSERT INTO [TelegrammInfo] VALUES (9, 1001, 1, 5, 9, 80, 0, 225, 0, 't_Ereignis
 INSERT INTO [TelegrammInfo] VALUES (10, 1001, 1, 5, 10, -1, 0, 243, 0, 't_LiveDaten', NULL, NULL, 0);
 INSERT INTO [TelegrammInfo] VALUES (11, 1002, 1, 5, 1, 1001, 0, 1, 0, 's_Motorschutz', NULL, NULL, 0);
 INSERT INTO [TelegrammInfo] VALUES (12, 1002, 1, 5, 2, 13, 2, 288, 13, 't_Betriebsstunden', NULL, NULL, 0);
+-- Überschriften (283) beginnen die Blöcke einer Seite; bei gleicher Position folgt die Zeile der mit kleinerer ID.
+-- Seitenhilfe (75) ist der Text hinter dem ?-Knopf der Seite; Formatierung 'min;max' ist der Bereich eines Werts.
+INSERT INTO [TelegrammInfo] VALUES (41, 1001, 1, 5, 7, -1, 0, 283, 0, 't_Betriebsarten', NULL, NULL, 0);
+INSERT INTO [TelegrammInfo] VALUES (42, 1001, 1, 5, 8, -1, 0, 283, 0, 't_Ereignisspeicher', NULL, NULL, 0);
+INSERT INTO [TelegrammInfo] VALUES (43, 1001, 1, 5, 9, -1, 0, 283, 0, 't_LiveDaten', NULL, NULL, 0);
+INSERT INTO [TelegrammInfo] VALUES (44, 1001, 1, 5, 11, -1, 0, 75, 0, 'h_Motorschutz', NULL, NULL, 0);
+INSERT INTO [TelegrammInfo] VALUES (45, 1002, 1, 5, 3, 5, 2, 288, 7, 't_Motortemperatur', 'h_Motortemperatur', '0;100', 0);
+INSERT INTO [TelegrammInfo] VALUES (46, 1002, 1, 5, 4, -1, 0, 75, 0, 'h_Uebersicht', NULL, NULL, 0);
 
 CREATE TABLE [PDFInfo] ([PDFInfo_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [PDFBlock_ID] INTEGER, [PositionAufSeite] INTEGER, [Tel_ID] INTEGER, [Tel_Val] INTEGER, [Anzeigetyp_ID] INTEGER, [Einheit_ID] INTEGER, [Uebersetzungs_ID] TEXT);
 
@@ -139,6 +147,8 @@ INSERT INTO [DemoDaten] VALUES (12, 1, 22, '116000002D003');   -- Register 22: A
 INSERT INTO [DemoDaten] VALUES (13, 1, 23, '1170000016809');   -- Register 23: Störung 60 min
 INSERT INTO [DemoDaten] VALUES (14, 1, 80, '1500002001E03');   -- Register 80: Ereignis 1: Fehler 2 (Unterspannung), Zeitversatz 30
 INSERT INTO [DemoDaten] VALUES (15, 1, 81, '1510064000010');   -- Register 81: Ereignis 1: Zusatzspeicher 100 (x 2 = 200 V)
+INSERT INTO [DemoDaten] VALUES (41, 1, 82, '1520001005A02');   -- Register 82: Ereignis 2: Fehler 1 (Motortemperatur), Zeitversatz 90
+INSERT INTO [DemoDaten] VALUES (42, 1, 83, '15300008A85F2');   -- Register 83: Ereignis 2: Zeitverhalten 8A85: Motor läuft 2 s, davor 1 s Stillstand
 
 -- Parameter des Demogeräts als Antworttelegramme ohne STX und CR: Kennung E, Befehl (2E lesbar, 30 schreibbar),
 -- Nummer, Wert, Min, Max (je 4 Hex), Prüfzeichen (4 Hex, Helpers.GetCRC über die Zeichen nach der Kennung)
@@ -452,6 +462,10 @@ INSERT INTO [Texte] VALUES ('t_Motortemperatur', 'Motortemperatur', 'Motor tempe
 INSERT INTO [Texte] VALUES ('t_Netzfrequenz', 'Netzfrequenz', 'Supply frequency', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('t_Netzspannung', 'Netzspannung', 'Supply voltage', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('t_Schaltspiele', 'Schaltspiele', 'Switching cycles', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('t_Betriebsarten', 'Betriebsarten', 'Operating modes', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('h_Motorschutz', 'Motorschutz: Modulstatus, Messwerte, Betriebsarten, Ereignisspeicher und Live-Daten des Motorschutzmoduls.', 'Motor protection: module status, measured values, operating modes, event memory and live data of the motor protection module.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('h_Uebersicht', 'Übersicht: der gesammelte Status jedes Moduls und die wichtigsten Werte. Ein Modul antippen, um es zu öffnen.', 'Overview: the collected status of each module and the main values. Tap a module to open it.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('h_Motortemperatur', 'Temperatur der Motorwicklung, gültiger Bereich', 'Temperature of the motor winding, valid range', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('x_Aktiv', 'Aktiv', 'Active', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('x_Aktiv1Ph', 'Aktiv 1-phasig', 'Active single-phase', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('x_Aktiv3Ph', 'Aktiv 3-phasig', 'Active three-phase', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);

@@ -426,6 +426,25 @@ namespace INTspector5MAUI.Helpers
             }
         }
 
+        /// <summary>
+        /// Writes the lines of the live log that are not yet in the file (the log is written in blocks of 16 lines), when recording stops.
+        /// </summary>
+        public async Task SaveLiveDataRest(string activeLogFile)
+        {
+            try
+            {
+                string savedata = logString;
+                logString = "";
+                LineCounter = 0;
+                if (savedata.Length > 0)
+                    await App.SaveFileExternal.CreateFolderAndTextFileAsync(GetFolderName(), activeLogFile, savedata);
+            }
+            catch (Exception e)
+            {
+                INTError.ErrEintrag(TAG + ".SaveLiveDataRest", e);
+            }
+        }
+
         public async Task<string> GetWritePermission_Android()
         {
             try

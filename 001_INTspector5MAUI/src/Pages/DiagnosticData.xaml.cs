@@ -66,8 +66,11 @@ namespace INTspector5MAUI.Pages
                 SizeChanged += OnSizeChanged;
                 ChangeSize();
 
+                // die Seite ist verlassen: die Live-Daten beginnen neu, wenn nicht aufgezeichnet wird
                 Unloaded += (_, __) =>
                 {
+                    if (!App.mDataCentral.GetActiveDAODeviceSimple().IsLiveDataActive)
+                        App.mDataCentral.InitLiveData(App.mDataCentral.GetActualDevice());
                     (BindingContext as IDisposable)?.Dispose();
                     (BindingContext as DiagnosticDataVM)?.DisposeModuleCaches();
                 };
@@ -141,8 +144,6 @@ namespace INTspector5MAUI.Pages
             try
             {
                 Application.Current!.RequestedThemeChanged -= viewModel.OnAppThemeChanged;
-                if (!App.mDataCentral.GetActiveDAODeviceSimple().IsLiveDataActive)
-                    App.mDataCentral.InitLiveData(App.mDataCentral.GetActualDevice());
                 base.OnDisappearing();
             }
             catch (Exception exc)

@@ -424,7 +424,7 @@ namespace INTspector5MAUI.TemplateSelectors
 
                 string errorMessage = "";
                 if (!string.IsNullOrEmpty(error.ErrorCode))// add error code
-                    errorMessage = $"{{{error.ErrorCode}}} ";
+                    errorMessage = $"{error.ErrorCode} ";
                 if (!string.IsNullOrEmpty(error.ErrorMessageLong?.ToString()))// add long error text
                     errorMessage += error.ErrorMessageLong;
                 if (!string.IsNullOrEmpty(error.TimeAbsolut?.ToString())) // add error estimated time if not null
@@ -492,7 +492,7 @@ namespace INTspector5MAUI.TemplateSelectors
 
                 string errorMessage = "";
                 if (!string.IsNullOrEmpty(error.ErrorCode))// add error code
-                    errorMessage = $"{{{error.ErrorCode}}} ";
+                    errorMessage = $"{error.ErrorCode} ";
                 if (!string.IsNullOrEmpty(error.ErrorMessageLong?.ToString()))// add long error text
                     errorMessage += error.ErrorMessageLong;
                 if (!string.IsNullOrEmpty(error.TimeAbsolut?.ToString())) // add error estimated time if not null

@@ -282,6 +282,7 @@ namespace INTspector5MAUI.ViewModels
                             App.mDataCentral.GetActiveDAODeviceSimple().IsLiveDataActive = false;
                             vm.StartButtonText = App.mDataCentral.GetLocalizedString("b_LiveDiagnoseStartButton");
                             vm.SliderEnabled = true;
+                            await new FileExternalHelper().SaveLiveDataRest(ActiveLogFile);
                         }
                         else
                         {
@@ -728,7 +729,8 @@ namespace INTspector5MAUI.ViewModels
                     EnumDatamanagementSaveShow.DIAGNOSTICREPORT
                 ];
 
-                if (SelectedTab?.Title == App.mDataCentral.GetLocalizedString("b_Live Diagnose"))
+                // ein Live-Daten-Log öffnen (zusätzliches Diagramm), wo das Modul Live-Daten zeigt
+                if (SelectedTab != null && _moduleVmCache.TryGetValue(SelectedTab.Id, out var modulePage) && modulePage.Blocks.OfType<DiagnosticModuleLiveDataBlock>().Any())
                     datamanagementOpenShows.Add(EnumDatamanagementOpenShow.LOGFILE);
 
                 base.TappedDatamanagement(datamanagementOpenShows, datamanagementSaveShows, _handler);

@@ -31,6 +31,7 @@ namespace INTspector5MAUI.ViewModels
                     (int)EnumDisplayTyp.Parameter_Ueberschrift_M1,
                     (int)EnumDisplayTyp.Wartebalken_mit_Anzeige,
                     (int)EnumDisplayTyp.Parameter_Ueberschrift_falsche_Reihenfolge,
+                    (int)EnumDisplayTyp.Ueberschrift,
                 };
                 var groupedRows = new List<List<DAODisplayValue>>();
                 var current = new List<DAODisplayValue>();
@@ -66,11 +67,13 @@ namespace INTspector5MAUI.ViewModels
                 (int)EnumDisplayTyp.Textbox_rechts_2Zeilen_3Kontrast_und_Beschriftung,
                 (int)EnumDisplayTyp.Button_links_und_Text,
                 (int)EnumDisplayTyp.Fuellstandsanzeige,
+                (int)EnumDisplayTyp.Diagramm1,
                 };
                 HashSet<int> error = new HashSet<int>{
                 (int)EnumDisplayTyp.Fehlerkategorien,
                 (int)EnumDisplayTyp.Fehlerkontingente,
                 (int)EnumDisplayTyp.PYF_Fehlerspeicher,
+                (int)EnumDisplayTyp.Fehlerspeicher,
                 };
                 HashSet<int> liveData = new HashSet<int>{
                 (int)EnumDisplayTyp.LiveData
@@ -106,6 +109,7 @@ namespace INTspector5MAUI.ViewModels
                             case EnumDisplayTyp.Parameter_Ueberschrift:
                             case EnumDisplayTyp.Parameter_Ueberschrift_M1:
                             case EnumDisplayTyp.Parameter_Ueberschrift_falsche_Reihenfolge:
+                            case EnumDisplayTyp.Ueberschrift:
                                 {
                                     target.Title = v.Beschriftung;
                                     break;
@@ -147,6 +151,7 @@ namespace INTspector5MAUI.ViewModels
                                     break;
                                 }
                             case EnumDisplayTyp.Zahl_oben:
+                            case EnumDisplayTyp.Wert:
                             case EnumDisplayTyp.Zahl_oben_mit_Bit:
                             case EnumDisplayTyp.Zahl_unten:
                             case EnumDisplayTyp.Zahl_RPLin_Mode_rechts:
@@ -246,6 +251,8 @@ namespace INTspector5MAUI.ViewModels
                                 }
                             case EnumDisplayTyp.Status_rechts:
                             case EnumDisplayTyp.Status_rechts_farbig:
+                            case EnumDisplayTyp.Modulstatus:
+                            case EnumDisplayTyp.StatusUniversell:
                                 {
                                     target.Items.Add(new DiagnosticStatusItem(v));
                                     break;
@@ -265,6 +272,7 @@ namespace INTspector5MAUI.ViewModels
                             case EnumDisplayTyp.Diagram_Keine_Legende_KnXFehler:
                             case EnumDisplayTyp.Diagram_Legende_oben:
                             case EnumDisplayTyp.Diagram_Legende_unten:
+                            case EnumDisplayTyp.Diagramm1:
                                 {
                                     if (v.DiagrammData != null)
                                         target.Items.Add(new DiagnosticCircularChartItem(v));
@@ -282,6 +290,7 @@ namespace INTspector5MAUI.ViewModels
                                     break;
                                 }
                             case EnumDisplayTyp.Fehlerkategorien:
+                            case EnumDisplayTyp.Fehlerspeicher:
                                 {
                                     if (target is DiagnosticModuleErrorLogBlock block_error_1)
                                     {

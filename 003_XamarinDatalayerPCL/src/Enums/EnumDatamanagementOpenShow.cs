@@ -2,6 +2,9 @@ namespace XamarinDatalayerPCL.Enums
 {
     /// <summary>
     /// Dateiarten, die die Datenverwaltung öffnet.
+    /// <br/>Wo zwei Namen dasselbe meinen, trägt ein Wert beide Namen (gleiche Zahl):
+    /// <br/>- LOGFILE = LiveData: ein aufgezeichnetes Live-Daten-Log (csv) öffnen; die Diagnose fragt LOGFILE an,
+    ///   die Datenverwaltung bietet LiveData an.
     /// </summary>
     public enum EnumDatamanagementOpenShow
     {
@@ -10,8 +13,8 @@ namespace XamarinDatalayerPCL.Enums
         kpf,
         LiveData,
         INTspection,
-        LOGFILE,
         INT_FILE,
-        ZIP
+        ZIP,
+        LOGFILE = LiveData
     }
 }

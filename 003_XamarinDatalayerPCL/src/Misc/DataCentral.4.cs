@@ -638,7 +638,7 @@ namespace XamarinDatalayerPCL.Misc
                         e.ErrorMessageShort = GetLocalizedString("b_Fehlernummer") + ": " + e.ErrorCode;
                     }
 
-                    e.FreierWert = werte;
+                    e.FreierWert = werte.TrimEnd(',', ' ');
                 }
             }
             catch (Exception ex)
