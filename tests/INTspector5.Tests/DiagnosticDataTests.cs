@@ -72,7 +72,7 @@ public class DiagnosticDataTests
     [Fact]
     public async Task After_Stop_the_live_data_file_holds_every_recorded_line()
     {
-        var (vm, _) = await OpenModulePage();
+        var (vm, logBefore) = await OpenModulePage();
         var live = await StartedApp.OnUi(async () =>
         {
             // a page pushed over the diagnostic page and popped again leaves the chart fed
@@ -97,5 +97,6 @@ public class DiagnosticDataTests
         Assert.All(File.ReadLines(csv).Skip(1), line => Assert.EndsWith(";230;65;1;", line));
 
         await StartedApp.OnUi(() => App.Navigation.PopToRootAsync());
+        Assert.Equal(logBefore, LogLength);
     }
 }
