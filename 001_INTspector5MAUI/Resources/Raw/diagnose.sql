@@ -34,10 +34,10 @@ INSERT INTO [FamilieVersionen2] ([FamVersion_ID], [Familie_ID], [Funktionserweit
 INSERT INTO [FamilieVersionen2] ([FamVersion_ID], [Familie_ID], [Funktionserweiterungen], [Fc11], [Fc12], [Fc13], [Wc11], [vonVersion], [bisVersion], [vonVersion5], [bisVersion5]) VALUES (2, 1, '4;5', '1', '2', '3', '4', '2.0', '-->', '2.0.0', '255.255.65535');
 
 CREATE TABLE [Para_GeräteVersion] ([ParaGeraeteVersion_ID] INTEGER PRIMARY KEY, [Geraete_ID] INTEGER, [ConfigFile_PE] INTEGER, [FamVersion_ID] INTEGER, [Datenblatt] TEXT, [Variante] INTEGER, [DP_ID] INTEGER, [VISU_ID] INTEGER, [DiagnoseMenu] TEXT, [ParameterMenu] TEXT, [INTstallerMenu] TEXT, [DeviceMenu] TEXT, [GerätedokuNoStandard] TEXT, [LinksNoStandard] TEXT, [IsNoStandardlisten] INTEGER);
-INSERT INTO [Para_GeräteVersion] VALUES (1, 1, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (2, 1, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (3, 2, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
-INSERT INTO [Para_GeräteVersion] VALUES (4, 2, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (1, 1, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5;8;9', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (2, 1, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5;8;9', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (3, 2, 0, 1, NULL, 0, 1, 5, '0;1;2;14', '3;4;5;8;9', NULL, '13;11;12', NULL, NULL, 0);
+INSERT INTO [Para_GeräteVersion] VALUES (4, 2, 0, 2, NULL, 0, 1, 5, '0;1;2;14', '3;4;5;8;9', NULL, '13;11;12', NULL, NULL, 0);
 
 CREATE TABLE [Seite] ([Seite_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [Position] INTEGER, [Uebersetzungs_ID] TEXT);
 INSERT INTO [Seite] VALUES (1001, 1, 5, 0, 's_Motorschutz');
@@ -336,6 +336,8 @@ INSERT INTO [Texte] VALUES ('b_Savekdd', 'KDD speichern', 'Save KDD', NULL, NULL
 INSERT INTO [Texte] VALUES ('b_SavekddHint', 'Diagnosedaten des Geräts speichern', 'Save the diagnostic data of the device', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_Savekpd', 'KPD speichern', 'Save KPD', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_SavekpdHint', 'Parameterdaten des Geräts speichern', 'Save the parameter data of the device', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_Savekpf', 'KPF speichern', 'Save KPF', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('b_SavekpfHint', 'Parameter des Geräts als Parameterdatei speichern', 'Save the parameters of the device as a parameter file', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_Scan', 'Suchen', 'Scan', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_SearchArticleNumber', 'Artikelnummer suchen', 'Search article number', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('b_SearchDeviceName', 'Gerätename suchen', 'Search device name', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);

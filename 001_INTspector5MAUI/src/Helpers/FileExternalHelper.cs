@@ -246,6 +246,44 @@ namespace INTspector5MAUI.Helpers
             return null;
         }
 
+        /// <summary>
+        /// build the kpf content of the parameters of the actual device, as OpenKpf reads it:
+        /// line 0 article number, line 1 article name, lines 2-8 serial number, date, kunde, standort, anlage, Bezeichnung
+        /// and the column names, from line 9 one parameter a line (id, value, min, max, user level, flag, comment, text; tab separated)
+        /// </summary>
+        ///<return>build string</return>
+        public string AddKPFContent()
+        {
+            try
+            {
+                LoadDemoParameter();
+                int pos = App.mDataCentral.GetActualDevice();
+                DAODeviceSimpleNew device = App.mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(pos);
+                if (device?.dAOParaRegister != null)
+                {
+                    System.Text.StringBuilder content = new System.Text.StringBuilder();
+                    content.Append(device.ArticleNr + "\n" + device.ArticleName + "\n" + App.mDataCentral.GetSerialNumber(pos) + "\n");
+                    content.Append(DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss") + "\n" + device.dAODevice?.kunde + "\n" + device.dAODevice?.standort + "\n");
+                    content.Append(device.dAODevice?.anlage + "\n" + device.dAODevice?.Bezeichnung + "\n");
+                    content.Append("ID\tValue\tMin\tMax\tLevel\tFlag\tComment\tText\n");
+                    foreach (DAOParaRegister itm in device.dAOParaRegister)
+                    {
+                        if (itm != null && itm.GetId() != 927)
+                        {
+                            content.Append(itm.GetId() + "\t" + itm.GetNeuerWert() + "\t" + itm.GetMin() + "\t" + itm.GetMax() + "\t" + itm.GetBenutzerLevel() + "\t"
+                                + itm.GetFlag() + "\t" + itm.GetKommentar() + "\t" + (itm.GetNeuerText() ?? itm.GetText()) + "\n");
+                        }
+                    }
+                    return content.ToString();
+                }
+            }
+            catch (Exception e)
+            {
+                INTError.ErrEintrag(TAG + ".AddKPFContent", e);
+            }
+            return null;
+        }
+
         public async Task<string> Savekpf(string content)
         {
             try

@@ -24,6 +24,9 @@ public partial class Wait : ContentPage
         {
             InitializeComponent();
 
+            // die Titelleiste der Warteseite bietet nichts an, bis die Seite sich schließt
+            BindingContext = new ViewModels.BaseVM { IsEnbTappedHome = false };
+
             this.isDeviceComplete = App.mDataCentral.GetDataComplete(App.mDataCentral.GetActualDevice());
         }
         catch (Exception ex)

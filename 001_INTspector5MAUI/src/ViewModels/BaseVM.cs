@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using INTspector5MAUI.Helpers;
 using INTspector5MAUI.Interfaces;
@@ -65,6 +66,10 @@ namespace INTspector5MAUI.ViewModels
                 this.CmdTappedHelp = new Command(() => this.TappedHelp(null));
                 this.CmdTappedAbout = new Command(this.TappedAbout);
                 this.CmdTappedDatamanagement = new Command(this.TappedDatamanagement);
+
+                // ? und 🖫 zeigt die Titelleiste nur, wo das ViewModel der Seite sie behandelt
+                this.IsEnbTappedHelp = this.IsHandled(nameof(TappedHelp), typeof(string));
+                this.IsEnbTappedDatamanagement = this.IsHandled(nameof(TappedDatamanagement));
             }
             catch (Exception ex) { INTError.ErrEintrag(BaseVM.TAG + ".BaseVM", ex); }
         }
@@ -149,6 +154,14 @@ namespace INTspector5MAUI.ViewModels
                 }
             }
             catch (Exception ex) { INTError.ErrEintrag(BaseVM.TAG + ".TappedDatamanagement", ex); }
+        }
+
+        /// <summary>
+        /// true, wenn das ViewModel die Methode name der Titelleiste überschreibt
+        /// </summary>
+        private bool IsHandled(string name, params Type[] parameters)
+        {
+            return this.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, parameters, null)?.DeclaringType != typeof(BaseVM);
         }
         #endregion
 

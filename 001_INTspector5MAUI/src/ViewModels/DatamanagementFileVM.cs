@@ -299,8 +299,6 @@ namespace INTspector5MAUI.ViewModels
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync();
-                    if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
                 });
             }
@@ -330,8 +328,6 @@ namespace INTspector5MAUI.ViewModels
                 await helper.OpenLive(_onPicked);
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync(); // close live
                     if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
                 });
@@ -369,8 +365,6 @@ namespace INTspector5MAUI.ViewModels
                 await MainThread.InvokeOnMainThreadAsync(async () =>
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync();
-                    if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
                 });
             }
@@ -382,7 +376,15 @@ namespace INTspector5MAUI.ViewModels
         private async Task OpenKpf()
         {
             FileExternalHelper helper = new FileExternalHelper();
-            await helper.OpenKpf();
+            if (!string.IsNullOrEmpty(await helper.OpenKpf()))
+            {
+                // die gelesenen Parameter zeigt die Parameterseite an Stelle der Datenverwaltung
+                await MainThread.InvokeOnMainThreadAsync(async () =>
+                {
+                    await App.Navigation.PushAsync(new ParameterData());
+                    App.Navigation.RemovePage(App.Navigation.NavigationStack[App.Navigation.NavigationStack.Count - 2]);
+                });
+            }
         }
         private async Task Savekpd()
         {
@@ -412,8 +414,6 @@ namespace INTspector5MAUI.ViewModels
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
-                    if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync(); // close parameters
                 });
             }
             catch (Exception)
@@ -443,8 +443,6 @@ namespace INTspector5MAUI.ViewModels
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
-                    if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync(); // close parameters
                 });
             }
             catch (Exception)
@@ -481,8 +479,6 @@ namespace INTspector5MAUI.ViewModels
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
-                    if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync(); // close parameters
                 });
             }
             catch (Exception)
@@ -519,8 +515,6 @@ namespace INTspector5MAUI.ViewModels
                 {
                     if (App.Navigation?.NavigationStack?.Count > 0)
                         await App.Navigation.PopAsync(); // close datamanagementfile
-                    if (App.Navigation?.NavigationStack?.Count > 0)
-                        await App.Navigation.PopAsync(); // close parameters
                 });
             }
             catch (Exception)

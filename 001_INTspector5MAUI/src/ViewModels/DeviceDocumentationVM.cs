@@ -232,6 +232,7 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 DAODeviceSimpleNewBinding = App.mDataCentral.GetActiveDAODeviceSimple();
+                this.IsEnbTappedDatamanagement = false; // das Angebot der Seite (INTspectorFile) hat in der Datenverwaltung keine Aktion (README)
                 flashcodeVM = new FlashcodeVM();
                 
                 DocumentationTapped = new Command(async (value) =>

@@ -125,6 +125,10 @@ namespace INTspector5MAUI.ViewModels
                     return "b_Savekpd";
                 case EnumButtonList.AIDiagnosis:
                     return "b_AIDiagnosis";
+                case EnumButtonList.WriteKPFFile:
+                    return "b_Savekpf";
+                case EnumButtonList.ReadKPFFile:
+                    return "b_Openkpf";
                 default:
                     return null;
             }
@@ -141,6 +145,10 @@ namespace INTspector5MAUI.ViewModels
                     return "b_OpenkpdHint";
                 case EnumButtonList.ExportParameterFile:
                     return "b_SavekpdHint";
+                case EnumButtonList.WriteKPFFile:
+                    return "b_SavekpfHint";
+                case EnumButtonList.ReadKPFFile:
+                    return "b_OpenkpfHint";
                 default:
                     return null;
             }
@@ -181,11 +189,35 @@ namespace INTspector5MAUI.ViewModels
                     case EnumButtonList.AIDiagnosis:
                         await App.Navigation.PushAsync(new AIDiagnosisPage());
                         break;
+                    case EnumButtonList.WriteKPFFile:
+                        await this.WriteKpf();
+                        break;
+                    case EnumButtonList.ReadKPFFile:
+                        // die gelesenen Parameter zeigt die Parameterseite
+                        if (!string.IsNullOrEmpty(await new FileExternalHelper().OpenKpf()))
+                            await App.Navigation.PushAsync(new ParameterData());
+                        break;
                     default:
                         break;
                 }
             }
             catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".OnButtonTapped", ex); }
+        }
+
+        /// <summary>
+        /// Schreibt die Parameter des Geräts als kpf-Datei und zeigt, wohin
+        /// </summary>
+        private async Task WriteKpf()
+        {
+            FileExternalHelper helper = new FileExternalHelper();
+            string content = helper.AddKPFContent();
+            string savePath = content == null ? null : await helper.Savekpf(content);
+            await PopupHelper.PopUpInfobox(
+                "",
+                string.IsNullOrEmpty(savePath)
+                    ? App.mDataCentral.GetLocalizedString("b_NoSelectedFileAvailable")
+                    : App.mDataCentral.GetLocalizedString("b_SavedAt") + Environment.NewLine + savePath,
+                App.mDataCentral.GetLocalizedString("b_OK"));
         }
 
         protected override void TappedDatamanagement()

@@ -159,6 +159,7 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 this.CmdSearchCommand = new Command(this.SearchCommand);
+                this.IsEnbTappedDatamanagement = false; // das Angebot der Seite (INT_FILE, ZIP) hat in der Datenverwaltung keine Aktion (README)
 
                 this.DeviceTappedCommand = new Command<DAODeviceList>(this.OnDeviceTapped);
 

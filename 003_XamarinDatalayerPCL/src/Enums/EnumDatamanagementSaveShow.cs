@@ -2,6 +2,8 @@ namespace XamarinDatalayerPCL.Enums
 {
     /// <summary>
     /// Dateiarten, die die Datenverwaltung speichert.
+    /// <br/>Wo zwei Namen dasselbe meinen, trägt ein Wert beide Namen (gleiche Zahl):
+    /// <br/>- kdd = Device: die Daten des Geräts (Rohdaten und Parameter) als kdd-Datei.
     /// </summary>
     public enum EnumDatamanagementSaveShow
     {
@@ -9,6 +11,6 @@ namespace XamarinDatalayerPCL.Enums
         kpd,
         DIAGNOSTICREPORT,
         INTspectorFile,
-        Device
+        Device = kdd
     }
 }
