@@ -26,6 +26,8 @@ namespace INTspector5MAUI.Pages
         {
             InitializeComponent();
             BindingContext = new ParameterTransferVM(toTransfer, typ);
+            // die Titelleiste der Übertragung bietet nichts an; ParameterTransferVM hat keine Befehle der Titelleiste
+            NavigationPage.GetTitleView(this).BindingContext = new BaseVM { IsEnbTappedHome = false };
 
             _grid = cvItems.ItemsLayout as GridItemsLayout;
             _grid.Span = 1;
