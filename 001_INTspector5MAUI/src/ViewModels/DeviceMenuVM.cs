@@ -117,7 +117,6 @@ namespace INTspector5MAUI.ViewModels
                 case EnumButtonList.ParameterMenu:
                     return "b_ParameterMenu";
                 case EnumButtonList.ChangeSingleParameter:
-                case EnumButtonList.eParameter:
                     return "b_ChangeParameter";
                 case EnumButtonList.ImportParameterFile:
                     return "b_Openkpd";
@@ -176,7 +175,6 @@ namespace INTspector5MAUI.ViewModels
                         await App.Navigation.PushAsync(new DeviceMenu(EnumPages.ParameterMenu));
                         break;
                     case EnumButtonList.ChangeSingleParameter:
-                    case EnumButtonList.eParameter:
                         await App.Navigation.PushAsync(new ParameterData());
                         break;
                     case EnumButtonList.ImportParameterFile:

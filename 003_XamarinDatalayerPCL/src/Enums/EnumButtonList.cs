@@ -4,6 +4,8 @@ namespace XamarinDatalayerPCL.Enums
     /// Menüknöpfe eines Geräts (Para_GeräteVersion: DiagnoseMenu, ParameterMenu, INTstallerMenu, DeviceMenu).
     /// <br/>Die Zahlen sind die Codes, die DiagnosticDatabase.ConvertToButtonList aus der Datenbank liest (0-14, 100-110);
     /// die Knöpfe der Datenverwaltung der App folgen ab 200.
+    /// <br/>Wo zwei Namen dasselbe meinen, trägt ein Wert beide Namen (gleiche Zahl):
+    /// <br/>- eParameter = ChangeSingleParameter: Parameter ändern; die KI-Diagnose fragt im Parametermenü nach eParameter.
     /// </summary>
     public enum EnumButtonList
     {
@@ -43,7 +45,7 @@ namespace XamarinDatalayerPCL.Enums
         Savekdd = 207,
         SaveDiagnoseLog = 208,
         SaveDataLog = 209,
-        eParameter = 210,
+        eParameter = ChangeSingleParameter,
         NotImplemented = 999
     }
 }
