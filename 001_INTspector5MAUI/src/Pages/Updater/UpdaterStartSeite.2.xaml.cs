@@ -27,6 +27,8 @@ public partial class UpdaterStartSeite : ContentPage
     public UpdaterStartSeite()
     {
         InitializeComponent();
+        // die Titelleiste des Updaters: ⌂; ? und 🖫 behandelt die Seite nicht
+        NavigationPage.GetTitleView(this).BindingContext = new INTspector5MAUI.ViewModels.BaseVM();
     }
 
 	public void OnFirmware(object sender, EventArgs e)
