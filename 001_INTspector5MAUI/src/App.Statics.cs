@@ -50,6 +50,45 @@ public partial class App : Application
     /// USB-Adapter des Geräts; auf dem Desktop ist keiner angeschlossen
     /// </summary>
     public static USB.Core.IUSBDevice USBDeviceAdapter;
+
+    /// <summary>
+    /// Von der Plattform gerufen, wenn ein USB-Adapter angesteckt wird: die Datenschicht spricht über ihn mit 4800 Baud
+    /// mit dem Gerät; die Warteseite öffnet das Gerätemenü, sobald das Gerät erkannt ist
+    /// </summary>
+    public static async Task USBDeviceAttached(USB.Core.IUSBDevice device)
+    {
+        try
+        {
+            USBDeviceAdapter = device;
+            new USB.Core.Events.DeviceConnectionEventArgs(device);
+            mDataCentral.Offset = 0;
+            mDataCentral.Init();
+            mDataCentral.SetConnectTyp(XamarinDatalayerPCL.Enums.EnumConnectTyp.USB);
+            mDataCentral.SetIConn(new USB.Core.CommUSB(device, mDataCentral));
+            DataCentral.comm.USBConnect(4800);
+            await Navigation.PushAsync(new Pages.Wait());
+        }
+        catch (Exception ex)
+        {
+            INTError.ErrEintrag(TAG + ".USBDeviceAttached", ex);
+        }
+    }
+
+    /// <summary>
+    /// Von der Plattform gerufen, wenn der USB-Adapter abgezogen wird: die Verbindung wird getrennt
+    /// </summary>
+    public static void USBDeviceDetached()
+    {
+        try
+        {
+            USBDeviceAdapter.Disconnect();
+            DependencyService.Get<IMessage>().ShortAlert(USBDeviceAdapter.Name + " disconnected");
+        }
+        catch (Exception ex)
+        {
+            INTError.ErrEintrag(TAG + ".USBDeviceDetached", ex);
+        }
+    }
     #endregion
 
     #region Datenschicht

@@ -9,6 +9,7 @@ namespace INTspector5.Host
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             var user = new ConsoleUser();
             HostUser.Current = user;
+            DependencyService.RegisterSingleton<XamarinDatalayerPCL.Interfaces.IMessage>(new ShortAlerts(user));
 
             var session = new Session(user);
             if (!session.Start())

@@ -13,6 +13,7 @@ namespace INTspector5.Host
         static readonly TimeSpan UiTimeout = TimeSpan.FromSeconds(30);
 
         readonly ConsoleUser user;
+        INTspector5.Device.StandInDevice plugged;
         List<Target> targets = new();
         VisualElement focused;
 
@@ -86,11 +87,17 @@ namespace INTspector5.Host
                         error = null;
                     }
                     break;
+                case "plug":
+                    error = Plug(rest.Trim());
+                    break;
+                case "unplug":
+                    error = Unplug();
+                    break;
                 case "quit":
                 case "exit":
                     return false;
                 default:
-                    error = "commands: show, tap n, type n TEXT, pick n INDEX, back, answer TEXT, wait SECONDS, quit";
+                    error = "commands: show, tap n, type n TEXT, pick n INDEX, back, answer TEXT, wait SECONDS, plug [FILE], unplug, quit";
                     break;
             }
             if (error != null)
@@ -240,6 +247,34 @@ namespace INTspector5.Host
                         return "nothing to go back to";
                 }
                 return null;
+            });
+        }
+
+        // The platform's part when a USB adapter is plugged in: the stand-in device with its memory file (the default
+        // file without a path) is handed to the app; pulled out, the app is told so.
+        string Plug(string file)
+        {
+            if (plugged != null)
+                return "a device is plugged in already (unplug)";
+            if (file.Length > 0 && !File.Exists(file))
+                return "no device file " + file;
+            plugged = new INTspector5.Device.StandInDevice(file.Length > 0 ? file : null);
+            return Ui(() =>
+            {
+                Observe(INTspector5MAUI.App.USBDeviceAttached(plugged));
+                return (string)null;
+            });
+        }
+
+        string Unplug()
+        {
+            if (plugged == null)
+                return "no device is plugged in";
+            plugged = null;
+            return Ui(() =>
+            {
+                INTspector5MAUI.App.USBDeviceDetached();
+                return (string)null;
             });
         }
 
