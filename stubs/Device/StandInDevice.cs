@@ -22,7 +22,8 @@ namespace INTspector5.Device
         sealed class Parameter
         {
             public int Id, Value, Min, Max;
-            public bool Writable;
+            public char Access;     // w writable, r read only, h hidden (read singly, as the password, but not listed)
+            public bool Writable => Access == 'w';
         }
 
         readonly string path;
@@ -33,6 +34,7 @@ namespace INTspector5.Device
         char address;
         DateTime fileTime;
         Timer timer;
+        Task answers = Task.CompletedTask;
         int nextRegister;
         bool sending = true;        // diagnosis telegrams on or off (command 17)
         bool parameterMode;         // from the start telegram (63) until leaving (69)
@@ -98,18 +100,19 @@ namespace INTspector5.Device
                     case 0x64:
                         parameterMode = true;
                         answer += "00000000";
-                        Send(answer + (data.Length == 15 ? Helpers.GetLRC(answer.Substring(1)) : Helpers.GetCRC(answer.Substring(1))));
+                        Answer(answer + (data.Length == 15 ? Helpers.GetLRC(answer.Substring(1)) : Helpers.GetCRC(answer.Substring(1))));
                         return;
                     case 0x69: // leave parameter mode
+                    case 0x3C: // data mode
                         parameterMode = false;
                         answer += "00000000";
                         break;
-                    case 0x2D: // count of the read-only parameters
+                    case 0x2D: // count of the readable parameters (all listed)
                     case 0x2F: // count of the writable parameters
                         readCursor = writeCursor = 0;
-                        answer += Hex(parameters.Count(p => p.Writable == (command == 0x2F)), 0);
+                        answer += Hex(Listed(command == 0x2F).Count, 0);
                         break;
-                    case 0x2E: // next read-only parameter
+                    case 0x2E: // next readable parameter
                         answer = NextParameter(answer, false, ref readCursor);
                         break;
                     case 0x30: // next writable parameter
@@ -147,15 +150,17 @@ namespace INTspector5.Device
                         answer = Error(kennung, Unknown, value1);
                         break;
                 }
-                Send(answer + Helpers.GetCRC(answer.Substring(1)));
+                Answer(answer + Helpers.GetCRC(answer.Substring(1)));
             }
         }
         #endregion
 
         #region Telegrams
-        string NextParameter(string answer, bool writable, ref int cursor)
+        List<Parameter> Listed(bool writableOnly) => parameters.Where(p => p.Access != 'h' && (p.Writable || !writableOnly)).ToList();
+
+        string NextParameter(string answer, bool writableOnly, ref int cursor)
         {
-            var list = parameters.Where(p => p.Writable == writable).ToList();
+            var list = Listed(writableOnly);
             if (cursor >= list.Count)
                 return answer.Substring(0, 1) + "FF" + Hex(EndOfList, 0);
             var parameter = list[cursor++];
@@ -180,6 +185,16 @@ namespace INTspector5.Device
                 string telegramm = address + register.Key.ToString("X2") + register.Value;
                 Send(telegramm + Helpers.GetLRC(telegramm.Substring(1)));
             }
+        }
+
+        // The answer follows the request on the device's own line, as the hardware's does, in the order of the requests.
+        void Answer(string telegramm)
+        {
+            answers = answers.ContinueWith(_ =>
+            {
+                lock (gate)
+                    Send(telegramm);
+            });
         }
 
         void Send(string telegramm)
@@ -224,7 +239,7 @@ namespace INTspector5.Device
                         newRegisters[int.Parse(f[1])] = (f[2] + f[3]).ToUpperInvariant();
                         break;
                     case "parameter":
-                        newParameters.Add(new Parameter { Id = int.Parse(f[1]), Value = int.Parse(f[2]), Min = int.Parse(f[3]), Max = int.Parse(f[4]), Writable = f[5] == "w" });
+                        newParameters.Add(new Parameter { Id = int.Parse(f[1]), Value = int.Parse(f[2]), Min = int.Parse(f[3]), Max = int.Parse(f[4]), Access = f[5][0] });
                         break;
                     case "event":
                         newEvents.Add((int.Parse(f[1]), int.Parse(f[2])));

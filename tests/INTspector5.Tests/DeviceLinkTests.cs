@@ -1,8 +1,15 @@
 using INTspector5.Device;
 using INTspector5MAUI;
+using INTspector5MAUI.Helpers;
 using INTspector5MAUI.Pages;
+using INTspector5MAUI.Pages.PopupPages;
+using INTspector5MAUI.TemplateSelectors;
+using INTspector5MAUI.ViewModels;
+using Mopups.Services;
+using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Interfaces;
+using XamarinDatalayerPCL.Misc;
 using Xunit;
 
 namespace INTspector5.Tests;
@@ -36,7 +43,7 @@ public class DeviceLinkTests
         return (device, file);
     }
 
-    static List<XamarinDatalayerPCL.DAO.DAODisplayValue> Values() =>
+    static List<DAODisplayValue> Values() =>
         App.mDataCentral.GetActiveDAODeviceSimple().dAOPages.SelectMany(p => p.werte).ToList();
 
     [Fact]
@@ -67,5 +74,125 @@ public class DeviceLinkTests
         });
         Assert.Equal(USB.Core.DeviceState.Disconnected, device.State);
         File.Delete(file);
+    }
+
+    // Change parameter in the device's parameter menu: the parameters read from the device, one group shown.
+    static async Task<List<DAODisplayParameter>> ReadParameters(int group)
+    {
+        await StartedApp.OnUi(async () =>
+        {
+            await App.Navigation.PushAsync(new DeviceMenu(EnumPages.ParameterMenu));
+            ((DeviceMenuVM)StartedApp.TopPage.BindingContext).ButtonTappedCommand.Execute(EnumButtonList.ChangeSingleParameter);
+        });
+        await StartedApp.Until(() => StartedApp.TopPage is ParameterData, 20);
+        return await StartedApp.OnUi(() =>
+        {
+            var vm = (ParameterDataVM)StartedApp.TopPage.BindingContext;
+            vm.OpenModuleCommand.Execute(group);
+            return Task.FromResult(vm.ParameterModulePage.Blocks.OfType<ParameterModuleItemBlock>()
+                .SelectMany(b => b.Items).Select(i => i.DisplayParameter).Where(p => p != null).ToList());
+        });
+    }
+
+    static DAODisplayParameter Find(List<DAODisplayParameter> parameters, int id) =>
+        parameters.Single(p => p.dAOParaRegister.GetId() == id);
+
+    [Fact]
+    public async Task Parameters_sent_from_the_parameter_page_are_in_the_device_and_a_refused_one_is_reported()
+    {
+        DependencyService.RegisterSingleton<IMessage>(new Alerts());
+        var (device, file) = await PlugIn();
+
+        // the overview page's live parameter (maintenance interval) is read from the device (command 33)
+        await StartedApp.Until(() => Values().Any(v => v.Uebersetzungs_ID == "p_b_00114" && v.Wert == "8760"));
+
+        var monitoring = await ReadParameters(2);
+
+        await StartedApp.OnUi(() =>
+        {
+            Assert.Equal(190, Find(monitoring, 110).dAOParaRegister.GetWert());
+            Find(monitoring, 110).Value = "100";    // below the device's minimum 150: refused
+            Find(monitoring, 112).Value = "85";
+            ((ParameterDataVM)StartedApp.TopPage.BindingContext).ButtonCommand.Execute("send");
+            return Task.CompletedTask;
+        });
+
+        // the refusal: the transfer page's error popup names the parameter
+        await StartedApp.Until(() => MopupService.Instance.PopupStack.LastOrDefault() is HelpPopup);
+        await StartedApp.OnUi(async () =>
+        {
+            var popup = (HelpPopupVm)MopupService.Instance.PopupStack.Last().BindingContext;
+            Assert.Contains(App.mDataCentral.GetLocalizedString("p_b_00110") + ",  " + App.mDataCentral.GetLocalizedString("p_f_3001"), popup.Text);
+            await MopupService.Instance.PopAsync();
+        });
+        await StartedApp.Until(() => StartedApp.TopPage.BindingContext is ParameterTransferVM transfer && transfer.IsVisibleButton);
+        await Task.Delay(7000);     // the list is read a while: the data layer's repeat timer has run out
+        await StartedApp.OnUi(async () =>
+        {
+            Assert.Equal(new[] { "00110 : Undervoltage limit", "00112 : Temperature warning threshold" },
+                ((ParameterTransferVM)StartedApp.TopPage.BindingContext).ChangedParameters.Select(c => c.ParameterDescription));
+            await App.Navigation.PopToRootAsync();
+        });
+
+        // the closed transfer page left parameter mode: the device's diagnosis telegrams are taken again
+        int received = CentralCommunication.AnzahlTelegramme;
+        await StartedApp.Until(() => CentralCommunication.AnzahlTelegramme > received + 20);
+
+        // read again: the device holds the sent value, not the refused one
+        monitoring = await ReadParameters(2);
+        await StartedApp.OnUi(() =>
+        {
+            Assert.Equal(85, Find(monitoring, 112).dAOParaRegister.GetWert());
+            Assert.Equal(190, Find(monitoring, 110).dAOParaRegister.GetWert());
+            App.USBDeviceDetached();
+            return Task.CompletedTask;
+        });
+        File.Delete(file);
+    }
+
+    sealed class FilePicker : IHostUser
+    {
+        public string Path;
+        public Task<string> AskAsync(string kind, string title, string message, string accept, string cancel, string[] options) => Task.FromResult(Path);
+        public void Open(string kind, string target) { }
+    }
+
+    [Fact]
+    public async Task Open_KPD_gets_the_device_password_answer_then_sends_the_file_values()
+    {
+        DependencyService.RegisterSingleton<IMessage>(new Alerts());
+        var (device, file) = await PlugIn();
+        string kpd = Path.ChangeExtension(file, ".kpd");
+        File.WriteAllText(kpd, "100:8|101:5|");
+        HostUser.Current = new FilePicker { Path = kpd };
+        try
+        {
+            await StartedApp.OnUi(() =>
+            {
+                _ = new FileExternalHelper().OpenKpdMenuPage();
+                return Task.CompletedTask;
+            });
+            await StartedApp.Until(() => StartedApp.TopPage.BindingContext is ParameterTransferVM transfer && transfer.IsVisibleButton, 20);
+            await StartedApp.OnUi(async () =>
+            {
+                Assert.True(App.mDataCentral.cC.PWResponse);
+                Assert.Equal(new[] { "8", "5" }, ((ParameterTransferVM)StartedApp.TopPage.BindingContext).ChangedParameters.Select(c => c.ParameterValue));
+                await App.Navigation.PopToRootAsync();
+            });
+            var switching = await ReadParameters(1);
+            await StartedApp.OnUi(() =>
+            {
+                Assert.Equal(8, Find(switching, 100).dAOParaRegister.GetWert());
+                Assert.Equal(5, Find(switching, 101).dAOParaRegister.GetWert());
+                App.USBDeviceDetached();
+                return Task.CompletedTask;
+            });
+        }
+        finally
+        {
+            HostUser.Current = null;
+            File.Delete(kpd);
+            File.Delete(file);
+        }
     }
 }

@@ -56,6 +56,7 @@ INSERT INTO [TelegrammInfo] VALUES (9, 1001, 1, 5, 9, 80, 0, 225, 0, 't_Ereignis
 INSERT INTO [TelegrammInfo] VALUES (10, 1001, 1, 5, 10, -1, 0, 243, 0, 't_LiveDaten', NULL, NULL, 0);
 INSERT INTO [TelegrammInfo] VALUES (11, 1002, 1, 5, 1, 1001, 0, 1, 0, 's_Motorschutz', NULL, NULL, 0);
 INSERT INTO [TelegrammInfo] VALUES (12, 1002, 1, 5, 2, 13, 2, 288, 13, 't_Betriebsstunden', NULL, NULL, 0);
+INSERT INTO [TelegrammInfo] VALUES (30, 1002, 1, 5, 3, 114, 10, 288, 13, 'p_b_00114', NULL, NULL, 0);   -- Tel_Val 10: Live-Parameter 114, gelesen mit Befehl 33
 
 CREATE TABLE [PDFInfo] ([PDFInfo_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [PDFBlock_ID] INTEGER, [PositionAufSeite] INTEGER, [Tel_ID] INTEGER, [Tel_Val] INTEGER, [Anzeigetyp_ID] INTEGER, [Einheit_ID] INTEGER, [Uebersetzungs_ID] TEXT);
 
@@ -424,6 +425,8 @@ INSERT INTO [Texte] VALUES ('p_b_00112', 'Temperatur Warnschwelle', 'Temperature
 INSERT INTO [Texte] VALUES ('p_b_00113', 'Temperatur Abschaltschwelle', 'Temperature cut-off threshold', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_b_00114', 'Wartungsintervall', 'Maintenance interval', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_b_00115', 'Betriebsstunden seit Wartung', 'Operating hours since maintenance', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_f_3000', 'Das Gerät kennt den Parameter nicht.', 'The device does not know the parameter.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_f_3001', 'Das Gerät lehnt den Wert ab.', 'The device refuses the value.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_f_9001', 'Das Gerät antwortet nicht.', 'The device does not answer.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_g_0001', 'Schaltverhalten', 'Switching behaviour', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_g_0002', 'Überwachung', 'Monitoring', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);

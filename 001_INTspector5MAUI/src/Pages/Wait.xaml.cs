@@ -67,6 +67,7 @@ public partial class Wait : ContentPage
                 if (App.mDataCentral.GetDataComplete(App.mDataCentral.GetActualDevice()))
                 {
                     Stop();
+                    App.mDataCentral.cC.IsWaitActive = false;   // die Live-Parameter der Seiten werden nun gelesen
 
                     // das Gerätemenü ersetzt die Warteseite
                     await App.Navigation.PushAsync(new DeviceMenu());

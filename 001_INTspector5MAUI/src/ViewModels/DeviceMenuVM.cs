@@ -167,6 +167,8 @@ namespace INTspector5MAUI.ViewModels
                         break;
                     case EnumButtonList.ChangeSingleParameter:
                     case EnumButtonList.eParameter:
+                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
+                            await ReadParameterAsync();
                         await App.Navigation.PushAsync(new ParameterData());
                         break;
                     case EnumButtonList.ImportParameterFile:
@@ -181,6 +183,21 @@ namespace INTspector5MAUI.ViewModels
                 }
             }
             catch (Exception ex) { INTError.ErrEintrag(DeviceMenuVM.TAG + ".OnButtonTapped", ex); }
+        }
+
+        /// <summary>
+        /// Liest die Parameter des angeschlossenen Geräts im Parametermodus der Datenschicht, mit Warteanzeige
+        /// </summary>
+        private static async Task ReadParameterAsync()
+        {
+            await PopupHelper.PopUpInfobox(App.mDataCentral.GetLocalizedString("b_Wait"), App.mDataCentral.GetLocalizedString("b_ParameterLesen"));
+            App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WaitAufPara);
+            App.mDataCentral.cC.ParaStart(XamarinDatalayerPCL.Misc.Helpers.PARASTATUS.INIT, EnumFlowControl.WaitAufPara, "");
+            for (int count = 0; count < 300 && App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.WaitAufPara; count++)
+            {
+                await Task.Delay(100);
+            }
+            await Mopups.Services.MopupService.Instance.PopAllAsync(true);
         }
 
         protected override void TappedDatamanagement()

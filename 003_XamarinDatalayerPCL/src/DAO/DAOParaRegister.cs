@@ -12,9 +12,9 @@ namespace XamarinDatalayerPCL.DAO
         readonly string TAG = "XamarinDatalayerPCL.DAO.DAOParaRegister";
 
         /// <summary>
-        /// Beschreibung des Parameters aus ParaDaten
+        /// Beschreibung des Parameters aus ParaDaten; ein neuer Parameter trägt hier seine Nummer (Parameter_ID)
         /// </summary>
-        public DAOPara paraObj { get; set; }
+        public DAOPara paraObj { get; set; } = new DAOPara();
 
         /// <summary>
         /// Gruppe des Parameters (ParaGruppenInfo)
@@ -113,7 +113,7 @@ namespace XamarinDatalayerPCL.DAO
             }
         }
 
-        public int GetId() { return id; }
+        public int GetId() { return paraObj?.Parameter_ID ?? id; }
         public void SetId(int value) { id = value; }
 
         public int GetWert() { return Wert; }

@@ -5,6 +5,10 @@ namespace XamarinDatalayerPCL.Enums
     /// </summary>
     public enum Parameter
     {
-        PARA_NrPEFilenummer = 926
+        PARA_NrPEFilenummer = 926,
+        /// <summary>
+        /// Parameterpasswort; 0 = keins
+        /// </summary>
+        PARA_Passwort = 927
     }
 }

@@ -144,6 +144,7 @@ namespace XamarinDatalayerPCL.Misc
                         {
                             LiveParaAbrageCounter = 0;
                             ListeParaInDatenanzeige.RemoveAt(0);
+                            if (ListeParaInDatenanzeige.Count == 0) return isRunning_LiveParaTimer = false;
                         }
 
                         LiveParaLetzteID = ListeParaInDatenanzeige.ElementAt(0);
@@ -353,7 +354,8 @@ namespace XamarinDatalayerPCL.Misc
                     && GetFlowControl() != EnumFlowControl.KPDSchreiben_ParaSchreiben
                     && GetFlowControl() != EnumFlowControl.KPDSchreiben_WaitAufPara)
                 {
-                    foreach (var parameter in mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(0).dAOParaRegister)
+                    // ohne gelesene Parameter (kpd-Datei) ist keiner nachzuführen
+                    foreach (var parameter in mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(0).dAOParaRegister ?? [])
                     {
                         if (parameter.GetId() == _parameter.GetId())
                         {

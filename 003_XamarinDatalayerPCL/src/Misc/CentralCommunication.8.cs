@@ -365,6 +365,16 @@ namespace XamarinDatalayerPCL.Misc
                         ParaStart(Helpers.PARASTATUS.AUS, EnumFlowControl.WaitAufReset, "");
                         SetFlowControl(EnumFlowControl.WaitAufReset);
                         break;
+                    case Helpers.PARASTATUS.AWAITTHEREADPASSWORT:
+                        if (GetKommando(byteExtra) == (int)Helpers.KOMMANDO.ParaLesen && Helpers.GetValue1(byteExtra, 4) == (int)Parameter.PARA_Passwort)
+                        {
+                            PASSWORT = (int)Helpers.GetValue1(byteExtra, 8);
+                            PWResponse = true;
+                            SendenWiederholung = 0;
+                            ParameterStatus = Helpers.PARASTATUS.AUS;
+                            SetFlowControl(EnumFlowControl.Nothing);
+                        }
+                        break;
                     case Helpers.PARASTATUS.PARA_PW:
                         if (Convert.ToInt32(Helpers.GetValue1(byteExtra, 4)) == this.PASSWORT)
                         {

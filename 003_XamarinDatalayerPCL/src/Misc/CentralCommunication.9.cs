@@ -387,6 +387,11 @@ namespace XamarinDatalayerPCL.Misc
                             s1 = "E3C00000000";
                             s1 = CompleteSendString(s1);
                             DataCentral.comm.sendDataAsync(s1);
+                            StartParaTimer(WIEDERHOLZEIT);
+                            break;
+                        case Helpers.PARASTATUS.AWAITTHEREADPASSWORT:
+                            sendLiveCommand(Helpers.KOMMANDO.ParaLesen, (int)Parameter.PARA_Passwort, 0); // die Antwort beendet READPASSWORT
+                            StartParaTimer(WIEDERHOLZEIT);
                             break;
                         case Helpers.PARASTATUS.PARA_PW:
                             sendeCommando = KENNUNG + string.Format("{0:X2}", 0x2A);
@@ -641,6 +646,18 @@ namespace XamarinDatalayerPCL.Misc
                         {
                             SendenWiederholung = 0;
                             FlowControl = EnumFlowControl.ParaError;
+                        }
+                        break;
+                    case Helpers.PARASTATUS.AWAITTHEREADPASSWORT:
+                        if (++SendenWiederholung < WIEDERHOLANZAHL)
+                        {
+                            ParaStart(Helpers.PARASTATUS.AWAITTHEREADPASSWORT, EnumFlowControl.ParaTimer, "");
+                        }
+                        else
+                        {
+                            SendenWiederholung = 0;
+                            ParameterStatus = Helpers.PARASTATUS.AUS;
+                            FlowControl = EnumFlowControl.READPASSWORTCANCELED;
                         }
                         break;
                     case Helpers.PARASTATUS.AUS:

@@ -85,7 +85,7 @@ namespace XamarinDatalayerPCL.Misc
             PROZESSOR_LOESCHEN,
             DatenAnfordern,
             DATENLADEN = DatenAnfordern,
-            AWAITTHEREADPASSWORT,
+            AWAITTHEREADPASSWORT,   // Parameterpasswort (927) lesen; die Antwort beendet READPASSWORT
             Parametrierung,
             Aktiv_Updater,
             Aktiv_Upadter_Info,
