@@ -213,7 +213,7 @@ namespace INTspector5.Device
                 if (File.GetLastWriteTimeUtc(path) != fileTime)
                     Load();
             }
-            catch (Exception ex) when (ex is IOException || ex is FormatException)
+            catch (Exception ex) when (ex is IOException || ex is FormatException || ex is IndexOutOfRangeException)
             {
             }
         }

@@ -258,7 +258,14 @@ namespace INTspector5.Host
                 return "a device is plugged in already (unplug)";
             if (file.Length > 0 && !File.Exists(file))
                 return "no device file " + file;
-            plugged = new INTspector5.Device.StandInDevice(file.Length > 0 ? file : null);
+            try
+            {
+                plugged = new INTspector5.Device.StandInDevice(file.Length > 0 ? file : null);
+            }
+            catch (Exception ex) when (ex is IOException || ex is FormatException || ex is IndexOutOfRangeException)
+            {
+                return "not a device file: " + ex.Message;
+            }
             return Ui(() =>
             {
                 Observe(INTspector5MAUI.App.USBDeviceAttached(plugged));
