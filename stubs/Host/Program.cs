@@ -27,7 +27,8 @@ namespace INTspector5.Host
                 if (!session.Execute(line))
                     break;
             }
-            // The window is closed: the program ends, whatever threads it still runs.
+            // The window is closed: its page disappears, then the program ends, whatever threads it still runs.
+            session.Close();
             Environment.Exit(0);
         }
     }

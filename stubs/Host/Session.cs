@@ -48,6 +48,9 @@ namespace INTspector5.Host
                 Settle();
             return started;
         }
+
+        // Closes the app's window as the platform does when the user closes it.
+        public void Close() => Ui(() => { foreach (var window in Application.Current?.Windows ?? new List<Window>()) ((IWindow)window).Destroying(); return true; });
         #endregion
 
         #region Commands

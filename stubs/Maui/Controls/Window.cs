@@ -57,6 +57,14 @@ namespace Microsoft.Maui.Controls
             TopPage?.SendAppearing();
         }
 
+        // The platform closes the window: the page shown disappears.
+        void IWindow.Destroying()
+        {
+            if (!activated) return;
+            TopPage?.SendDisappearing();
+            activated = false;
+        }
+
         internal Task PushModalAsync(Page modal)
         {
             if (modal == null) throw new ArgumentNullException(nameof(modal));

@@ -7,6 +7,7 @@ namespace Microsoft.Maui
 
     public interface IWindow
     {
+        void Destroying();
     }
 
     public interface IPlatformApplication
