@@ -388,6 +388,7 @@ namespace INTspector5MAUI.ViewModels
                 });
 
                 // Init with Standard Tabs
+                ShowDatamanagement();
                 SetTabs();
             }
             catch (Exception ex)
@@ -712,6 +713,7 @@ namespace INTspector5MAUI.ViewModels
             finally
             {
                 IsLoading = false;
+                ShowDatamanagement();
             }
         }
         #endregion
@@ -724,13 +726,14 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 List<EnumDatamanagementOpenShow> datamanagementOpenShows = [];
-                List<EnumDatamanagementSaveShow> datamanagementSaveShows =
-                [
-                    EnumDatamanagementSaveShow.DIAGNOSTICREPORT
-                ];
+                List<EnumDatamanagementSaveShow> datamanagementSaveShows = [];
+
+                // den Diagnosebericht baut nichts: speichern zeigt nur die erweiterte Datenverwaltung etwas
+                if (IsExtendedDatamanagement)
+                    datamanagementSaveShows.Add(EnumDatamanagementSaveShow.DIAGNOSTICREPORT);
 
                 // ein Live-Daten-Log öffnen (zusätzliches Diagramm), wo das Modul Live-Daten zeigt
-                if (SelectedTab != null && _moduleVmCache.TryGetValue(SelectedTab.Id, out var modulePage) && modulePage.Blocks.OfType<DiagnosticModuleLiveDataBlock>().Any())
+                if (IsLiveDataModule)
                     datamanagementOpenShows.Add(EnumDatamanagementOpenShow.LOGFILE);
 
                 base.TappedDatamanagement(datamanagementOpenShows, datamanagementSaveShows, _handler);
@@ -740,6 +743,15 @@ namespace INTspector5MAUI.ViewModels
                 INTError.ErrEintrag(TAG + "." + nameof(TappedDatamanagement), ex);
             }
         }
+
+        /// <summary>
+        /// 🖫 nur, wo die Datenverwaltung für den Reiter etwas anbietet
+        /// </summary>
+        private void ShowDatamanagement() => IsEnbTappedDatamanagement = IsLiveDataModule || IsExtendedDatamanagement;
+
+        private bool IsLiveDataModule => SelectedTab != null && _moduleVmCache.TryGetValue(SelectedTab.Id, out var modulePage) && modulePage.Blocks.OfType<DiagnosticModuleLiveDataBlock>().Any();
+
+        private static bool IsExtendedDatamanagement => Preferences.Get(App.keyIsExtendedDatamanagement, App.IsExtendedDatamanagementActiveDefault);
 
 
         /// <summary>
