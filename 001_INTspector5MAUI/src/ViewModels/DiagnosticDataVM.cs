@@ -726,11 +726,10 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 List<EnumDatamanagementOpenShow> datamanagementOpenShows = [];
-                List<EnumDatamanagementSaveShow> datamanagementSaveShows = [];
-
-                // den Diagnosebericht baut nichts: speichern zeigt nur die erweiterte Datenverwaltung etwas
-                if (IsExtendedDatamanagement)
-                    datamanagementSaveShows.Add(EnumDatamanagementSaveShow.DIAGNOSTICREPORT);
+                List<EnumDatamanagementSaveShow> datamanagementSaveShows =
+                [
+                    EnumDatamanagementSaveShow.DIAGNOSTICREPORT
+                ];
 
                 // ein Live-Daten-Log öffnen (zusätzliches Diagramm), wo das Modul Live-Daten zeigt
                 if (IsLiveDataModule)
@@ -745,7 +744,8 @@ namespace INTspector5MAUI.ViewModels
         }
 
         /// <summary>
-        /// 🖫 nur, wo die Datenverwaltung für den Reiter etwas anbietet
+        /// 🖫 nur, wo die Datenverwaltung für den Reiter etwas zeigt: ein Live-Daten-Log zum Öffnen oder die erweiterte Datenverwaltung
+        /// (den Diagnosebericht baut nichts)
         /// </summary>
         private void ShowDatamanagement() => IsEnbTappedDatamanagement = IsLiveDataModule || IsExtendedDatamanagement;
 
