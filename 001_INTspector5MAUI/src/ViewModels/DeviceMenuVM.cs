@@ -82,6 +82,9 @@ namespace INTspector5MAUI.ViewModels
                 {
                     foreach (EnumButtonList button in buttons)
                     {
+                        // Diagnosedaten zeigen die Seiten aus den Telegrammen des Geräts; ein Gerätetyp aus der Geräteauswahl hat keine
+                        if (button == EnumButtonList.DiagnosticData && device.dAOPages == null)
+                            continue;
                         string textKey = GetTextKey(button);
                         if (textKey != null)
                         {
