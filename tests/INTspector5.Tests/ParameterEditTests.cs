@@ -57,7 +57,7 @@ public class ParameterEditTests
     }
 
     // Answers the file picker with one path
-    sealed class PicksFile(string path) : IHostUser
+    internal sealed class PicksFile(string path) : IHostUser
     {
         public Task<string> AskAsync(string kind, string title, string message, string accept, string cancel, string[] options) =>
             Task.FromResult(kind == "pickfile" ? path : cancel);

@@ -751,7 +751,7 @@ namespace INTspector5MAUI.Helpers
                         fs.CopyTo(stream);
                         stream.Position = 0;
 
-                        if (stream != null)
+                        if (stream != null && await App.Comm.SetGatewayAsync(true))
                         {
                             if (App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions.Protokollerweiterungen != null)
                                 if (App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions.Protokollerweiterungen.Contains(EnumProtocolExtensions.ReadLivePara) || App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions.Protokollerweiterungen.Contains(EnumProtocolExtensions.ModbusReadLivePara))

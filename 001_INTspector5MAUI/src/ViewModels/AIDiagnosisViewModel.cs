@@ -359,6 +359,12 @@ namespace INTspector5MAUI.ViewModels
         {
             try
             {
+                // ohne Verbindung zum Gerät (Demogerät) kommen die Parameter aus der Datenbank
+                if (!await App.Comm.SetGatewayAsync(true))
+                {
+                    FileExternalHelper.LoadDemoParameter();
+                    return await LoadParameterAsync(true);
+                }
                 //if user wants to read parameter from device
                 if (App.mDataCentral.GetIsParameterisable(App.mDataCentral.GetActualDevice()) && App.mDataCentral.GetNumberDevices() == 1)
                 {
