@@ -123,9 +123,9 @@ namespace INTspector5.Device
                         break;
                     case 0x32: // write
                     case 0x36: // write with limits
-                        if (parameter == null || !parameter.Writable)
+                        if (parameter == null)
                             answer = Error(kennung, Unknown, value1);
-                        else if (value2 < parameter.Min || value2 > parameter.Max)
+                        else if (!parameter.Writable || value2 < parameter.Min || value2 > parameter.Max)
                             answer = Error(kennung, Refused, value1);
                         else
                         {
