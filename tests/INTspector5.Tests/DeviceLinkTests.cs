@@ -18,7 +18,7 @@ namespace INTspector5.Tests;
 [Collection("App")]
 public class DeviceLinkTests
 {
-    sealed class Alerts : IMessage
+    internal sealed class Alerts : IMessage
     {
         public readonly List<string> Shown = new();
         public void ShortAlert(string message) => Shown.Add(message);

@@ -184,12 +184,16 @@ namespace INTspector5MAUI.ViewModels
                         await helper.OpenKpdMenuPage();
                         break;
                     case EnumButtonList.ExportParameterFile:
+                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
+                            await ReadParameterAsync();
                         await App.Navigation.PushAsync(new DatamanagementFile(new List<EnumDatamanagementSaveShow> { EnumDatamanagementSaveShow.kpd }));
                         break;
                     case EnumButtonList.AIDiagnosis:
                         await App.Navigation.PushAsync(new AIDiagnosisPage());
                         break;
                     case EnumButtonList.WriteKPFFile:
+                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
+                            await ReadParameterAsync();
                         await this.WriteKpf();
                         break;
                     case EnumButtonList.ReadKPFFile:
