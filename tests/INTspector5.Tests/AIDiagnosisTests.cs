@@ -17,9 +17,7 @@ public class AIDiagnosisTests
     {
         await using var server = await ChatServer.Server.StartAsync(0);
         await StartedApp.OpenDemoDevice();
-        string log = Path.Combine(FileSystem.AppDataDirectory, "_system", "Diagnose.log");
-        string Logged() => File.Exists(log) ? File.ReadAllText(log) : "";
-        string before = Logged();
+        long logged = DiagnoseLog.Length;
         Preferences.Set(App.keyAIServerAddress, server.Urls.Single());
         try
         {
@@ -45,7 +43,7 @@ public class AIDiagnosisTests
             var answer = Assert.Single(vm.ChatMessages);
             Assert.False(answer.IsUser);
             Assert.Equal("gpt-5.5 on device 22 A 481 P001: you wrote \"Hilf mir bei der Fehlersuche!\"; 0 image(s) in this request, 1 user message(s).", answer.Content);
-            Assert.Equal(before, Logged());
+            Assert.Equal("", DiagnoseLog.Since(logged));
         }
         finally
         {

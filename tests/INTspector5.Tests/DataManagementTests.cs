@@ -29,9 +29,6 @@ public class DataManagementTests
         }
     }
 
-    static string DiagnoseLog => Path.Combine(Environment.GetEnvironmentVariable("INTSPECTOR5_HOME"), "_system", "Diagnose.log");
-
-    static long LogLength => File.Exists(DiagnoseLog) ? new FileInfo(DiagnoseLog).Length : 0;
 
     // The demo device with its parameters read, as the parameter page reads them; the user answers through user.
     static async Task<DAODeviceSimpleNew> DemoDevice(User user)
@@ -64,7 +61,7 @@ public class DataManagementTests
     {
         var user = new User();
         var device = await DemoDevice(user);
-        long log = LogLength;
+        long logged = DiagnoseLog.Length;
 
         var menu = await StartedApp.OnUi(async () =>
         {
@@ -96,7 +93,7 @@ public class DataManagementTests
         var read = App.mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(0).dAOParaRegister;
         Assert.Equal(written, read.Select(r => (r.GetId(), r.GetNeuerWert(), r.GetMin(), r.GetMax(), r.GetBenutzerLevel())));
         Assert.Equal(195, read.Single(r => r.GetId() == 110).GetWert());
-        Assert.Equal(log, LogLength);
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 
     [Fact]
@@ -104,7 +101,7 @@ public class DataManagementTests
     {
         var user = new User { Choice = "Open" };
         await DemoDevice(user);
-        long log = LogLength;
+        long logged = DiagnoseLog.Length;
         user.File = Path.Combine(Environment.GetEnvironmentVariable("INTSPECTOR5_HOME"), "values.kpd");
         File.WriteAllText(user.File, "12/11/2026 10:00:00\n\n\n\n\n110:170|");
 
@@ -124,6 +121,6 @@ public class DataManagementTests
 
         await StartedApp.Until(() => StartedApp.TopPage == page);
         Assert.Equal(170, App.mDataCentral.GetActiveDAODeviceSimple().dAOParaRegister.Single(r => r.GetId() == 110).GetNeuerWert());
-        Assert.Equal(log, LogLength);
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 }

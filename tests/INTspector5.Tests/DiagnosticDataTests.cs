@@ -10,17 +10,13 @@ namespace INTspector5.Tests;
 [Collection("App")]
 public class DiagnosticDataTests
 {
-    static string DiagnoseLog => Path.Combine(FileSystem.AppDataDirectory, "_system", "Diagnose.log");
-
-    static long LogLength => File.Exists(DiagnoseLog) ? new FileInfo(DiagnoseLog).Length : 0;
-
     // The demo device chosen as a user does, then its diagnostic data page with its module "Motor protection" (page 1001) open;
     // and the length of Diagnose.log before the page was opened.
     static async Task<(DiagnosticDataVM, long)> OpenModulePage()
     {
         await StartedApp.OpenDemoDevice();
 
-        long logBefore = LogLength;
+        long logBefore = DiagnoseLog.Length;
         var vm = await StartedApp.OnUi(async () =>
         {
             var page = new DiagnosticData();
@@ -66,7 +62,7 @@ public class DiagnosticDataTests
 
             await App.Navigation.PopToRootAsync();
         });
-        Assert.Equal(logBefore, LogLength);
+        Assert.Equal("", DiagnoseLog.Since(logBefore));
     }
 
     [Fact]
@@ -97,6 +93,6 @@ public class DiagnosticDataTests
         Assert.All(File.ReadLines(csv).Skip(1), line => Assert.EndsWith(";230;65;1;", line));
 
         await StartedApp.OnUi(() => App.Navigation.PopToRootAsync());
-        Assert.Equal(logBefore, LogLength);
+        Assert.Equal("", DiagnoseLog.Since(logBefore));
     }
 }

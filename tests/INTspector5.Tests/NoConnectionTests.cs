@@ -15,9 +15,7 @@ public class NoConnectionTests
     {
         await StartedApp.OpenDemoDevice();
         App.mDataCentral.SetIConn(null);    // no adapter
-        string log = Path.Combine(FileSystem.AppDataDirectory, "_system", "Diagnose.log");
-        string Logged() => File.Exists(log) ? File.ReadAllText(log) : "";
-        string before = Logged();
+        long logged = DiagnoseLog.Length;
         string kpd = Path.Combine(Path.GetTempPath(), "intspector5-noconnection.kpd");
         File.WriteAllText(kpd, "12/11/2026 10:00:00\n\n\n\n\n100:8|\n");
         HostUser.Current = new ParameterEditTests.PicksFile(kpd);
@@ -42,7 +40,7 @@ public class NoConnectionTests
             });
             await StartedApp.Until(() => !vm.ParameterButtonVisible);
             Assert.Contains("Undervoltage limit: 190 V", vm.CurrentParameterUser.Single().Parameter);
-            Assert.Equal(before, Logged());
+            Assert.Equal("", DiagnoseLog.Since(logged));
         }
         finally
         {

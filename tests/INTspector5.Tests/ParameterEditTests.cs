@@ -50,12 +50,6 @@ public class ParameterEditTests
         vm.ParameterModulePage.Blocks.OfType<ParameterModuleItemBlock>().SelectMany(b => b.Items)
             .OfType<ParameterModuleItemValueSealed>().Single(i => i.CmdParameter.Id == id);
 
-    static string DiagnoseLog()
-    {
-        string path = Path.Combine(Environment.GetEnvironmentVariable("INTSPECTOR5_HOME"), "_system", "Diagnose.log");
-        return File.Exists(path) ? File.ReadAllText(path) : "";
-    }
-
     // Answers the file picker with one path
     internal sealed class PicksFile(string path) : IHostUser
     {
@@ -132,7 +126,7 @@ public class ParameterEditTests
     public async Task The_lock_check_box_sets_the_registers_own_maximum_and_minimum()
     {
         var vm = await OpenDemoParameterPage();
-        string log = DiagnoseLog();
+        long logged = DiagnoseLog.Length;
         await StartedApp.OnUi(async () =>
         {
             vm.OpenModuleCommand.Execute(Monitoring);
@@ -147,6 +141,6 @@ public class ParameterEditTests
             Assert.Equal("150", entry.Text);
             await App.Navigation.PopToRootAsync();
         });
-        Assert.Equal(log, DiagnoseLog());
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 }

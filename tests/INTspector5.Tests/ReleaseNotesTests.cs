@@ -14,8 +14,7 @@ public class ReleaseNotesTests
     public async Task The_menu_opens_the_release_notes_of_the_database_in_their_groups_and_OK_closes_them()
     {
         await StartedApp.Get();
-        string log = Path.Combine(Environment.GetEnvironmentVariable("INTSPECTOR5_HOME"), "_system", "Diagnose.log");
-        long logLength = File.Exists(log) ? new FileInfo(log).Length : 0;
+        long logged = DiagnoseLog.Length;
 
         await StartedApp.OnUi(async () =>
         {
@@ -39,6 +38,6 @@ public class ReleaseNotesTests
         });
         await StartedApp.Until(() => MopupService.Instance.PopupStack.Count == 0);
 
-        Assert.Equal(logLength, File.Exists(log) ? new FileInfo(log).Length : 0);
+        Assert.Equal("", DiagnoseLog.Since(logged));
     }
 }

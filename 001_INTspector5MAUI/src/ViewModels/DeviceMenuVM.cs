@@ -178,8 +178,7 @@ namespace INTspector5MAUI.ViewModels
                         await App.Navigation.PushAsync(new DeviceMenu(EnumPages.ParameterMenu));
                         break;
                     case EnumButtonList.ChangeSingleParameter:
-                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
-                            await ReadParameterAsync();
+                        await ReadParameterAsync();
                         await App.Navigation.PushAsync(new ParameterData());
                         break;
                     case EnumButtonList.ImportParameterFile:
@@ -187,16 +186,14 @@ namespace INTspector5MAUI.ViewModels
                         await helper.OpenKpdMenuPage();
                         break;
                     case EnumButtonList.ExportParameterFile:
-                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
-                            await ReadParameterAsync();
+                        await ReadParameterAsync();
                         await App.Navigation.PushAsync(new DatamanagementFile(new List<EnumDatamanagementSaveShow> { EnumDatamanagementSaveShow.kpd }));
                         break;
                     case EnumButtonList.AIDiagnosis:
                         await App.Navigation.PushAsync(new AIDiagnosisPage());
                         break;
                     case EnumButtonList.WriteKPFFile:
-                        if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
-                            await ReadParameterAsync();
+                        await ReadParameterAsync();
                         await this.WriteKpf();
                         break;
                     case EnumButtonList.ReadKPFFile:
@@ -228,10 +225,12 @@ namespace INTspector5MAUI.ViewModels
         }
 
         /// <summary>
-        /// Liest die Parameter des angeschlossenen Geräts im Parametermodus der Datenschicht, mit Warteanzeige
+        /// Liest die Parameter des angeschlossenen (USB-)Geräts im Parametermodus der Datenschicht, mit Warteanzeige
         /// </summary>
         private static async Task ReadParameterAsync()
         {
+            if (App.mDataCentral.GetConnectTyp() != EnumConnectTyp.USB)
+                return;
             await PopupHelper.PopUpInfobox(App.mDataCentral.GetLocalizedString("b_Wait"), App.mDataCentral.GetLocalizedString("b_ParameterLesen"));
             App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WaitAufPara);
             App.mDataCentral.cC.ParaStart(XamarinDatalayerPCL.Misc.Helpers.PARASTATUS.INIT, EnumFlowControl.WaitAufPara, "");
