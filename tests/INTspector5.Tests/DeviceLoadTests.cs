@@ -42,5 +42,19 @@ namespace INTspector5.Tests
                 new[] { device.kunde, device.standort, device.anlage, device.Bezeichnung });
             Assert.Equal("", DiagnoseLog.Since(logged));
         }
+
+        [Fact]
+        public void SerialNumberHeader_OfADeviceLoaded_ShowsItsStoredDescriptionOrItsSerialNumber()
+        {
+            long logged = DiagnoseLog.Length;
+            DataCentral dc = DataLayerTests.LoadDemoDevice();
+
+            dc.SetDescription("", dc.GetActualDevice());
+            Assert.Equal("Serial number: 1234567", DataLayerTests.LoadDemoDevice().GetActiveDAODeviceSimple().SerialNumberHeader);
+
+            dc.SetDescription("Verdichter rechts", dc.GetActualDevice());
+            Assert.Equal("Verdichter rechts", DataLayerTests.LoadDemoDevice().GetActiveDAODeviceSimple().SerialNumberHeader);
+            Assert.Equal("", DiagnoseLog.Since(logged));
+        }
     }
 }

@@ -17,6 +17,12 @@ public class DiagnosticDataTests
         await StartedApp.OpenDemoDevice();
 
         long logBefore = DiagnoseLog.Length;
+        return (await OpenModule(), logBefore);
+    }
+
+    // The diagnostic data page of the device shown, with its module "Motor protection" (page 1001) open.
+    static async Task<DiagnosticDataVM> OpenModule()
+    {
         var vm = await StartedApp.OnUi(async () =>
         {
             var page = new DiagnosticData();
@@ -26,8 +32,10 @@ public class DiagnosticDataTests
             return model;
         });
         await StartedApp.Until(() => vm.DiagnosticModulePage != null && vm.SelectedTab.Id == 1001);
-        return (vm, logBefore);
+        return vm;
     }
+
+    static DiagnosticLiveDataItem LiveItem(DiagnosticDataVM vm) => vm.DiagnosticModulePage.Blocks.SelectMany(b => b.Items).OfType<DiagnosticLiveDataItem>().Single();
 
     [Fact]
     public async Task The_module_page_shows_the_values_statuses_and_event_memory_the_data_layer_computes()
@@ -66,7 +74,7 @@ public class DiagnosticDataTests
     }
 
     [Fact]
-    public async Task After_Stop_the_live_data_file_holds_every_recorded_line()
+    public async Task A_recording_left_and_stopped_on_the_reopened_page_leaves_every_recorded_line_in_its_file()
     {
         var (vm, logBefore) = await OpenModulePage();
         var live = await StartedApp.OnUi(async () =>
@@ -74,17 +82,26 @@ public class DiagnosticDataTests
             // a page pushed over the diagnostic page and popped again leaves the chart fed
             await App.Navigation.PushAsync(new ContentPage());
             await App.Navigation.PopAsync();
-            var item = vm.DiagnosticModulePage.Blocks.SelectMany(b => b.Items).OfType<DiagnosticLiveDataItem>().Single();
+            var item = LiveItem(vm);
             vm.StartLiveLog.Execute(item);
             return item;
         });
 
         // one point a second on the chart and one line a second in the file; fewer than a block of 16 lines
         await StartedApp.Until(() => live.LegendItems[0].Values.Count >= 3);
+
+        // the page left and opened again: its block shows the device's recording, which goes on
+        await StartedApp.OnUi(() => App.Navigation.PopAsync());
+        var reopened = await OpenModule();
+        var reopenedLive = LiveItem(reopened);
+        Assert.Equal(("Stop live diagnosis", false), (reopenedLive.StartButtonText, reopenedLive.SliderEnabled));
+        await StartedApp.Until(() => reopenedLive.LegendItems[0].Values.Count >= 5);
+
+        // stopped there
         int points = await StartedApp.OnUi(() =>
         {
-            vm.StartLiveLog.Execute(live);
-            return Task.FromResult(live.LegendItems[0].Values.Count);
+            reopened.StartLiveLog.Execute(reopenedLive);
+            return Task.FromResult(reopenedLive.LegendItems[0].Values.Count);
         });
 
         string csv = Directory.GetFiles(FileSystem.AppDataDirectory, "LOG_*.csv", SearchOption.AllDirectories).Single();

@@ -660,6 +660,14 @@ namespace INTspector5MAUI.TemplateSelectors
                 SliderValue = 1;
 
                 StartButtonText = App.mDataCentral.GetLocalizedString("b_LiveDiagnoseStartButton");
+
+                // zeichnet das Gerät schon auf (Seite verlassen und wieder geöffnet), zeigt der Block die laufende Aufzeichnung
+                if (App.mDataCentral.GetActiveDAODeviceSimple().IsLiveDataActive)
+                {
+                    StartButtonText = App.mDataCentral.GetLocalizedString("b_LiveDiagnoseStopButton");
+                    SliderEnabled = false;
+                    IsVisibleClean = true;
+                }
                 SliderText = $"{SliderValue} {App.mDataCentral.GetLocalizedString("b_Zeitbasis")}";
                 _yAxisPrimary = "";
                 _yAxisSecondary = "";

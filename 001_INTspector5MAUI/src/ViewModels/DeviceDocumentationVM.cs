@@ -515,7 +515,9 @@ namespace INTspector5MAUI.ViewModels
                     else
                     {
                         sb.Append("{").Append(n.ToString()).Append("} ")
-                          .Append(App.mDataCentral.GetLocalizedString("b_ErrorNumberNotAvailable"));
+                          .Append(App.mDataCentral.GetLocalizedString("b_ErrorNumberNotAvailable"))
+                          .Append(Environment.NewLine)
+                          .Append(Environment.NewLine);
                     }
                 }
 

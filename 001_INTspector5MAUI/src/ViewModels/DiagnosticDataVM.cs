@@ -40,7 +40,12 @@ namespace INTspector5MAUI.ViewModels
         private IDispatcherTimer LiveDataTimer;
         private PickedFileHandler _handler;
 
-        private string ActiveLogFile = "";
+        // die Aufzeichnung gehört dem Gerät: ihr Log bleibt beim Gerät, auch wenn die Seite verlassen und wieder geöffnet wird
+        private string ActiveLogFile
+        {
+            get => App.mDataCentral.GetActiveDAODeviceSimple().ActiveLogFile;
+            set => App.mDataCentral.GetActiveDAODeviceSimple().ActiveLogFile = value;
+        }
         private string LogPfad = "";
 
         /// <summary>
@@ -730,6 +735,10 @@ namespace INTspector5MAUI.ViewModels
                 [
                     EnumDatamanagementSaveShow.DIAGNOSTICREPORT
                 ];
+
+                // speichern nur, wo die Speicherseite etwas zeigt: die erweiterte Datenverwaltung (den Diagnosebericht baut nichts)
+                if (!IsExtendedDatamanagement)
+                    datamanagementSaveShows.Clear();
 
                 // ein Live-Daten-Log öffnen (zusätzliches Diagramm), wo das Modul Live-Daten zeigt
                 if (IsLiveDataModule)

@@ -37,5 +37,6 @@ namespace XamarinDatalayerPCL.DAO
         public ObservableCollection<DAOPage> dAOPages { get; set; }
         public DAOParaRegister[] dAOParaRegister { get; set; }
         public DiagrammData liveData { get; set; }
+        public string ActiveLogFile { get; set; } = "";
     }
 }

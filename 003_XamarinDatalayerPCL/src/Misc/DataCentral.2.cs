@@ -228,6 +228,9 @@ namespace XamarinDatalayerPCL.Misc
                     DeviceSimple.dAODevice.anlage = gespeichert.anlage;
                     DeviceSimple.dAODevice.Bezeichnung = gespeichert.Bezeichnung;
                 }
+                // ohne Seriennummer (long.MaxValue, die Geräteauswahl) bleibt die Zeile leer
+                long SerialNr = GetSerialNumber(DeviceIndex);
+                SetSerialNumberHeader(SerialNr.ToString(), DeviceIndex, SerialNr != long.MaxValue ? EnumSerialNumber.Regular : EnumSerialNumber.NonVisible);
             }
             catch(Exception ex)
             {
