@@ -51,4 +51,26 @@ public class AIDiagnosisTests
             await StartedApp.OnUi(() => App.Navigation.PopToRootAsync());
         }
     }
+
+    [Fact]
+    public async Task Read_parameters_names_the_value_text_of_an_enumeration_parameter()
+    {
+        await StartedApp.OpenDemoDevice();
+        App.mDataCentral.SetIConn(null);    // no adapter
+        long logged = DiagnoseLog.Length;
+        var vm = await StartedApp.OnUi(async () =>
+        {
+            await App.Navigation.PushAsync(new AIDiagnosisPage());
+            var ai = (AIDiagnosisViewModel)StartedApp.TopPage.BindingContext;
+            ai.ParameterCommand.Execute(null);
+            return ai;
+        });
+        await StartedApp.Until(() => !vm.ParameterButtonVisible);
+
+        // as the parameter page's picker shows it, in the box and in what is sent to the AI
+        Assert.Contains("    Operating mode: Automatic mode", vm.CurrentParameterUser.Single().Parameter);
+        Assert.Contains("- Operating mode: Automatic mode", vm.CurrentParameterAI.Single().Parameter);
+        Assert.Equal("", DiagnoseLog.Since(logged));
+        await StartedApp.OnUi(() => App.Navigation.PopToRootAsync());
+    }
 }

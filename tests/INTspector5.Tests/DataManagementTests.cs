@@ -123,4 +123,37 @@ public class DataManagementTests
         Assert.Equal(170, App.mDataCentral.GetActiveDAODeviceSimple().dAOParaRegister.Single(r => r.GetId() == 110).GetNeuerWert());
         Assert.Equal("", DiagnoseLog.Since(logged));
     }
+
+    [Fact]
+    public async Task A_kpf_opened_from_the_menus_data_management_with_no_device_shows_its_values_in_their_groups()
+    {
+        var user = new User();
+        var device = await DemoDevice(user);
+        long logged = DiagnoseLog.Length;
+        device.dAOParaRegister.Single(r => r.GetId() == 112).SetNeuerWert(85);
+        user.File = Path.Combine(Environment.GetEnvironmentVariable("INTSPECTOR5_HOME"), "nodevice.kpf");
+        File.WriteAllText(user.File, new FileExternalHelper().AddKPFContent());
+
+        await StartedApp.OnUi(async () =>
+        {
+            await App.Navigation.PopToRootAsync();
+            App.mDataCentral.Init();    // no device loaded
+            FlyoutMenuPage.viewModel.MenuTappedCommand.Execute(nameof(EnumPages.Datamanagement));
+        });
+        await StartedApp.Until(() => StartedApp.TopPage is DatamanagementFile);
+        await StartedApp.OnUi(() =>
+        {
+            ((DatamanagementFileVM)StartedApp.TopPage.BindingContext).ButtonTappedCommand.Execute(EnumButtonList.OpenKpf);
+            return Task.CompletedTask;
+        });
+        await StartedApp.Until(() => StartedApp.TopPage is ParameterData);
+
+        var page = (ParameterDataVM)StartedApp.TopPage.BindingContext;
+        Assert.Equal(["Overview", "Switching behaviour", "Monitoring"], page.Tabs.Select(t => t.Title));
+        await StartedApp.OnUi(() => { page.SelectTabCommand.Execute(page.Tabs.Last()); return Task.CompletedTask; });
+        var shown = page.ParameterModulePage.Blocks.OfType<ParameterModuleItemBlock>().SelectMany(b => b.Items)
+            .Single(i => i.Title == "Temperature warning threshold");
+        Assert.Equal(85, shown.DisplayParameter.dAOParaRegister.GetNeuerWert());
+        Assert.Equal("", DiagnoseLog.Since(logged));
+    }
 }

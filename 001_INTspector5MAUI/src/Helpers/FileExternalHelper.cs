@@ -1064,7 +1064,8 @@ namespace INTspector5MAUI.Helpers
                             string content = await new StreamReader(stream).ReadToEndAsync();
 
                             int deviceIndex = 0;
-                            if (App.mDataCentral.GetNumberDevices() == 0)
+                            bool neuesGeraet = App.mDataCentral.GetNumberDevices() == 0;
+                            if (neuesGeraet)
                             {
                                 deviceIndex = App.mDataCentral.AddNewDeviceSimpleWithID(1);
                                 App.mDataCentral.SetAktuellesGeraet(deviceIndex);
@@ -1105,6 +1106,12 @@ namespace INTspector5MAUI.Helpers
                                     App.mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(deviceIndex).dAOParaRegister[j - 9] = para;
                                 }
                                 j++;
+                            }
+                            if (neuesGeraet)
+                            {
+                                // das neue Gerät wird aus der Artikelnummer der Datei aufgebaut wie ein Gerätetyp der Geräteauswahl
+                                App.mDataCentral.SetConnectTyp(EnumConnectTyp.TYPE_1_USB);
+                                App.mDataCentral.SetDAODeviceSimpleDeviceSelection(deviceIndex);
                             }
                             ret = result.FullPath;
                         }

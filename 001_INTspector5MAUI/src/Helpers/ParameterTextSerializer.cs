@@ -65,7 +65,9 @@ namespace INTspector5MAUI.Helpers
                     }
 
                     var name = App.mDataCentral.GetLocalizedString(GetTranslationId(device, itm));
-                    var value = converter.Convert(new DAODisplayParameter { dAOParaRegister = itm, WhichValue = 3 }, typeof(string), null, null) as string ?? "";
+                    var display = new DAODisplayParameter { dAOParaRegister = itm, WhichValue = 3 };
+                    new ViewModels.ParameterViewVm(itm.paraObj.Gruppe_ID, [display], null);     // setzt den Text, den die Auswahlliste der Parameteransicht für den Wert zeigt
+                    var value = !string.IsNullOrEmpty(display.PickerSelectedItem) ? display.PickerSelectedItem : converter.Convert(display, typeof(string), null, null) as string ?? "";
                     var unit = App.mDataCentral.IdUnitToUnitText(itm.paraObj.Einheit_ID, App.mDataCentral.GetActualDevice());
                     var text = string.IsNullOrWhiteSpace(unit) || value.EndsWith(unit) ? value : value + " " + unit;
 

@@ -56,10 +56,14 @@ namespace INTspector5MAUI.Pages
         {
             try
             {
-                App.mDataCentral.cC.ResetLiveParaRefreshCounter();
-                App.mDataCentral.cC.UpdateLiveParameter(App.mDataCentral.GetActualDevice());
-                App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WITHOUT);
-                App.mDataCentral.cC.ParaStart(XamarinDatalayerPCL.Misc.Helpers.PARASTATUS.DATENLADEN, EnumFlowControl.WITHOUT, "");
+                // Live-Parameter und Parameter werden nur über eine Verbindung zum Gerät wieder gelesen
+                if (DataCentral.comm != null)
+                {
+                    App.mDataCentral.cC.ResetLiveParaRefreshCounter();
+                    App.mDataCentral.cC.UpdateLiveParameter(App.mDataCentral.GetActualDevice());
+                    App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WITHOUT);
+                    App.mDataCentral.cC.ParaStart(XamarinDatalayerPCL.Misc.Helpers.PARASTATUS.DATENLADEN, EnumFlowControl.WITHOUT, "");
+                }
 
                 if (Preferences.Get("AccessLevel", App.AccessLevelDefault) == 0)
                 {
