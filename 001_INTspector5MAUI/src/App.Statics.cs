@@ -91,7 +91,7 @@ public partial class App : Application
     }
 
     /// <summary>
-    /// Von der Plattform gerufen, wenn der USB-Adapter abgezogen wird: die Verbindung wird getrennt
+    /// Von der Plattform gerufen, wenn der USB-Adapter abgezogen wird: die Verbindung wird getrennt, kein Adapter ist mehr da
     /// </summary>
     public static void USBDeviceDetached()
     {
@@ -99,6 +99,7 @@ public partial class App : Application
         {
             USBDeviceAdapter.Disconnect();
             DependencyService.Get<IMessage>().ShortAlert(USBDeviceAdapter.Name + " disconnected");
+            USBDeviceAdapter = null;
         }
         catch (Exception ex)
         {

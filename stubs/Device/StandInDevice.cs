@@ -67,6 +67,7 @@ namespace INTspector5.Device
             lock (gate)
             {
                 State = DeviceState.Connected;
+                parameterMode = false;      // connected again, as after the station switched it on: diagnosis mode
                 timer ??= new Timer(_ => SendNextRegister(), null, 0, 100);
             }
             return Task.CompletedTask;

@@ -91,6 +91,12 @@ INSERT INTO [FehlerFreierWert] VALUES (1, 0, 7, 2.0, 1.0, 4, 't_Netzspannung');
 CREATE TABLE [ErwFSpeicherInfo] ([ErwFSpeicherInfo_ID] INTEGER PRIMARY KEY, [DP_ID] INTEGER, [Visu_ID] INTEGER, [PositionInListe] INTEGER, [Anzeigetyp_ID] INTEGER, [Einheit_ID] INTEGER, [Parameter_ID] TEXT, [Uebersetzungs_ID] TEXT);
 
 CREATE TABLE [ParaDaten] ([Parameter_ID] INTEGER PRIMARY KEY, [Gruppe_ID] INTEGER, [Sort] INTEGER, [Datentypen_ID] INTEGER, [Einheit_ID] INTEGER, [Multiplikator] REAL, [Divisor] REAL, [Formatierung] TEXT, [VisuIDs] TEXT, [Regel_IDs] TEXT);
+-- Gerätedaten, die der Updater liest (Gruppe 0: ohne Gruppeninfo, daher auf keiner Parameterseite)
+INSERT INTO [ParaDaten] VALUES (1, 0, 1, 46, 0, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (2, 0, 2, 46, 0, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (7, 0, 3, 46, 0, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (500, 0, 4, 46, 0, 1.0, 1.0, '%5d', '5', NULL);
+INSERT INTO [ParaDaten] VALUES (504, 0, 5, 46, 0, 1.0, 1.0, '%5d', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (100, 1, 1, 46, 2, 1.0, 1.0, '%5d', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (101, 1, 2, 46, 1, 1.0, 1.0, '%5d', '5', NULL);
 INSERT INTO [ParaDaten] VALUES (102, 1, 3, 46, 2, 1.0, 1.0, '%5d', '5', NULL);
@@ -437,6 +443,11 @@ INSERT INTO [Texte] VALUES ('f_NiveauNiedrig', 'Niveau niedrig', 'Level low', NU
 INSERT INTO [Texte] VALUES ('fra_we_Sekunde', 'Sekunde', 'Second', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('i_Kein RENTADEX Gateway gefunden', 'Kein RENTADEX-Gateway gefunden', 'No RENTADEX gateway found', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('legende_diagramm2', 'Zeit', 'Time', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_b_00001', 'Seriennummer (Low)', 'Serial number (low)', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_b_00002', 'Seriennummer (High)', 'Serial number (high)', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_b_00007', 'Softwareversion', 'Software version', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_b_00500', 'Fertigungsstatus', 'Production status', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_b_00504', 'PE-Nummer', 'PE number', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_b_00100', 'Einschaltverzögerung', 'Switch-on delay', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_b_00101', 'Wiedereinschaltsperre', 'Restart lockout', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_b_00102', 'Nachlaufzeit', 'Run-on time', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
@@ -452,6 +463,7 @@ INSERT INTO [Texte] VALUES ('p_b_00115', 'Betriebsstunden seit Wartung', 'Operat
 INSERT INTO [Texte] VALUES ('p_f_3000', 'Das Gerät kennt den Parameter nicht.', 'The device does not know the parameter.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_f_3001', 'Das Gerät lehnt den Wert ab.', 'The device refuses the value.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_f_9001', 'Das Gerät antwortet nicht.', 'The device does not answer.', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
+INSERT INTO [Texte] VALUES ('p_g_0000', 'Gerätedaten', 'Device data', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_g_0001', 'Schaltverhalten', 'Switching behaviour', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_g_0002', 'Überwachung', 'Monitoring', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO [Texte] VALUES ('p_h_00100', 'Einschaltverzögerung, Einstellbereich 0 bis 600', 'Switch-on delay, setting range 0 to 600', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL);

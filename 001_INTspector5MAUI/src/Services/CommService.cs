@@ -18,8 +18,13 @@ namespace INTspector5MAUI.Services
         {
             try
             {
-                // die Verbindung zum Gerät hält die Datenschicht (DataCentral.comm), ohne sie gibt es kein Gateway
-                return Task.FromResult(activate && DataCentral.comm != null);
+                // die Verbindung zum Gerät hält die Datenschicht (DataCentral.comm) über den angesteckten USB-Adapter;
+                // ohne beide gibt es kein Gateway. Ein getrennter Adapter wird wie beim Anstecken mit 4800 Baud verbunden.
+                if (!activate || DataCentral.comm == null || App.USBDeviceAdapter == null)
+                    return Task.FromResult(false);
+                if (App.USBDeviceAdapter.State != USB.Core.DeviceState.Connected)
+                    DataCentral.comm.USBConnect(4800);
+                return Task.FromResult(App.USBDeviceAdapter.State == USB.Core.DeviceState.Connected);
             }
             catch (Exception ex)
             {

@@ -225,11 +225,12 @@ namespace INTspector5MAUI.ViewModels
         }
 
         /// <summary>
-        /// Liest die Parameter des angeschlossenen (USB-)Geräts im Parametermodus der Datenschicht, mit Warteanzeige
+        /// Liest die Parameter des angeschlossenen (USB-)Geräts im Parametermodus der Datenschicht, mit Warteanzeige;
+        /// das Gateway wird dazu eingeschaltet (nach dem Updater ist der Adapter getrennt)
         /// </summary>
         private static async Task ReadParameterAsync()
         {
-            if (App.mDataCentral.GetConnectTyp() != EnumConnectTyp.USB)
+            if (App.mDataCentral.GetConnectTyp() != EnumConnectTyp.USB || !await App.Comm.SetGatewayAsync(true))
                 return;
             await PopupHelper.PopUpInfobox(App.mDataCentral.GetLocalizedString("b_Wait"), App.mDataCentral.GetLocalizedString("b_ParameterLesen"));
             App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WaitAufPara);

@@ -99,6 +99,8 @@ namespace XamarinDatalayerPCL.Misc
                             StartParaTimer(WIEDERHOLZEIT);
                             break;
                         case Helpers.PARASTATUS.INIT:
+                        case Helpers.PARASTATUS.Aktiv_Updater:         // der Updater startet die Parametrierung wie INI_PARAIN
+                        case Helpers.PARASTATUS.Aktiv_Upadter_Info:
                             RunParaTimer(100);
                             DataCentral.comm.sendDataAsync(KENNUNG + STARTPARA + PRUEFPARA);
                             StartParaTimer(WIEDERHOLZEIT);

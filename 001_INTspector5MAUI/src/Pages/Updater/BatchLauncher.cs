@@ -27,7 +27,8 @@ namespace INTspector5MAUI.Pages.Updater
                     return false;
                 }
 
-                var startInfo = new ProcessStartInfo("cmd.exe", "/c \"" + path + "\"")
+                // die Kommandozeile des Systems: cmd.exe unter Windows, sonst sh
+                var startInfo = new ProcessStartInfo(OperatingSystem.IsWindows() ? "cmd.exe" : "sh", (OperatingSystem.IsWindows() ? "/c " : "") + "\"" + path + "\"")
                 {
                     WorkingDirectory = folder,
                     UseShellExecute = false,

@@ -33,20 +33,23 @@ public partial class UpdaterStartSeite : ContentPage
 
 	public void OnFirmware(object sender, EventArgs e)
 	{
-
+		OnUSB(sender, e);
 	}
 
 	public void BuParaButton_Clicked(object sender, EventArgs e)
 	{
+		OnUSB(sender, e);
 	}
 
 	public void ladeParaClicked(object sender, EventArgs e)
 	{
+		OnUSB(sender, e);
 	}
 
 
 	public void readParaClicked(object sender, EventArgs e)
 	{
+		OnUSB(sender, e);
 	}
 
 }

@@ -30,7 +30,7 @@ public partial class UpdaterStartSeite : ContentPage
                  
             if (App.mDataCentral.GetConnectTyp() == EnumConnectTyp.USB)
             {
-                App.USBDeviceAdapter.Disconnect();
+                App.USBDeviceAdapter?.Disconnect();    // nach dem Abziehen ist kein Adapter mehr da
             }
             App.mDataCentral.SetConnectTyp(EnumConnectTyp.IP);
             App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WithLogFileImage);
@@ -143,7 +143,7 @@ public partial class UpdaterStartSeite : ContentPage
                         serialNr.Text = (App.UpInfo.p2_Seriennumemr_high * 65536 + App.UpInfo.p1_Seriennummer_low).ToString();
 
                         status.Text = "3/18: Firmware Version: " + App.UpInfo.p7_SVersion_major_alt.ToString() +"."+ App.UpInfo.p7_SVersion_minor_alt.ToString()+" PE File Nr: "+ App.UpInfo.p504_PE_nummer_low_alt.ToString();
-                        UpProkokoll.Add(new UpdaterProtokoll { Message = DateTime.Now.ToString() + status.Text });
+                        UpProkokoll.Add(new UpdaterProtokoll { Message = DateTime.Now.ToString() + "\t" + status.Text });
 
                         myProgress.Progress += progressUpdate;
                         await Task.Delay(500);
