@@ -56,7 +56,7 @@ public class AIDiagnosisTests
     public async Task Read_parameters_names_the_value_text_of_an_enumeration_parameter()
     {
         await StartedApp.OpenDemoDevice();
-        App.mDataCentral.SetIConn(null);    // no adapter
+        App.USBDeviceAdapter = null;    // no adapter
         long logged = DiagnoseLog.Length;
         var vm = await StartedApp.OnUi(async () =>
         {

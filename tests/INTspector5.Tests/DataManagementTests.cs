@@ -127,6 +127,7 @@ public class DataManagementTests
     [Fact]
     public async Task A_kpf_opened_from_the_menus_data_management_with_no_device_shows_its_values_in_their_groups()
     {
+        await Task.Delay(3500);     // a device unplugged just before is set up 3 s after its last telegrams: not in the emptied list
         var user = new User();
         var device = await DemoDevice(user);
         long logged = DiagnoseLog.Length;

@@ -14,7 +14,7 @@ public class NoConnectionTests
     public async Task Open_KPD_returns_and_the_AI_diagnosis_reads_the_demo_parameters_without_a_connection()
     {
         await StartedApp.OpenDemoDevice();
-        App.mDataCentral.SetIConn(null);    // no adapter
+        App.USBDeviceAdapter = null;    // no adapter
         long logged = DiagnoseLog.Length;
         string kpd = Path.Combine(Path.GetTempPath(), "intspector5-noconnection.kpd");
         File.WriteAllText(kpd, "12/11/2026 10:00:00\n\n\n\n\n100:8|\n");

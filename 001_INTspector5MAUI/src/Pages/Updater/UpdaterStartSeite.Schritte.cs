@@ -221,6 +221,13 @@ public partial class UpdaterStartSeite : ContentPage
     {
         try
         {
+            // nach App.mDataCentral.Init() muss das Gerät erst wieder an seinen Telegrammen erkannt sein
+            for (int count = 0; App.mDataCentral.GetNumberDevices() == 0 || App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions == null; count++)
+            {
+                if (count >= 600)
+                    return false;
+                await Task.Delay(100);
+            }
             var transfer = new ParameterTransfer(paraListe, ParaTransferTyp.TransferKPD);
             await Navigation.PushAsync(transfer);
             while (transfer.BindingContext is ParameterTransferVM vm && !vm.IsVisibleButton)
