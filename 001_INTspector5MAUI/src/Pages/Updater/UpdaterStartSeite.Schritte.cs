@@ -135,14 +135,8 @@ public partial class UpdaterStartSeite : ContentPage
         {
             App.mDataCentral.cC.SetFlowControl(EnumFlowControl.STARTPARAMETERISING);
             App.mDataCentral.cC.ParaStart(stufe, EnumFlowControl.STARTPARAMETERISING, "");
-            int count = 0;
-            while (App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.STARTPARAMETERISING)
-            {
-                if (count >= 600)
-                    return false;
-                await Task.Delay(100);
-                count++;
-            }
+            if (!await WartenSolange(() => App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.STARTPARAMETERISING))
+                return false;
             if (App.mDataCentral.cC.GetFlowControl() != EnumFlowControl.READPARAMETER || gerät.dAOParaRegister == null)
                 return false;
 
@@ -166,6 +160,20 @@ public partial class UpdaterStartSeite : ContentPage
             INTError.ErrEintrag(TAG + ".StartParametrierung", ex);
         }
         return false;
+    }
+
+    /// <summary>
+    /// Wartet, solange die Bedingung gilt, höchstens 60 s; false, wenn die Zeit abgelaufen ist
+    /// </summary>
+    private static async Task<bool> WartenSolange(Func<bool> bedingung)
+    {
+        for (int count = 0; bedingung(); count++)
+        {
+            if (count >= 600)
+                return false;
+            await Task.Delay(100);
+        }
+        return true;
     }
 
     private static int GetWert(DAODeviceSimpleNew gerät, int id)
@@ -222,12 +230,8 @@ public partial class UpdaterStartSeite : ContentPage
         try
         {
             // nach App.mDataCentral.Init() muss das Gerät erst wieder an seinen Telegrammen erkannt sein
-            for (int count = 0; App.mDataCentral.GetNumberDevices() == 0 || App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions == null; count++)
-            {
-                if (count >= 600)
-                    return false;
-                await Task.Delay(100);
-            }
+            if (!await WartenSolange(() => App.mDataCentral.GetNumberDevices() == 0 || App.mDataCentral.GetActiveDAODeviceSimple().dAODeviceFamilyVersions == null))
+                return false;
             var transfer = new ParameterTransfer(paraListe, ParaTransferTyp.TransferKPD);
             await Navigation.PushAsync(transfer);
             while (transfer.BindingContext is ParameterTransferVM vm && !vm.IsVisibleButton)
