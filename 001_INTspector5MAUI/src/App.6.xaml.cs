@@ -13,7 +13,7 @@ public partial class App : Application
 	protected override Window CreateWindow(IActivationState activationState)
 	{
 		if(!InitializeApp())
-			return null;
+			return new Window(MainPage);
 		return new Window(new AppShell());
 	}
 	public static bool InitializeApp()
