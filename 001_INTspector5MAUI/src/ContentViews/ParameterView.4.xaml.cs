@@ -18,11 +18,15 @@ namespace INTspector5MAUI.ContentViews
 #endif
     {
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
+        public new event PropertyChangedEventHandler PropertyChanged
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            add => base.PropertyChanged += value;
+            remove => base.PropertyChanged -= value;
+        }
+
+        protected new void OnPropertyChanged(string propertyName)
+        {
+            base.OnPropertyChanged(propertyName);
         }
 
 
@@ -69,7 +73,7 @@ namespace INTspector5MAUI.ContentViews
             if (param.PostHandler)
                 control.BindingContext = control;
             else
-                CreateTemplate(control.DisplayParameter);
+                control.Content = CreateTemplate(control.DisplayParameter);
         }
 
         #endregion
