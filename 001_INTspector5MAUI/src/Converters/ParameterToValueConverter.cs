@@ -350,7 +350,7 @@ namespace INTspector5MAUI.Converters
                                                             if (factorMinMult == 0.01)
                                                             {
                                                                 val2 = Math.Floor(faktor) + ",";
-                                                                val3 = Math.Round((faktor % 1) * 100) + " s";
+                                                                val3 = Math.Round((faktor % 1) * 100).ToString("00") + " s";
                                                             }
 
                                                         }
@@ -359,7 +359,7 @@ namespace INTspector5MAUI.Converters
                                                             if (factorMinMult == 0.01)
                                                             {
                                                                 val2 = Math.Floor(faktor) + ",";
-                                                                val3 = Math.Round((faktor % 1) * 100) + "";
+                                                                val3 = Math.Round((faktor % 1) * 100).ToString("00");
                                                             }
                                                             else if (factorMinMult == 1 || factorMinMult == 0.1 || factorMinMult == 0.001) { }
                                                             break;
@@ -426,7 +426,7 @@ namespace INTspector5MAUI.Converters
                                                         {
                                                             val = Math.Floor(faktor / ((double)60)) + " min ";
                                                             val2 = Math.Floor(faktor % 60) + ",";
-                                                            val3 = Math.Round((faktor % 1) * 100) + " s";
+                                                            val3 = Math.Round((faktor % 1) * 100).ToString("00") + " s";
                                                         }
                                                         else if (factorMinMult == 1 || factorMinMult == 0.1 || factorMinMult == 0.001) { }
                                                         break;
