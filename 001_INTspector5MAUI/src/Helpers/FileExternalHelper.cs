@@ -778,6 +778,7 @@ namespace INTspector5MAUI.Helpers
                                 if (App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.READPASSWORTCANCELED)//dont continue writing with old/wrong password
                                 {
                                     await App.Navigation.PopAsync();
+                                    return;
                                 }
                                 List<string> listLines = new List<string>();
                                 using (StreamReader sR = new StreamReader(stream, System.Text.Encoding.ASCII))
@@ -844,6 +845,7 @@ namespace INTspector5MAUI.Helpers
                             if (App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.READPASSWORTCANCELED)//weiterschreiben mit altem/falschem password wird abgebrochen
                             {
                                 await App.Navigation.PopAsync();
+                                return;
                             }
                             List<string> listLines = new List<string>();
                             using (StreamReader sR = new StreamReader(stream, System.Text.Encoding.ASCII))
@@ -1009,6 +1011,8 @@ namespace INTspector5MAUI.Helpers
                         catch (Exception e)
                         {
                             await PopupHelper.PopUpInfobox("", App.mDataCentral.GetLocalizedString("b_DatabaseNotLoaded"), App.mDataCentral.GetLocalizedString("b_OK"));
+                            App.mDataCentral.SetISQLConnectionImpl(App.SQLConnectionService);
+                            return;
                         }
                         MemoryStream stream = new MemoryStream();
 
@@ -1063,7 +1067,7 @@ namespace INTspector5MAUI.Helpers
                             stream.Position = 0;
                             string content = await new StreamReader(stream).ReadToEndAsync();
 
-                            int deviceIndex = 0;
+                            int deviceIndex = App.mDataCentral.GetActualDevice();
                             bool neuesGeraet = App.mDataCentral.GetNumberDevices() == 0;
                             if (neuesGeraet)
                             {
