@@ -44,12 +44,14 @@ public class RuleEngineTests
     }
 
     [Fact]
-    public void Evaluate_MalformedExpression_ThrowsFormatException()
+    public void Evaluate_MalformedExpression_Fails()
     {
         var engine = new RuleEngine();
 
-        Assert.Throws<FormatException>(() => engine.Evaluate(Rule(1, "$10 >"), new Dictionary<int, double> { [10] = 1 }));
-        Assert.Throws<FormatException>(() => engine.Evaluate(Rule(2, "$ > 1"), new Dictionary<int, double>()));
+        Assert.Equal(RuleStatus.Fail, engine.Evaluate(Rule(1, "$10 >"), new Dictionary<int, double> { [10] = 1 }).Status);
+        var malformed = engine.Evaluate(Rule(2, "$ > 1"), new Dictionary<int, double>());
+        Assert.Equal(RuleStatus.Fail, malformed.Status);
+        Assert.Empty(malformed.UsedParameterIds);
     }
 
     [Fact]

@@ -38,10 +38,11 @@ namespace INTspector5MAUI.Helpers
 				};
 			}
 
-			var compiled = GetCompiled(rule);
+			CompiledRule compiled = default;
 
             try
             {
+                compiled = GetCompiled(rule);
                 var ok = compiled.Evaluate(parameterValues, treatMissingAsZero);
                 var status = ok ? (compiled.Severity == RuleSeverity.Error ? RuleStatus.Fail : RuleStatus.Warning) : RuleStatus.Pass;
 
@@ -60,7 +61,7 @@ namespace INTspector5MAUI.Helpers
                     ParameterRegelId = rule.ParameterRegelId,
                     TranslationId = rule.TranslationId,
                     Status = RuleStatus.Fail,
-                    UsedParameterIds = compiled.UsedParameterIds,
+                    UsedParameterIds = compiled.UsedParameterIds ?? Array.Empty<int>(),
                     DebugInfo = ex.Message
                 };
             }
