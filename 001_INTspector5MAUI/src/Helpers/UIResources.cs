@@ -691,7 +691,7 @@ namespace INTspector5MAUI.Helpers
                     TextColorLight = Color.FromArgb("475056"); // Grau
                     TextColorDark = Color.FromArgb("FFFFFF"); // Weiß
                     BackgroundColorOddLight = Color.FromArgb("FFFFFF"); // Weiß
-                    BackgroundColorOddDark = Color.FromArgb("0001f1f1f000");
+                    BackgroundColorOddDark = Color.FromArgb("1f1f1f"); // Schwarz
                     BackgroundColorTransparent = Color.FromArgb("D9FFFFFF"); // Transparent
                     HeaderBackgroundColorLight = Color.FromArgb("336699"); // Blau
                     HeaderBackgroundColorDark = Color.FromArgb("336699"); // Blau
