@@ -160,6 +160,29 @@ namespace INTspector5MAUI.Pages.PopupPages
             }
         }
 
+        // ********************** Schließen ohne Button **********************
+        protected override bool OnBackgroundClicked()
+        {
+            bool close = base.OnBackgroundClicked();
+            if (close)
+                SetCancelResult();
+            return close;
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            bool handled = base.OnBackButtonPressed();
+            if (!handled)
+                SetCancelResult();
+            return handled;
+        }
+
+        private void SetCancelResult()
+        {
+            var states = _items?.Select(i => i.IsChecked).ToList() ?? new List<bool>();
+            _tcs?.TrySetResult(new PopupCheckboxResult { Accepted = false, CheckedStates = states });
+        }
+
         // ********************** Checkbox Template **********************
         private DataTemplate CheckboxTemplate()
         {
