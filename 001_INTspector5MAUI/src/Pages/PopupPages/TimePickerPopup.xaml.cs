@@ -17,12 +17,14 @@ namespace INTspector5MAUI.Pages.PopupPages
         private Picker _pThird;
         private Picker _pFourth;
         private readonly Action<string> _onResult;
+        private readonly string _startValue;
 
         public TimePickerPopup(DAODisplayParameter pd, Action<string> onResult)
         {
             InitializeComponent();
 
             _onResult = onResult;
+            _startValue = pd.Value;
             GetMask(pd);
         }
 
@@ -118,7 +120,7 @@ namespace INTspector5MAUI.Pages.PopupPages
                         SetupColumns(grid, 2);
                         _pFirst = AddPickerColumn(grid, 0, "s", nameof(vm.pFirstItemSource), nameof(vm.pFirstSelectedIndex));
                         _pSecond = AddPickerColumn(grid, 1, "ms", nameof(vm.pSecondItemSource), nameof(vm.pSecondSelectedIndex));
-                        BindingContext = vm = new TimePickerPopupVm(pd, 99, 59);
+                        BindingContext = vm = new TimePickerPopupVm(pd, 99, 99);
                     }
                     else if (multi == 0.001) // Zeit Eingabe ss + ms
                     {
@@ -273,7 +275,6 @@ namespace INTspector5MAUI.Pages.PopupPages
                         SetupColumns(grid, 2);
                         _pFirst = AddPickerColumn(grid, 0, "s", nameof(vm.pFirstItemSource), nameof(vm.pFirstSelectedIndex));
                         _pSecond = AddPickerColumn(grid, 1, "ms", nameof(vm.pSecondItemSource), nameof(vm.pSecondSelectedIndex));
-                        _pThird = AddPickerColumn(grid, 2, "ms", nameof(vm.pThirdItemSource), nameof(vm.pThirdSelectedIndex));
                         BindingContext = vm = new TimePickerPopupVm(pd, 99, 999);
                     }
                     break;
@@ -408,7 +409,7 @@ namespace INTspector5MAUI.Pages.PopupPages
         
         protected override void OnDisappearing()
         {
-            _onResult(vm.SelectedText);
+            _onResult(vm?.SelectedText ?? _startValue);
             base.OnDisappearing();
         }
     }
