@@ -298,6 +298,17 @@ public partial class UpdaterStartSeite : ContentPage
                         { 
                             INTError.LogEintragen(TAG + "program_bat ok");
                         } 
+                        else
+                        {
+                            status.Text = "10/18: Could not program device ";
+                            ErrProkokoll.Add(new UpdaterProtokoll { Message = DateTime.Now.ToString() + "\t" + status.Text });
+
+                            myProgress.ProgressColor = Colors.Red;
+                            status.BackgroundColor = Colors.Red;
+                            App.UpInfo.LastStatus = status.Text;
+                            Abbruch();
+                            return;
+                        }
 
                         Firmware.BackgroundColor = Colors.Transparent;
                     }
