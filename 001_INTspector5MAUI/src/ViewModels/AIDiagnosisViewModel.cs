@@ -507,7 +507,10 @@ namespace INTspector5MAUI.ViewModels
             {
                 var fileTypes = new FilePickerFileType(new Dictionary<DevicePlatform, IEnumerable<string>>
                 {
-                    { DevicePlatform.WinUI, new[] { ".jpg", ".jpeg", ".png" } }
+                    { DevicePlatform.WinUI, new[] { ".jpg", ".jpeg", ".png" } },
+                    { DevicePlatform.Android, new[] { "image/jpeg", "image/png" } },
+                    { DevicePlatform.iOS, new[] { "public.jpeg", "public.png" } },
+                    { DevicePlatform.MacCatalyst, new[] { "public.jpeg", "public.png" } }
                 });
 
                 var options = new PickOptions
