@@ -540,6 +540,14 @@ namespace INTspector5MAUI.ViewModels
                     foreach (List<DAODisplayValue> list in valueGroups)
                     {
                         IModuleBlock block = new ModuleDoubleRowBlock();
+                        if (list.Exists(v => (EnumDisplayTyp)v.anzeigeTyp == EnumDisplayTyp.LiveData))
+                        {
+                            block = new DiagnosticModuleLiveDataBlock();
+                        }
+                        else if (list.Exists(v => (EnumDisplayTyp)v.anzeigeTyp == EnumDisplayTyp.DIAGNOSTIC || (EnumDisplayTyp)v.anzeigeTyp == EnumDisplayTyp.FIR_KONTINUIERLICHES_DIAGNOSTIC || (EnumDisplayTyp)v.anzeigeTyp == EnumDisplayTyp.FIL_KFHISTERESE))
+                        {
+                            block = new DiagnosticModuleErrorLogBlock();
+                        }
                         foreach (DAODisplayValue daoDisplayValue in list)
                         {
                             EnumDisplayTyp type = (EnumDisplayTyp)daoDisplayValue.anzeigeTyp;
