@@ -302,6 +302,11 @@ namespace INTspector5MAUI.ViewModels
 
                             // Timer starten mit X-Delta
                             TimeIntervallLiveData = Convert.ToInt32((vm.SliderValue * 1000), CultureInfo.InvariantCulture);
+                            if (LiveDataTimer is not null)
+                            {
+                                LiveDataTimer.Tick -= LiveDataTimer_Tick;
+                                LiveDataTimer.Stop();
+                            }
                             LiveDataTimer = Application.Current.Dispatcher.CreateTimer();
                             LiveDataTimer.Interval = TimeSpan.FromMilliseconds(TimeIntervallLiveData);
                             LiveDataTimer.Tick += LiveDataTimer_Tick;
@@ -700,6 +705,11 @@ namespace INTspector5MAUI.ViewModels
                 }
 
                 var newVm = await Task.Run(() => new DiagnosticViewVm(id, Columns));
+                if (SelectedTab?.Id != id || _moduleVmCache.ContainsKey(id))
+                {
+                    newVm.Dispose();
+                    return;
+                }
                 DiagnosticModulePage = newVm;
 
                 var content = new ContentViews.DiagnosticView { BindingContext = this };
