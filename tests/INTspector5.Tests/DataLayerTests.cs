@@ -174,5 +174,15 @@ namespace INTspector5.Tests
             Assert.Equal(lengthErrors + 1, CentralCommunication.EmpfangLaengenfehler);
             Assert.Equal("240", Value(dc, "Supply voltage").Wert);
         }
+
+        [Fact]
+        public void AValueTypedWithOneDecimalForATwoDecimalFormat_IsReadAsTenths()
+        {
+            var register = new DAOParaRegister { paraObj = new XamarinDatalayerPCL.DBs.DAOPara { Datentypen_ID = 46, Formatierung = "%6.2f", Multiplikator = 1, Divisor = 100 } };
+
+            new DAODisplayParameter { dAOParaRegister = register, WhichValue = 3 }.Value = "1.5";
+
+            Assert.Equal(150, register.GetNeuerWert());
+        }
     }
 }

@@ -327,6 +327,10 @@ namespace XamarinDatalayerPCL.DAO
                         nachKommaZahlen = 0;
                     }
                 }
+                if ((element == 1) && (nachKommaZahlen > 0) && (nachKommaZahlen < floating))
+                {
+                    valueArr[element] += new string('0', floating - nachKommaZahlen);
+                }
             }
             catch (Exception ex)
             {
@@ -812,7 +816,7 @@ namespace XamarinDatalayerPCL.DAO
                                 {
                                     minuten = Convert.ToInt32(value.Substring(0, 3));
                                     sekunden = Convert.ToInt32(value.Substring(3, 2));
-                                    intervall = 20.0;
+                                    intervall = 100.0;
                                 }
                                 else if (DatatableMulDiv == 0.001)
                                 {
@@ -903,6 +907,7 @@ namespace XamarinDatalayerPCL.DAO
             catch(Exception ex)
             {
                 INTError.ErrEintrag(TAG + ".Number2Wert_1", ex);
+                throw;
             }
 
             return wert;
