@@ -291,6 +291,7 @@ namespace XamarinDatalayerPCL
                 }
                 catch (Exception ex)
                 {
+                    correct = false;
                     INTError.ErrEintrag(this.TAG + ".getIMDiagrammData", ex);
                 }
                 return diagrammData;
@@ -638,7 +639,7 @@ namespace XamarinDatalayerPCL
                                 {
                                     List<DAODeviceFamilyVersions> test = this.diagnosticDB.GetAllDeviceFamilyVersions(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID);
                                     test = test.OrderBy(o => o.vonVersion5).ToList();
-                                    daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = test[test.Count - 1];
+                                    daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = test.LastOrDefault();
                                     bool vonBis = false;
                                     foreach (DAODeviceFamilyVersions geraeteFamilyVersions in test)
                                     {
@@ -651,7 +652,7 @@ namespace XamarinDatalayerPCL
                                     }
                                     if (!vonBis)
                                     {
-                                        daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = test[test.Count - 1];
+                                        daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = test.LastOrDefault();
                                         if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions != null)
                                         {
                                             daoFactory.SetRestrictedDevice(DeviceIndex, true);
