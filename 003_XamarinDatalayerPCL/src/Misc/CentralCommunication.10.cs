@@ -728,8 +728,9 @@ namespace XamarinDatalayerPCL.Misc
                             break;
 
                         case IMSTATUS.QUITTUNG:
+                            var originalTelegramm = sendeCommando;
                             sendeCommando = KENNUNG + String.Format("{0:X2}", 0x33);      // Quittung
-                            sendeCommando += sendeCommando.Substring(3, 7);             // data from original telegram must be sent back
+                            sendeCommando += originalTelegramm.Substring(3, 7);             // data from original telegram must be sent back
                             sendeCommando += "0000";
                             sendeCommando = CompleteSendString(sendeCommando);
                             DataCentral.comm.sendDataAsync(sendeCommando);
@@ -899,6 +900,10 @@ namespace XamarinDatalayerPCL.Misc
                             sendeCommando += String.Format("{0:X4}", sekundenBreit);
                             sendeCommando += String.Format("{0:X4}", sekundenXBreit);
                             sendeCommando = CompleteSendString(sendeCommando);
+                        }
+                        else
+                        {
+                            break;
                         }
 
                         DataCentral.comm.sendDataAsync(sendeCommando);
