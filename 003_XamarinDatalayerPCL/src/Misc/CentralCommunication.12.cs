@@ -889,7 +889,7 @@ namespace XamarinDatalayerPCL.Misc
                         {
                             int makeX = (wx * 127) / 5000;
                             value = makeX.ToString();
-                            make1_Value1NKS = 39.37;
+                            make1_Value1NKS = 0.0254;
                         }
                         else
                         {
