@@ -117,12 +117,11 @@ namespace XamarinDatalayerPCL.Misc
                                     {
                                         displayValue.DiagrammData.werte.ElementAt(telegrammBlock - displayValue.TelegrammBlock).ElementAt(DiagrammSensor).Y = ((mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue()) / 6f);
                                         displayValue.timestamp = DateTime.Now.Ticks;
-                                        DiagrammSensor++;
                                     }
+                                    DiagrammSensor++;
 
                                 }
                             
-                                DiagrammSensor++;
                             }
                         }
                         else if (displayValue.anzeigeTyp == EAnzeigeTyp.DIAGRAM_UNIVERSELL2)
@@ -236,7 +235,7 @@ namespace XamarinDatalayerPCL.Misc
                             if ((telegrammBlock - displayValue.TelegrammBlock >= 0) && (telegrammBlock - displayValue.TelegrammBlock <= 2))
                             {
                                 int zielIndex2 = displayValue.positionAufSeite - 1;
-                                if((page.werte.ElementAt(zielIndex2).anzeigeTyp != EAnzeigeTyp.BRENNER_2_MULTI_SENSOR_DIAGRAM) && (page.werte.ElementAt(zielIndex2).anzeigeTyp != EAnzeigeTyp.DIAGRAM_UNIVERSELL2_MIT_STRING))
+                                if((page.werte.ElementAt(zielIndex2).anzeigeTyp != EAnzeigeTyp.BRENNER_2_MULTI_SENSOR_DIAGRAM) && (page.werte.ElementAt(zielIndex2).anzeigeTyp != EAnzeigeTyp.DIAGRAM_UNIVERSELL2_MIT_STRING) && (page.werte.ElementAt(zielIndex2).anzeigeTyp != EAnzeigeTyp.LAMBDA_DIAGRAM))
                                 {
                                     zielIndex2 = displayValue.positionAufSeite;
                                 }
