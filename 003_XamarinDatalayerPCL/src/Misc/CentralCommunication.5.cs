@@ -61,10 +61,10 @@ namespace XamarinDatalayerPCL.Misc
                     if (zusatzspeicher > 0)
                     {
                         double am = ((zusatzspeicher & 0x7F00) >> 8) / 5.0;
-                        string Motorlaeufteweisentteweisesttexttext = am.ToString(format: "#0.0") + "s";
+                        string Motorlaeufteweisentteweisesttexttext = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
                         if (Motorlaeufteweisentteweisesttexttext == "25.4s") { Motorlaeufteweisentteweisesttexttext = ">25s"; }
                         am = (zusatzspeicher & 0x007F) / 5.0;
-                        string Motorlaeufstehtteweisentteweisesttexttext = am.ToString(format: "#0.0") + "s";
+                        string Motorlaeufstehtteweisentteweisesttexttext = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
                         if (Motorlaeufstehtteweisentteweisesttexttext == "25.4s") { Motorlaeufstehtteweisentteweisesttexttext = ">25s"; }
                         string ZeitverhaltenText;
                         if (((int)zusatzspeicher & 0x0080) > 0 && ((int)zusatzspeicher & 0x8000) > 0)
