@@ -595,7 +595,7 @@ namespace XamarinDatalayerPCL.Misc
                                 }
 
                                 int myIndex4 = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != 11)
+                                if (lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != 11 && lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != 91)
                                 {
                                     myIndex4 = oTelegrammInfo.PositionAufSeite;
                                 }
