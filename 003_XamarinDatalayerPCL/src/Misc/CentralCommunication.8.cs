@@ -281,7 +281,7 @@ namespace XamarinDatalayerPCL.Misc
 
                             foreach (var para in
                                 mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(i).dAOParaRegister)
-                                if (para.GetWert() == ID)
+                                if (para.GetId() == ID)
                                 {
                                     para.SetText("text string");
                                     break;
@@ -290,6 +290,7 @@ namespace XamarinDatalayerPCL.Misc
                         else if (GetKommando(byteExtra) == 255 && Helpers.GetValue1(byteExtra, 4) == 2003)
                         {
                             ParaStart(Helpers.PARASTATUS.AllLesen, EnumFlowControl.ParaLesen_1, "");
+                            break;
                         }
                         else
                             INTError.DatEintragen("XX nicht 61: " + Helpers.Message2string(byteExtra));
