@@ -143,7 +143,7 @@ namespace XamarinDatalayerPCL.Misc
                             StartParaTimer(WIEDERHOLZEIT);
                             break;
                         case Helpers.PARASTATUS.LESEN_W:
-                            s1 = KENNUNG + string.Format("{0:X2}", 0x30) + "000000000";
+                            s1 = KENNUNG + string.Format("{0:X2}", 0x30) + "00000000";
                             s1 = CompleteSendString(s1);
                             DataCentral.comm.sendDataAsync(s1);
                             StartParaTimer(WIEDERHOLZEIT);
@@ -182,7 +182,7 @@ namespace XamarinDatalayerPCL.Misc
                                         if (paraSpeicher[i] == null)
                                         {
                                             INTError.DatEintragen(TAG + ".TimerRun lesespeicher[" + i.ToString() + "] ist null");
-                                            AnzahlParaSpeicher = i;
+                                            AnzahlParaSpeicher = Math.Min(AnzahlParaSpeicher, i);
                                         }
                                         else
                                         {
