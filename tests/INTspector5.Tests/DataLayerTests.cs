@@ -176,6 +176,18 @@ namespace INTspector5.Tests
         }
 
         [Fact]
+        public void FrameLongerThan73BytesWithoutCR_FollowedByAFrameInTheSameData_LosesOnlyTheLongFrame()
+        {
+            DataCentral dc = LoadDemoDevice();
+            int lengthErrors = CentralCommunication.EmpfangLaengenfehler;
+
+            dc.cC.UpdateReceivedData(Encoding.ASCII.GetBytes("\u0002" + new string('1', 79)).Concat(Frame("10400F0003201")).ToArray());
+
+            Assert.Equal(lengthErrors + 1, CentralCommunication.EmpfangLaengenfehler);
+            Assert.Equal("240", Value(dc, "Supply voltage").Wert);
+        }
+
+        [Fact]
         public void AValueTypedWithOneDecimalForATwoDecimalFormat_IsReadAsTenths()
         {
             var register = new DAOParaRegister { paraObj = new XamarinDatalayerPCL.DBs.DAOPara { Datentypen_ID = 46, Formatierung = "%6.2f", Multiplikator = 1, Divisor = 100 } };

@@ -338,7 +338,7 @@ public partial class CentralCommunication
             {
                 //Falsches Telegramm speichern als Länge
                 if (isError) AddReceivingFrameError(Empfangsbuffer, "6");
-                for (var i = 0; i < Empfangslänge; i++)
+                for (var i = 0; i < Empfangslänge - StartindexInBuffer; i++)
                 {
                     Empfangsbuffer[i] = Empfangsbuffer[i + StartindexInBuffer];
                     Empfangsbuffer[i + StartindexInBuffer] = 0;
@@ -410,7 +410,7 @@ public partial class CentralCommunication
                         temp[j] = Empfangsbuffer[j];
 
                     SaveData(temp, false, false);
-                    for (var j = 0; j < Empfangslänge; j++)
+                    for (var j = 0; j < Empfangslänge - i - 1; j++)
                     {
                         Empfangsbuffer[j] = Empfangsbuffer[j + i + 1];
                         Empfangsbuffer[j + i + 1] = 0;
@@ -426,7 +426,7 @@ public partial class CentralCommunication
                 {
                     AddReceivingFrameError(Empfangsbuffer, "5");
 
-                    for (var j = 0; j < Empfangslänge; j++)
+                    for (var j = 0; j < Empfangslänge - 1; j++)
                     {
                         Empfangsbuffer[j] = Empfangsbuffer[j + 1];
                         Empfangsbuffer[j + 1] = 0;
@@ -434,6 +434,8 @@ public partial class CentralCommunication
 
                     Empfangslänge--;
                     SearchStartCharacter(false);
+                    gefunden = true;
+                    break;
                 }
             }
         }
