@@ -60,9 +60,9 @@ namespace XamarinDatalayerPCL.Misc
                         daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = diagnosticDB.GetDeviceFamilyVersion(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID, daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).DeviceVersion);
                         if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions == null)
                         {
-                            List<DAODeviceFamilyVersions> afgs = diagnosticDB.GetAllDeviceFamilyVersions(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID);
+                            List<DAODeviceFamilyVersions> afgs = diagnosticDB.GetAllDeviceFamilyVersions(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID) ?? new List<DAODeviceFamilyVersions>();
                             afgs = afgs.OrderBy(o => o.vonVersion5).ToList();
-                            daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = afgs[afgs.Count - 1];
+                            daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = afgs.LastOrDefault();
                             bool found = false;
                             foreach (DAODeviceFamilyVersions afg in afgs)
                             {
@@ -75,7 +75,7 @@ namespace XamarinDatalayerPCL.Misc
                             }
                             if (!found)
                             {
-                                daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = afgs[afgs.Count - 1];
+                                daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions = afgs.LastOrDefault();
                                 if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions != null)
                                 {
                                     daoFactory.SetRestrictedDevice(DeviceIndex, true);
