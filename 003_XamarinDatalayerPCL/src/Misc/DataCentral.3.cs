@@ -323,7 +323,7 @@ public partial class DataCentral
                     {
                         logVal = (daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(50).GetValue1() - 32768) / 100.0;
                     }
-                    else if (op904 >= 3)
+                    else if (op904 >= 3 && op904 != long.MaxValue)
                     {
                         logVal = wx;
                     }
