@@ -492,7 +492,7 @@ namespace XamarinDatalayerPCL.Misc
                                 foreach (DAOPage page in daoFactory.GetDAOGeraetSimpleAtIndex(pi).dAOPages)
                                 {
                                     var werte = page.werte;
-                                    DAODisplayValue? wert = werte.FirstOrDefault(w => w.anzeigeTyp == (int)EnumDisplayTyp.eOP_Selbstdiagnose_iP01);
+                                    DAODisplayValue? wert = werte.FirstOrDefault(w => w.anzeigeTyp == pInfo.Anzeigetyp_ID);
                                     if (wert != null)
                                     {
                                         wertString = wert.Wert;
@@ -592,10 +592,10 @@ namespace XamarinDatalayerPCL.Misc
                         }
                     }
 
-                    if (pInfo.Anzeigetyp_ID == (int)EnumDisplayTyp.eParameter && daoFactory.GetDAOGeraetSimpleAtIndex(0).dAOParaRegister != null)
+                    if (pInfo.Anzeigetyp_ID == (int)EnumDisplayTyp.eParameter && daoFactory.GetDAOGeraetSimpleAtIndex(GetDeviceIndexWithID(dp_id)).dAOParaRegister != null)
                     {
                         daoPdfValue.ParaList = new List<DAODisplay>();
-                        IEnumerable < IEnumerable<DAOParaRegister>> paraGroupsList = daoFactory.GetDAOGeraetSimpleAtIndex(0).dAOParaRegister.GroupBy(x => x.GetGroup());
+                        IEnumerable < IEnumerable<DAOParaRegister>> paraGroupsList = daoFactory.GetDAOGeraetSimpleAtIndex(GetDeviceIndexWithID(dp_id)).dAOParaRegister.GroupBy(x => x.GetGroup());
 
                         foreach (IEnumerable<DAOParaRegister> paraGroup in paraGroupsList)
                         {
@@ -692,13 +692,13 @@ namespace XamarinDatalayerPCL.Misc
                                                 case "%5.1z":
                                                     tren = ",";//Trenner
                                                     mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + ((wert1 % 1.0) * 10.0); //Nachkommastelle
+                                                    semin = "" + Math.Round((wert1 % 1.0) * 10.0); //Nachkommastelle
                                                     break;
 
                                                 case "%3.2z":
                                                     tren = ",";//Trenner
                                                     mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + ((wert1 % 1.0) * 100.0); //Nachkommastelle
+                                                    semin = "" + Math.Round((wert1 % 1.0) * 100.0); //Nachkommastelle
                                                     break;
 
                                                 case "%6.1z":
