@@ -387,6 +387,7 @@ namespace XamarinDatalayerPCL.Misc
 
                 if (!fh.RENTADEX_FileExists("_data", pathName, activeLogFile)) //first line-> Header
                 {
+                    string dataLine = TelegrammString;
                     TelegrammString = "\"Zeit[s]\";";
 
                     foreach (LogInfo info in infos)
@@ -400,6 +401,7 @@ namespace XamarinDatalayerPCL.Misc
                     }
                     TelegrammString += "\r\n";
                     fh.RENTADEX_Write("_data", pathName, activeLogFile, TelegrammString);
+                    TelegrammString = dataLine;
                 }
 
                 logString += TelegrammString;
