@@ -1151,6 +1151,7 @@ public class FileHelper
                             pt = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                         }
                         pt = Path.Combine(pt, "Updater");
+                        Directory.CreateDirectory(pt);
                         if (File.Exists(Path.Combine(pt, fEH.FileName)))
                         {
                             File.Delete(Path.Combine(pt, fEH.FileName));
@@ -1392,8 +1393,7 @@ public class FileHelper
                 {
                     try
                     {
-                        max = Convert.ToInt32(tmp[tmp.Length - 1].Substring(tmp[tmp.Length - 1].Length - 6, 2));
-                        max = max + 1;
+                        max = Math.Max(max, Convert.ToInt32(tmp[tmp.Length - 1].Substring(tmp[tmp.Length - 1].Length - 6, 2)) + 1);
                     }
                     catch { }
                 }
