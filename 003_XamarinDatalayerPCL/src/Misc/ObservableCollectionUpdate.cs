@@ -40,6 +40,15 @@ namespace XamarinDatalayerPCL.Misc
             }
         }
 
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= Item_PropertyChanged;
+            }
+            base.ClearItems();
+        }
+
         private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
