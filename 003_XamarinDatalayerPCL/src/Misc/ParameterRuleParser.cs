@@ -110,7 +110,7 @@ namespace XamarinDatalayerPCL.Misc
                                 if (regelns[i].Trim().Length > 0)
                                 {
                                     DAOParaRule pr = diagnosticDB.GetParaRegel(Int32.Parse(regelns[i].Trim()));
-                                    msgalarm = ConsistsWarningMessage(pr.Regel);
+                                    msgalarm |= ConsistsWarningMessage(pr.Regel);
                                     Boolean localValid = ConsistsStringOfValidSyntax(pr.Regel);
                                     if (!localValid)
                                     {
@@ -374,11 +374,12 @@ namespace XamarinDatalayerPCL.Misc
                 int result = 0;
 
                 // The while loop pops off every operator and its two operands, performs the operation, then pushes it back onto the stack
+                stack = new Stack<string>(stack);
                 while (stack.Count >= 3)
                 {
-                    int val2 = int.Parse(stack.Pop());
-                    string op = stack.Pop();
                     int val1 = int.Parse(stack.Pop());
+                    string op = stack.Pop();
+                    int val2 = int.Parse(stack.Pop());
 
                     if (op == "+")
                         result = val1 + val2;
