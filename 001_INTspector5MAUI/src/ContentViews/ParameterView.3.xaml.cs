@@ -9,7 +9,7 @@ namespace INTspector5MAUI.ContentViews
 {
     public partial class ParameterView : ContentView
     {
-        private sealed partial class ws
+        private sealed partial class ValueSealedTemplate
         {
             internal object LoadDataTemplate()
             {

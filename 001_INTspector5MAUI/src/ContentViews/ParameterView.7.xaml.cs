@@ -15,7 +15,7 @@ namespace INTspector5MAUI.ContentViews;
 
 public partial class ParameterView : ContentView
 {
-    private sealed partial class wx
+    private sealed partial class TimeSealedTemplate
     {
         internal object LoadDataTemplate()
         {

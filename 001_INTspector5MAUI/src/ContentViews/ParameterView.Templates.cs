@@ -13,7 +13,7 @@ public partial class ParameterView : ContentView
     #region Template-Lader
     private object LoadParameterItemModuleValueSealedTemplate()
     {
-        return new ws { _scope0 = NameScope.GetNameScope(this) }.LoadDataTemplate();
+        return new ValueSealedTemplate { _scope0 = NameScope.GetNameScope(this) }.LoadDataTemplate();
     }
 
     private object LoadParameterItemModuleValueTemplate()
@@ -33,7 +33,7 @@ public partial class ParameterView : ContentView
 
     private object LoadParameterItemModuleTimeSealedTemplate()
     {
-        return new wx { root = this, _scope0 = NameScope.GetNameScope(this) }.LoadDataTemplate();
+        return new TimeSealedTemplate { root = this, _scope0 = NameScope.GetNameScope(this) }.LoadDataTemplate();
     }
 
     private object LoadParameterItemModulStringTemplate()
@@ -214,14 +214,14 @@ public partial class ParameterView : ContentView
     #endregion
 
     #region Namensbereiche der Template-Klassen
-    private sealed partial class ws
+    private sealed partial class ValueSealedTemplate
     {
         internal INameScope _scope0;
         internal INameScope _scope3;
         internal INameScope _scope6;
     }
 
-    private sealed partial class wx
+    private sealed partial class TimeSealedTemplate
     {
         internal ParameterView root;
         internal INameScope _scope0;

@@ -170,7 +170,7 @@ public partial class DeviceDocumentation : ContentPage
 				Children =
 				{
 					numberFlashCyclesLabel,
-					LedRow("TopLeds", new DataTemplate(new qi { root = this }.LoadDataTemplate)),
+					LedRow("TopLeds", new DataTemplate(new TopLedTemplate { root = this }.LoadDataTemplate)),
 					LedRow("BottomLeds", CreateBottomLedTemplate())
 				}
 			}

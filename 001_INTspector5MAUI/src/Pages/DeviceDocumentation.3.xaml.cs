@@ -2,7 +2,7 @@ namespace INTspector5MAUI.Pages;
 
 public partial class DeviceDocumentation
 {
-    private sealed partial class qi
+    private sealed partial class TopLedTemplate
     {
         internal object LoadDataTemplate()
         {

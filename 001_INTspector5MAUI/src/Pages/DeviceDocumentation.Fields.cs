@@ -9,7 +9,7 @@ public partial class DeviceDocumentation : ContentPage
     private CheckBox checkBox1;
     private CheckBox checkBox2;
 
-    private sealed partial class qi
+    private sealed partial class TopLedTemplate
     {
         internal DeviceDocumentation root;
     }
