@@ -61,42 +61,42 @@ namespace XamarinDatalayerPCL.Misc
                     if (zusatzspeicher > 0)
                     {
                         double am = ((zusatzspeicher & 0x7F00) >> 8) / 5.0;
-                        string Motorlaeufteweisentteweisesttexttext = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
-                        if (Motorlaeufteweisentteweisesttexttext == "25.4s") { Motorlaeufteweisentteweisesttexttext = ">25s"; }
+                        string MotorLaeuftText = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
+                        if (MotorLaeuftText == "25.4s") { MotorLaeuftText = ">25s"; }
                         am = (zusatzspeicher & 0x007F) / 5.0;
-                        string Motorlaeufstehtteweisentteweisesttexttext = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
-                        if (Motorlaeufstehtteweisentteweisesttexttext == "25.4s") { Motorlaeufstehtteweisentteweisesttexttext = ">25s"; }
+                        string MotorStehtText = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
+                        if (MotorStehtText == "25.4s") { MotorStehtText = ">25s"; }
                         string ZeitverhaltenText;
                         if (((int)zusatzspeicher & 0x0080) > 0 && ((int)zusatzspeicher & 0x8000) > 0)
                         {
-                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Motor runs") + " " + Motorlaeufteweisentteweisesttexttext;
-                            if (Motorlaeufstehtteweisentteweisesttexttext != "0.0s")
+                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Motor runs") + " " + MotorLaeuftText;
+                            if (MotorStehtText != "0.0s")
                             {
-                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + Motorlaeufstehtteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor stands");
+                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorStehtText + " " + mDataCentral.GetLocalizedString("Motor stands");
                             }
                         }
                         else if (((int)zusatzspeicher & 0x0080) > 0 && ((int)zusatzspeicher & 0x8000) == 0)
                         {
-                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Startphase") + ", " + Motorlaeufstehtteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor stands");
-                            if (Motorlaeufteweisentteweisesttexttext != "0.0s")
+                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Startphase") + ", " + MotorStehtText + " " + mDataCentral.GetLocalizedString("Motor stands");
+                            if (MotorLaeuftText != "0.0s")
                             {
-                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + Motorlaeufteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor runs");
+                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorLaeuftText + " " + mDataCentral.GetLocalizedString("Motor runs");
                             }
                         }
                         else if (((int)zusatzspeicher & 0x0080) == 0 && ((int)zusatzspeicher & 0x8000) > 0)
                         {
-                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Stopphase") + ", " + Motorlaeufteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor runs");
-                            if (Motorlaeufstehtteweisentteweisesttexttext != "0.0s")
+                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Stopphase") + ", " + MotorLaeuftText + " " + mDataCentral.GetLocalizedString("Motor runs");
+                            if (MotorStehtText != "0.0s")
                             {
-                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + Motorlaeufstehtteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor stands");
+                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorStehtText + " " + mDataCentral.GetLocalizedString("Motor stands");
                             }
                         }
                         else
                         {
-                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Motor stands") + " " + Motorlaeufstehtteweisentteweisesttexttext;
-                            if (Motorlaeufteweisentteweisesttexttext != "0.0s")
+                            ZeitverhaltenText = mDataCentral.GetLocalizedString("Motor stands") + " " + MotorStehtText;
+                            if (MotorLaeuftText != "0.0s")
                             {
-                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + Motorlaeufteweisentteweisesttexttext + " " + mDataCentral.GetLocalizedString("Motor runs");
+                                ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorLaeuftText + " " + mDataCentral.GetLocalizedString("Motor runs");
                             }
                         }
                         w.ErrorData.ElementAt(position).Zeitverhalten = ZeitverhaltenText;
