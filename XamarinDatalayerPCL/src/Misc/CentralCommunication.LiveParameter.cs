@@ -300,20 +300,20 @@ namespace XamarinDatalayerPCL.Misc
             return isNew;
         }
 
-        private bool IsNewWriteParameterInList(byte[] byteExtra)
+        private bool IsWriteParameterInList(byte[] byteExtra)
         {
-            var isNew = true;
+            var isInList = true;
             try
             {
                 var paraID = Helpers.GetValue1(byteExtra, 4);
-                var _p = paraSpeicher.First(c => c.paraObj.Parameter_ID == paraID);
+                _ = paraSpeicher.First(c => c.paraObj.Parameter_ID == paraID);
             }
             catch (Exception ex)
             {
                 INTError.ErrEintrag(TAG + ".IsNewWriteParameter", ex);
-                isNew = false;
+                isInList = false;
             }
-            return isNew;
+            return isInList;
         }
 
         private bool IsNewReadParameter(byte[] byteExtra)

@@ -145,7 +145,7 @@ namespace XamarinDatalayerPCL.Misc
                             else if (GetFlowControl() == EnumFlowControl.WaitAufPara ||
                                      GetFlowControl() == EnumFlowControl.WaitAufParaErw)
                             {
-                                if (IsNewWriteParameterInList(byteExtra))
+                                if (IsWriteParameterInList(byteExtra))
                                 {
                                     try
                                     {
