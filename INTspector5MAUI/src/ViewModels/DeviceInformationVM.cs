@@ -397,8 +397,8 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 DocumentationHelper helper = new DocumentationHelper();
-                List<Documentation> Linkss = helper.GetLinks();
-                if (Linkss?.Count > 0)
+                List<Documentation> links = helper.GetLinks();
+                if (links?.Count > 0)
                 {
                     ModuleDoubleRowBlock block = new ModuleDoubleRowBlock
                     {
@@ -406,7 +406,7 @@ namespace INTspector5MAUI.ViewModels
                         Columns = Columns
                     };
 
-                    foreach (Documentation store in Linkss)
+                    foreach (Documentation store in links)
                     {
                         block.Items.Add(new SingleButtonItem(store.DisplayName, store.FileName, EnumDeviceDocumentation.Links));
                     }

@@ -319,10 +319,10 @@ namespace INTspector5MAUI.ViewModels
                                             {
                                                 if (index % 2 == 0)
                                                 {
-                                                    var uzk = (index - 80) / 2;
-                                                    var hasError = (int)App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(index).GetValue2();
-                                                    App.mDataCentral.SetTimeDiff_future(v.ErrorData.ElementAt(uzk), hasError);
-                                                    App.mDataCentral.SetTimeAbsolut_future(uzk, hasError, v.ErrorData, App.mDataCentral.GetActualDevice());
+                                                    var fehlerIndex = (index - 80) / 2;
+                                                    var fehlerZeit = (int)App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(index).GetValue2();
+                                                    App.mDataCentral.SetTimeDiff_future(v.ErrorData.ElementAt(fehlerIndex), fehlerZeit);
+                                                    App.mDataCentral.SetTimeAbsolut_future(fehlerIndex, fehlerZeit, v.ErrorData, App.mDataCentral.GetActualDevice());
                                                 }
                                             }
                                             foreach (var e in v.ErrorData)

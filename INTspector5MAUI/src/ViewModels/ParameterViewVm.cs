@@ -18,7 +18,7 @@ namespace INTspector5MAUI.ViewModels
 
                 INTspector5MAUI.TemplateSelectors.ParameterModuleItemBlock back = new INTspector5MAUI.TemplateSelectors.ParameterModuleItemBlock();
                 INTspector5MAUI.TemplateSelectors.ParameterModuleRelaisBlock relaisBlock = new INTspector5MAUI.TemplateSelectors.ParameterModuleRelaisBlock();
-                bool bHaveNoRelays = false;
+                bool bHatRelais = false;
                 back.Items.Add(new INTspector5MAUI.TemplateSelectors.ParameterModuleItemButton() {
                     ButtonText = App.mDataCentral.GetLocalizedString("b_JumpBackToOverview"),
                     Key = "back"
@@ -28,7 +28,7 @@ namespace INTspector5MAUI.ViewModels
                 back = new INTspector5MAUI.TemplateSelectors.ParameterModuleItemBlock();
                 if (displayRegisters is not null) {
                     if (displayRegisters.Where(r => r.dAOParaRegister.paraObj.Datentypen_ID == 19).ToList().Count > 0)
-                        bHaveNoRelays = true;
+                        bHatRelais = true;
                 }
                 if (displayRegisters is not null) {
                     foreach (var reg in displayRegisters) {
@@ -114,10 +114,10 @@ namespace INTspector5MAUI.ViewModels
                                 List<string> pickStrings = new List<string>();
 
                                 bool bFormatStartwertIstDefiniert = reg.dAOParaRegister.GetFormatierung().Contains("=");
-                                int maxIngnored = reg.dAOParaRegister.GetMax();
+                                int maxIndex = reg.dAOParaRegister.GetMax();
                                 if (bFormatStartwertIstDefiniert == false) {
-                                    if (ssplit1.Length - 1 > maxIngnored) {
-                                        Array.Clear(ssplit1, maxIngnored + 1, ssplit1.Length - 1 - maxIngnored);
+                                    if (ssplit1.Length - 1 > maxIndex) {
+                                        Array.Clear(ssplit1, maxIndex + 1, ssplit1.Length - 1 - maxIndex);
                                     }
                                     foreach (string s in ssplit1) {
                                         if (s != null) {
@@ -141,7 +141,7 @@ namespace INTspector5MAUI.ViewModels
                         }
                     }
                 }
-                if (bHaveNoRelays)
+                if (bHatRelais)
                     Blocks.Add(relaisBlock);
                 else
                     Blocks.Add(back);
