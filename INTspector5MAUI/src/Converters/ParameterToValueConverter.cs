@@ -139,11 +139,11 @@ namespace INTspector5MAUI.Converters
                                                         case "%2z":
                                                             if (dm.GetEinheit() == 1)
                                                             {
-                                                                val3 = Math.Round(faktor % ((double)60)) + " min";
+                                                                val3 = Math.Round(faktor % 60) + " min";
                                                             }
                                                             else
                                                             {
-                                                                val3 = Math.Round(faktor % ((double)60)) + " s";
+                                                                val3 = Math.Round(faktor % 60) + " s";
                                                             }
                                                             break;
 														case "%2d":
@@ -161,12 +161,12 @@ namespace INTspector5MAUI.Converters
                                                             if (dm.GetEinheit() == 1)
                                                             {
                                                                 val2 = Math.Floor(faktor % 1440 / 60) + " h ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " min";
+                                                                val3 = Math.Round(faktor % 60) + " min";
                                                             }
                                                             else
                                                             {
                                                                 val2 = Math.Floor(faktor % 3600 / 60) + " min ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " s";
+                                                                val3 = Math.Round(faktor % 60) + " s";
                                                             }
                                                             break;
 														case "%3d":
@@ -185,12 +185,12 @@ namespace INTspector5MAUI.Converters
                                                             if (dm.GetEinheit() == 1)
                                                             {
                                                                 val2 = Math.Floor(faktor % 1440 / 60) + " h ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " min";
+                                                                val3 = Math.Round(faktor % 60) + " min";
                                                             }
                                                             else
                                                             {
                                                                 val2 = Math.Floor(faktor % 3600 / 60) + " min ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " s";
+                                                                val3 = Math.Round(faktor % 60) + " s";
                                                             }
                                                             break;
 														case "%4d":
@@ -210,15 +210,15 @@ namespace INTspector5MAUI.Converters
                                                         case "%5z":
                                                             if (dm.GetEinheit() == 1)
                                                             {
-                                                                val = Math.Floor(faktor / ((double)1440)) + " d ";
+                                                                val = Math.Floor(faktor / 1440) + " d ";
                                                                 val2 = Math.Floor(faktor % 1440 / 60) + " h ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " min";
+                                                                val3 = Math.Round(faktor % 60) + " min";
                                                             }
                                                             else
                                                             {
-                                                                val = Math.Floor(faktor / ((double)3600)) + " h ";
+                                                                val = Math.Floor(faktor / 3600) + " h ";
                                                                 val2 = Math.Floor(faktor % 3600 / 60) + " min ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " s";
+                                                                val3 = Math.Round(faktor % 60) + " s";
                                                             }
                                                             break;
 														case "%5d":
@@ -245,15 +245,15 @@ namespace INTspector5MAUI.Converters
                                                         case "%6z":
                                                             if (dm.GetEinheit() == 1)
                                                             {
-                                                                val = Math.Floor(faktor / ((double)1440)) + " d ";
+                                                                val = Math.Floor(faktor / 1440) + " d ";
                                                                 val2 = Math.Floor(faktor % 1440 / 60) + " h ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " min";
+                                                                val3 = Math.Round(faktor % 60) + " min";
                                                             }
                                                             else
                                                             {
-                                                                val = Math.Floor(faktor / ((double)3600)) + " h ";
+                                                                val = Math.Floor(faktor / 3600) + " h ";
                                                                 val2 = Math.Floor(faktor % 3600 / 60) + " min ";
-                                                                val3 = Math.Round(faktor % ((double)60)) + " s";
+                                                                val3 = Math.Round(faktor % 60) + " s";
                                                             }
                                                             break;
                                                     }
@@ -334,7 +334,7 @@ namespace INTspector5MAUI.Converters
                                                     case "%5.1z":
                                                         if (factorMinMult == 0.1)
                                                         { // tenth of seconds
-                                                            val = Math.Floor(faktor / ((double)60)) + " min ";
+                                                            val = Math.Floor(faktor / 60) + " min ";
                                                             val2 = Math.Floor(faktor % 60) + ",";
                                                             val3 = Math.Round((faktor % 1) * 10) + " s";
                                                         }
@@ -410,7 +410,7 @@ namespace INTspector5MAUI.Converters
                                                     case "%6.1z":
                                                         if (factorMinMult == 0.1)
                                                         { // tenth of seconds
-                                                            val = Math.Floor(faktor / ((double)60)) + " min ";
+                                                            val = Math.Floor(faktor / 60) + " min ";
                                                             val2 = Math.Floor(faktor % 60) + ",";
                                                             val3 = Math.Round((faktor % 1) * 10) + " s";
                                                         }
@@ -424,7 +424,7 @@ namespace INTspector5MAUI.Converters
                                                     case "%6.2z":
                                                         if (factorMinMult == 0.01)
                                                         {
-                                                            val = Math.Floor(faktor / ((double)60)) + " min ";
+                                                            val = Math.Floor(faktor / 60) + " min ";
                                                             val2 = Math.Floor(faktor % 60) + ",";
                                                             val3 = Math.Round((faktor % 1) * 100).ToString("00") + " s";
                                                         }

@@ -375,8 +375,7 @@ namespace INTspector5MAUI.Helpers
                 string j = "";
                 old_DPID = geraet.DP_ID;
                 string time;
-                DateTime myDate = DateTime.Now;
-                j = myDate.ToString("HH:mm:ss.F") + ";";
+                j = DateTime.Now.ToString("HH:mm:ss.F") + ";";
                 bool refreshWerte = true;
 
                 long lapCounter = timcounter * (timeraster / 1000);

@@ -469,7 +469,7 @@ namespace INTspector5MAUI.Helpers
 
             switch (variante)
             {
-                case (int)Variante.DRASATOR: // Rot auf Weiß
+                case Variante.DRASATOR: // Rot auf Weiß
                     CustomerColor = Color.FromArgb("D5072D"); // Rot
                     CustomerColorLight = Color.FromArgb("f7cdd5"); // Hellrot
                     BlinkColorRed = Color.FromArgb("D5072D"); // Rot
@@ -575,7 +575,7 @@ namespace INTspector5MAUI.Helpers
                     TextInputBorderColorDark = Color.FromArgb("D5072D"); // Rot
                     break;
 
-                case (int)Variante.JALLANIA: // Blau auf Weiß
+                case Variante.JALLANIA: // Blau auf Weiß
                     CustomerColor = Color.FromArgb("3155A4"); // Blau
                     CustomerColorLight = Color.FromArgb("96B3CF");
                     BlinkColorRed = Colors.Red; // Rot
@@ -682,7 +682,7 @@ namespace INTspector5MAUI.Helpers
                     TextInputBorderColorDark = Color.FromArgb("3155A4"); // Blau
                     break;
 
-                case (int)Variante.STERLING: // blau auf Weiß
+                case Variante.STERLING: // blau auf Weiß
                     CustomerColor = Color.FromArgb("336699"); // Blau
                     CustomerColorLight = Color.FromArgb("96b3cf");
                     BlinkColorRed = Colors.Red; // Rot
@@ -790,7 +790,7 @@ namespace INTspector5MAUI.Helpers
                     TextInputBorderColorDark = Color.FromArgb("336699"); // Blau
                     break;
 
-                case (int)Variante.HDPure: // Grün auf Weiß
+                case Variante.HDPure: // Grün auf Weiß
                     CustomerColor = Color.FromArgb("007167"); // Grün
                     CustomerColorLight = Color.FromArgb("7DB5B1");
                     BlinkColorRed = Colors.Red; // Rot
@@ -896,7 +896,7 @@ namespace INTspector5MAUI.Helpers
                     TextInputBorderColorDark = Color.FromArgb("007167"); // Grün
                     break;
 
-                case (int)Variante.Standard: // Schwarze 
+                case Variante.Standard: // Schwarze 
                     BackgroundColorLight = Color.FromArgb("FFFFFF");
                     BackgroundColorDark = Color.FromArgb("000000");
                     TextColorLight = Color.FromArgb("000000");

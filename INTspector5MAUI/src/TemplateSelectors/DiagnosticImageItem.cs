@@ -431,7 +431,7 @@ namespace INTspector5MAUI.TemplateSelectors
                     errorMessage += "\r\n" + App.mDataCentral.GetLocalizedString("b_EstimatedTime") + " " + error.TimeAbsolut;
                 if (!string.IsNullOrEmpty(error.FreierWert?.ToString()))// add free uses value if not null
                     errorMessage += "\r\n" + error.FreierWert;
-                if (!string.IsNullOrEmpty(error.Zeitverhalten?.ToString()))// add time fix if not null
+                if (!string.IsNullOrEmpty(error.Zeitverhalten))// add time fix if not null
                     errorMessage += "\r\n" + error.Zeitverhalten;
 
                 HelpContextItem = new HelpContext(errorMessage, null, null);
@@ -499,7 +499,7 @@ namespace INTspector5MAUI.TemplateSelectors
                     errorMessage += "\r\n" + App.mDataCentral.GetLocalizedString("b_EstimatedTime") + " " + error.TimeAbsolut;
                 if (!string.IsNullOrEmpty(error.FreierWert?.ToString()))// add free uses value if not null
                     errorMessage += "\r\n" + error.FreierWert;
-                if (!string.IsNullOrEmpty(error.Zeitverhalten?.ToString()))// add time fix if not null
+                if (!string.IsNullOrEmpty(error.Zeitverhalten))// add time fix if not null
                     errorMessage += "\r\n" + error.Zeitverhalten;
 
                 HelpContextItem = new HelpContext(errorMessage, null, null);

@@ -522,8 +522,7 @@ namespace INTspector5MAUI.ViewModels
                 }
 
                 
-                var msg = sb.ToString().TrimEnd('\r', '\n');
-                FlashCodeMessage = msg;
+                FlashCodeMessage = sb.ToString().TrimEnd('\r', '\n');
 
             }
             catch(Exception ex)

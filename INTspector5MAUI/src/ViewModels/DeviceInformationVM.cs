@@ -550,8 +550,7 @@ namespace INTspector5MAUI.ViewModels
                         }
                         foreach (DAODisplayValue daoDisplayValue in list)
                         {
-                            EnumDisplayTyp type = (EnumDisplayTyp)daoDisplayValue.anzeigeTyp;
-                            switch (type)
+                            switch ((EnumDisplayTyp)daoDisplayValue.anzeigeTyp)
                             {
                                 case EnumDisplayTyp.BLOCK_DIAG:
                                 case EnumDisplayTyp.BLOCK_KUNDEN:
@@ -736,7 +735,7 @@ namespace INTspector5MAUI.ViewModels
                                             if (i % 2 == 0)
                                             {
                                                 int y = (i - 80) / 2;
-                                                int edTime = (int)App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(i).GetValue2();
+                                                int edTime = App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(i).GetValue2();
                                                 App.mDataCentral.SetTimeDiff_future(daoDisplayValue.ErrorData.ElementAt(y), edTime);
                                                 App.mDataCentral.SetTimeAbsolut_future(y, edTime, daoDisplayValue.ErrorData, App.mDataCentral.GetActualDevice());
                                             }

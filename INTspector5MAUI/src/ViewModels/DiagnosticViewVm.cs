@@ -320,7 +320,7 @@ namespace INTspector5MAUI.ViewModels
                                                 if (index % 2 == 0)
                                                 {
                                                     var fehlerIndex = (index - 80) / 2;
-                                                    var fehlerZeit = (int)App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(index).GetValue2();
+                                                    var fehlerZeit = App.mDataCentral.daoFactory.GetAktiveDAORohdaten().GetDiagnoseRegisterAtIndex(index).GetValue2();
                                                     App.mDataCentral.SetTimeDiff_future(v.ErrorData.ElementAt(fehlerIndex), fehlerZeit);
                                                     App.mDataCentral.SetTimeAbsolut_future(fehlerIndex, fehlerZeit, v.ErrorData, App.mDataCentral.GetActualDevice());
                                                 }
