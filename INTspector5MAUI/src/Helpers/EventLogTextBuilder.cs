@@ -2,6 +2,7 @@ using INTspector5MAUI.Converters;
 using INTspector5MAUI.TemplateSelectors;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
+using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
 
 namespace INTspector5MAUI.Helpers
@@ -69,7 +70,7 @@ namespace INTspector5MAUI.Helpers
                         if (sdata is null)
                             continue;
 
-                        if (sdata.Anzeigetyp_ID != 110) // 110 ist der Text-Typ
+                        if (sdata.Anzeigetyp_ID != (int)EnumDisplayTyp.Text)
                         {
                             var description = converterBezeichnung.Convert(item.ErrorItem.IndexErweiterterSpeicher, null, i, null) as string ?? "";
                             var wert = converterWert.Convert(item.ErrorItem.IndexErweiterterSpeicher, null, i, null);

@@ -465,7 +465,7 @@ namespace INTspector5MAUI.Helpers
 
         static UIResources()
         {
-            var variante = Preferences.Get("Variante", App.VarianteDefault);
+            var variante = Preferences.Get(App.keyVariante, App.VarianteDefault);
 
             switch (variante)
             {

@@ -14,7 +14,7 @@ public partial class DemodataSelection : ContentPage
         {
             InitializeComponent();
 
-            if (Preferences.Get("Variante", App.VarianteDefault) == 2)
+            if (Preferences.Get(App.keyVariante, App.VarianteDefault) == Helpers.Variante.DRASATOR)
             {
                 lSortDemoData.IsVisible = false;
                 sSortDemoData.IsVisible = false;

@@ -69,7 +69,7 @@ public partial class DeviceInformation : ContentPage
            
             Helpers.DocumentationHelper dokuHelper = new Helpers.DocumentationHelper();
             XamarinDatalayerPCL.DAO.DAODeviceSimpleNew dAOSimpleNew = App.mDataCentral.GetActiveDAODeviceSimple();
-            int variante = Preferences.Get("Variante", App.VarianteDefault);
+            int variante = Preferences.Get(App.keyVariante, App.VarianteDefault);
             switch (variante)
             {
                 case Variante.DRASATOR_INTEGRATION:

@@ -102,18 +102,18 @@ namespace INTspector5MAUI.Pages
                     BindingContext = viewModel = new DiagnosticDataVM();
 
                 device = App.mDataCentral.GetActiveDAODeviceSimple();
-                switch (Preferences.Get("Variante", App.VarianteDefault))
+                switch (Preferences.Get(App.keyVariante, App.VarianteDefault))
                 {
-                    case 0:
+                    case Variante.Standard:
                         if (DeviceInfo.Platform == DevicePlatform.WinUI || DeviceInfo.Idiom == DeviceIdiom.Tablet)
                         {
                             viewModel.Title = App.mDataCentral.GetLocalizedString("b_DiagnosticData") + " - " + device.ArticleNr + " : " + device.dAODevice.Seriennr.ToString();
                         }
                         else viewModel.Title = App.mDataCentral.GetLocalizedString("b_DiagnosticData");
                         break;
-                    case 1:
-                    case 2:
-                    case 4:
+                    case Variante.JALLANIA:
+                    case Variante.DRASATOR:
+                    case Variante.HDPure:
                     case 7:
                         viewModel.Title = App.mDataCentral.GetLocalizedString("b_DiagnosticData");
                         break;

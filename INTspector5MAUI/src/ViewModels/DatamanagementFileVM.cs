@@ -47,19 +47,19 @@ namespace INTspector5MAUI.ViewModels
             int _Variante = Preferences.Get(App.keyVariante, App.VarianteDefault);
             switch (_Variante)
             {
-                case 1:
+                case Variante.JALLANIA:
                     icon = "file_icon_valrerix.png";
                     iconDB = "database_valrerix.png";
                     break;
-                case 2:
+                case Variante.DRASATOR:
                     icon = "file_icon_drasator.png";
                     iconDB = "database_drasator.png";
                     break;
-                case 4:
+                case Variante.HDPure:
                     icon = "file_icon_wellanor.png";
                     iconDB = "database_wellanor.png";
                     break;
-                case 0:
+                case Variante.Standard:
                 default:
                     icon = "file_icon_grey.png";
                     iconDB = "database_grey.png";
@@ -182,16 +182,16 @@ namespace INTspector5MAUI.ViewModels
             int _Variante = Preferences.Get(App.keyVariante, App.VarianteDefault);
             switch (_Variante)
             {
-                case 1:
+                case Variante.JALLANIA:
                     icon = "file_icon_valrerix.png";
                     break;
-                case 2:
+                case Variante.DRASATOR:
                     icon = "file_icon_drasator.png";
                     break;
-                case 4:
+                case Variante.HDPure:
                     icon = "file_icon_wellanor.png";
                     break;
-                case 0:
+                case Variante.Standard:
                 default:
                     icon = "file_icon_grey.png";
                     break;

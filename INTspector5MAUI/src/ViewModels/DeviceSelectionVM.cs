@@ -255,7 +255,7 @@ namespace INTspector5MAUI.ViewModels
             try
             {
                 this.Blocks.Clear();
-                var list = App.mDataCentral.diagnosticDB.GetDevicesForDocumentation(Preferences.Get("Sortierung", App.SortierDefault), Preferences.Get("Variante", App.VarianteDefault));
+                var list = App.mDataCentral.diagnosticDB.GetDevicesForDocumentation(Preferences.Get("Sortierung", App.SortierDefault), Preferences.Get(App.keyVariante, App.VarianteDefault));
 
                 if (list != null)
                 {
@@ -334,7 +334,7 @@ namespace INTspector5MAUI.ViewModels
             {
                 this.IsEnabledSearchBar = false;
                 this.Blocks.Clear();
-                var list = App.mDataCentral.diagnosticDB.GetDevicesForDocumentation(Preferences.Get("Sortierung", App.SortierDefault), Preferences.Get("Variante", App.VarianteDefault));
+                var list = App.mDataCentral.diagnosticDB.GetDevicesForDocumentation(Preferences.Get("Sortierung", App.SortierDefault), Preferences.Get(App.keyVariante, App.VarianteDefault));
 
                 if (String.IsNullOrEmpty(this.TextSearchBar))
                 {

@@ -552,7 +552,7 @@ namespace INTspector5MAUI.ViewModels
                         if (sdata is null)
                             continue;
 
-                        if (sdata.Anzeigetyp_ID != 110) // 110 ist der Text-Typ
+                        if (sdata.Anzeigetyp_ID != (int)EnumDisplayTyp.Text)
                         {
                             var description = converterBezeichnung.Convert(item.ErrorItem.IndexErweiterterSpeicher, null, i, null) as string ?? "";
                             var wert = converterWert.Convert(item.ErrorItem.IndexErweiterterSpeicher, null, i, null);
@@ -612,13 +612,13 @@ namespace INTspector5MAUI.ViewModels
 
                 // Pick only displays that should be shown as tabs
                 List<DAODisplayValue> itemlist = pageDash.werte
-                    .Where(x => x.anzeigeTyp == 1 || x.anzeigeTyp == 54)
+                    .Where(x => x.anzeigeTyp == (int)EnumDisplayTyp.Verweis || x.anzeigeTyp == (int)EnumDisplayTyp.StatusVerweis)
                     .OrderBy(x => x.positionAufSeite)
                     .ToList();
 
                 // Build tabs: overview + module tabs
                 Tabs.Add(new DiagnosticTab(pageDash.id, pageDash.seitenTitel));
-                _helpByPageId[pageDash.id] = pageDash.werte.FirstOrDefault(x => x.anzeigeTyp == 75)?.Uebersetzungs_ID;
+                _helpByPageId[pageDash.id] = pageDash.werte.FirstOrDefault(x => x.anzeigeTyp == (int)EnumDisplayTyp.SeitenHilfe)?.Uebersetzungs_ID;
 
                 foreach (DAODisplayValue helpButton in itemlist)
                 {
@@ -717,7 +717,7 @@ namespace INTspector5MAUI.ViewModels
                 _moduleVmCache[id] = DiagnosticModulePage;
 
                 _helpByPageId[id] = App.mDataCentral.GetActiveDAODeviceSimple()?.dAOPages.FirstOrDefault(p => p.id == id)?.werte
-                                            .FirstOrDefault(x => x.anzeigeTyp == 75)?.Uebersetzungs_ID;
+                                            .FirstOrDefault(x => x.anzeigeTyp == (int)EnumDisplayTyp.SeitenHilfe)?.Uebersetzungs_ID;
 
                 CurrentContent = content;
             }

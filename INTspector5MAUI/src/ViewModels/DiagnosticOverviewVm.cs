@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using INTspector5MAUI.TemplateSelectors;
 using XamarinDatalayerPCL.DAO;
+using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
 
 namespace INTspector5MAUI.ViewModels;
@@ -19,8 +20,8 @@ public sealed class DiagnosticOverviewVm : IDisposable {
     public DiagnosticOverviewVm(DAOPage page) {
         try {
             DiagnosticModuleOverviewBlock modules = new DiagnosticModuleOverviewBlock() { Title = page.seitenTitel };
-            foreach (DAODisplayValue v in page.werte.Where(x => x.anzeigeTyp == 1 || x.anzeigeTyp == 54).OrderBy(x => x.positionAufSeite)) {
-                if (v.anzeigeTyp == 54)
+            foreach (DAODisplayValue v in page.werte.Where(x => x.anzeigeTyp == (int)EnumDisplayTyp.Verweis || x.anzeigeTyp == (int)EnumDisplayTyp.StatusVerweis).OrderBy(x => x.positionAufSeite)) {
+                if (v.anzeigeTyp == (int)EnumDisplayTyp.StatusVerweis)
                     modules.Modules.Add(new DiagnosticOverviewStatusVerweis(v));
                 else
                     modules.Modules.Add(new DiagnosticOverviewVerweis(v));

@@ -9,6 +9,7 @@ using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
 using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
+using static XamarinDatalayerPCL.Misc.Helpers;
 using DAORuleStatus = XamarinDatalayerPCL.DAO.RuleStatus;
 using RuleStatus = INTspector5MAUI.Helpers.RuleStatus;
 
@@ -356,7 +357,7 @@ namespace INTspector5MAUI.ViewModels
                     DAOParaRegister reg = dp.dAOParaRegister;
                     if (!e.Values.TryGetValue(reg.paraObj.Parameter_ID, out string value)) continue;
 
-                    if (reg.GetParaTyp() == 4 || reg.GetParaTyp() == 27)     // Textparameter
+                    if (reg.GetParaTyp() == (int)PARATYP.T_Text || reg.GetParaTyp() == (int)PARATYP.T_Multi_Enum16pos)     // Textparameter
                     {
                         reg.SetNeuerText(value);
                     }

@@ -57,7 +57,7 @@ public class ParameterTransferVM : INotifyPropertyChanged
             string stext = "";
             string paraText="";
             string paraValue="";
-            if (p.GetParaTyp() == 4 || p.GetParaTyp() == 27)     // bei Textparametern
+            if (p.GetParaTyp() == (int)Helpers.PARATYP.T_Text || p.GetParaTyp() == (int)Helpers.PARATYP.T_Multi_Enum16pos)     // bei Textparametern
             {
                 if (p.GetText() != p.GetNeuerText() || IsFile)
                 {
@@ -222,7 +222,7 @@ public class ParameterTransferVM : INotifyPropertyChanged
         string sendString = "";
         foreach (DAOParaRegister p in toTransfer)
         {
-            if (p.GetParaTyp() == 4)
+            if (p.GetParaTyp() == (int)Helpers.PARATYP.T_Text)
             {
                 if (p.GetErwÄnderung())
                 {
