@@ -1327,9 +1327,9 @@ namespace XamarinDatalayerPCL.DBs
                 languageDict.Clear();
                 if (language == "default")
                 {
-                    foreach (var dicten in database.Query<DictonaryEN>("SELECT Uebersetzungs_ID, en from [Texte]"))
+                    foreach (var text in database.Query<DictonaryEN>("SELECT Uebersetzungs_ID, en from [Texte]"))
                     {
-                        languageDict.Add(dicten.Uebersetzungs_ID, dicten.en);
+                        languageDict.Add(text.Uebersetzungs_ID, text.en);
                     }
                 }
                 else
@@ -1338,69 +1338,69 @@ namespace XamarinDatalayerPCL.DBs
                     switch (iSO6391LanguageCode)
                     {
                         case "de":
-                            foreach (var dicten in database.Query<DictonaryDE>("SELECT Uebersetzungs_ID, de from [Texte]"))
+                            foreach (var text in database.Query<DictonaryDE>("SELECT Uebersetzungs_ID, de from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.de);
+                                languageDict.Add(text.Uebersetzungs_ID, text.de);
                             }
                             break;
                         case "es":
-                            foreach (var dicten in database.Query<DictonaryES>("SELECT Uebersetzungs_ID, es from [Texte]"))
+                            foreach (var text in database.Query<DictonaryES>("SELECT Uebersetzungs_ID, es from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.es);
+                                languageDict.Add(text.Uebersetzungs_ID, text.es);
                             }
                             break;
                         case "fr":
-                            foreach (var dicten in database.Query<DictonaryFR>("SELECT Uebersetzungs_ID, fr from [Texte]"))
+                            foreach (var text in database.Query<DictonaryFR>("SELECT Uebersetzungs_ID, fr from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.fr);
+                                languageDict.Add(text.Uebersetzungs_ID, text.fr);
                             }
                             break;
                         case "it":
-                            foreach (var dicten in database.Query<DictonaryIT>("SELECT Uebersetzungs_ID, it from [Texte]"))
+                            foreach (var text in database.Query<DictonaryIT>("SELECT Uebersetzungs_ID, it from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.it);
+                                languageDict.Add(text.Uebersetzungs_ID, text.it);
                             }
                             break;
                         case "ko":
-                            foreach (var dicten in database.Query<DictonaryKO>("SELECT Uebersetzungs_ID, ko from [Texte]"))
+                            foreach (var text in database.Query<DictonaryKO>("SELECT Uebersetzungs_ID, ko from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.ko);
+                                languageDict.Add(text.Uebersetzungs_ID, text.ko);
                             }
                             break;
                         case "pt":
-                            foreach (var dicten in database.Query<DictonaryPT>("SELECT Uebersetzungs_ID, pt from [Texte]"))
+                            foreach (var text in database.Query<DictonaryPT>("SELECT Uebersetzungs_ID, pt from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.pt);
+                                languageDict.Add(text.Uebersetzungs_ID, text.pt);
                             }
                             break;
                         case "ru":
-                            foreach (var dicten in database.Query<DictonaryRU>("SELECT Uebersetzungs_ID, ru from [Texte]"))
+                            foreach (var text in database.Query<DictonaryRU>("SELECT Uebersetzungs_ID, ru from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.ru);
+                                languageDict.Add(text.Uebersetzungs_ID, text.ru);
                             }
                             break;
                         case "tr":
-                            foreach (var dicten in database.Query<DictonaryTR>("SELECT Uebersetzungs_ID, tr from [Texte]"))
+                            foreach (var text in database.Query<DictonaryTR>("SELECT Uebersetzungs_ID, tr from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.tr);
+                                languageDict.Add(text.Uebersetzungs_ID, text.tr);
                             }
                             break;
                         case "zh":
-                            foreach (var dicten in database.Query<DictonaryZH>("SELECT Uebersetzungs_ID, zh from [Texte]"))
+                            foreach (var text in database.Query<DictonaryZH>("SELECT Uebersetzungs_ID, zh from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.zh);
+                                languageDict.Add(text.Uebersetzungs_ID, text.zh);
                             }
                             break;
                         case "cs":
-                            foreach (var dicten in database.Query<DictonaryCS>("SELECT Uebersetzungs_ID, cs from [Texte]"))
+                            foreach (var text in database.Query<DictonaryCS>("SELECT Uebersetzungs_ID, cs from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.cs);
+                                languageDict.Add(text.Uebersetzungs_ID, text.cs);
                             }
                             break;
                         default:
-                            foreach (var dicten in database.Query<DictonaryEN>("SELECT Uebersetzungs_ID, en from [Texte]"))
+                            foreach (var text in database.Query<DictonaryEN>("SELECT Uebersetzungs_ID, en from [Texte]"))
                             {
-                                languageDict.Add(dicten.Uebersetzungs_ID, dicten.en);
+                                languageDict.Add(text.Uebersetzungs_ID, text.en);
                             }
                             break;
                     }

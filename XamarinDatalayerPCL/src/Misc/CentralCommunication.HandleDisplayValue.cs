@@ -136,14 +136,14 @@ namespace XamarinDatalayerPCL.Misc
                             value = (wx).ToString() + " " + mDataCentral.GetLocalizedString("e_Second");
                         break;
                     case EnumDisplayTyp.ZeitSeitLetztemFehler_kont:
-                        long sweh164 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue2();
-                        long swe164 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue1();
-                        value = mDataCentral.GetTimeLastError_future(swe164, sweh164);
+                        long wert2Reg72Kont = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue2();
+                        long wert1Reg72Kont = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue1();
+                        value = mDataCentral.GetTimeLastError_future(wert1Reg72Kont, wert2Reg72Kont);
                         break;
                     case EnumDisplayTyp.ZeitSeitLetztemFehler:
-                        long sweh163 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue2();
-                        long swe163 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue1();
-                        value = mDataCentral.GetTimeLastError(swe163, sweh163);
+                        long wert2Reg72 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue2();
+                        long wert1Reg72 = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(72).GetValue1();
+                        value = mDataCentral.GetTimeLastError(wert1Reg72, wert2Reg72);
                         break;
                     case EnumDisplayTyp.ParaAufzaehlung:
                         Dictionary<int, string> dic = new Dictionary<int, string>();
@@ -259,8 +259,8 @@ namespace XamarinDatalayerPCL.Misc
                             if (wx > 1400) { value = mDataCentral.GetLocalizedString("b_High"); break; }
 
                             double x1 = wx / 1000d;
-                            int ndt3U1b = (int)((48.47 * (x1 * x1 * x1) - 94.11 * (x1 * x1) + 69.72 * x1 + 59.65));
-                            value = mDataCentral.TemperatureOutput(ndt3U1b, daow);
+                            int temperaturU1 = (int)((48.47 * (x1 * x1 * x1) - 94.11 * (x1 * x1) + 69.72 * x1 + 59.65));
+                            value = mDataCentral.TemperatureOutput(temperaturU1, daow);
                         }
                         else if (daow.AuswahlListeSelectedIndex == 3)
                         {
@@ -269,8 +269,8 @@ namespace XamarinDatalayerPCL.Misc
                             if (wx > 1600) { value = mDataCentral.GetLocalizedString("b_High"); break; }
 
                             double x1 = wx / 1000d;
-                            int ndt3U2 = (int)((33.26 * (x1 * x1 * x1) - 83.8 * (x1 * x1) + 80.29 * x1 + 50.88));
-                            value = mDataCentral.TemperatureOutput(ndt3U2, daow);
+                            int temperaturU2 = (int)((33.26 * (x1 * x1 * x1) - 83.8 * (x1 * x1) + 80.29 * x1 + 50.88));
+                            value = mDataCentral.TemperatureOutput(temperaturU2, daow);
                         }
                         else
                         {
@@ -278,8 +278,8 @@ namespace XamarinDatalayerPCL.Misc
                             if (wx > 2800) { value = mDataCentral.GetLocalizedString("b_Critical"); break; }
 
                             double x1 = wx / 1000d;
-                            int ndt3Z = (int)((6.06 * (x1 * x1 * x1) - 23.53 * (x1 * x1) + 34.86 * x1 + 59.65));
-                            value = mDataCentral.TemperatureOutput(ndt3Z, daow);
+                            int temperaturZ = (int)((6.06 * (x1 * x1 * x1) - 23.53 * (x1 * x1) + 34.86 * x1 + 59.65));
+                            value = mDataCentral.TemperatureOutput(temperaturZ, daow);
                         }
                         break;
                     case EnumDisplayTyp.Berechnung2:

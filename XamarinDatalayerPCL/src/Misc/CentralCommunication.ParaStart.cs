@@ -694,12 +694,12 @@ namespace XamarinDatalayerPCL.Misc
                     {
                         string s = daoDemos.Wert;
                         dAODevice.dAOParaRegister[indexPSpeicher] = new DAOParaRegister(s, mDataCentral.diagnosticDB);
-                        bool aenderschreib = false;
+                        bool isAenderbar = false;
                         if (daoDemos.Befehl == "30")
                         {
-                            aenderschreib = true;
+                            isAenderbar = true;
                         }
-                        dAODevice.dAOParaRegister[indexPSpeicher].SetIsAenderbar(aenderschreib);
+                        dAODevice.dAOParaRegister[indexPSpeicher].SetIsAenderbar(isAenderbar);
                         dAODevice.dAOParaRegister[indexPSpeicher].SetIndex(indexPSpeicher);
                         indexPSpeicher++;
                     }

@@ -785,8 +785,8 @@ namespace XamarinDatalayerPCL.Misc
                                 if (telegrammInfoZuID.Tel_Val == 10)
                                 {
                                     wert.timestamp = DateTime.Now.Ticks;
-                                    int var = (int)Helpers.GetValue1(byteExtra, 8);
-                                    wert.Wert = HandleDisplayValue(geraeteIndex, telegrammInfoZuID, wert, var);
+                                    int rohwert = (int)Helpers.GetValue1(byteExtra, 8);
+                                    wert.Wert = HandleDisplayValue(geraeteIndex, telegrammInfoZuID, wert, rohwert);
                                     wert.Einheit = mDataCentral.IdUnitToUnitText(telegrammInfoZuID.Einheit_ID, geraeteIndex);
                                 }
                             }

@@ -256,8 +256,8 @@ namespace XamarinDatalayerPCL.Misc
                                 wertString += "" + ib;
                                 break;
                             case EnumDisplayTyp.e12V_Akkuspannung:
-                                long lwa = daoFactory.GetDAORohdatenAtIndex(GetActualDevice()).GetDiagnoseRegisterAtIndex(208).GetLowNibble1();
-                                if (lwa > 0 && lwa < 3)
+                                long lowNibble208 = daoFactory.GetDAORohdatenAtIndex(GetActualDevice()).GetDiagnoseRegisterAtIndex(208).GetLowNibble1();
+                                if (lowNibble208 > 0 && lowNibble208 < 3)
                                 {
                                     wertString = String.Format("{0:0.0}", (wertInt - 32768) / 100.0);
                                 }
@@ -268,8 +268,8 @@ namespace XamarinDatalayerPCL.Misc
 
                                 break;
                             case EnumDisplayTyp.e24V_Akkuspannung:
-                                long lwaa = daoFactory.GetDAORohdatenAtIndex(GetActualDevice()).GetDiagnoseRegisterAtIndex(208).GetHighNibble1();
-                                if (lwaa > 0 && lwaa < 3)
+                                long highNibble208 = daoFactory.GetDAORohdatenAtIndex(GetActualDevice()).GetDiagnoseRegisterAtIndex(208).GetHighNibble1();
+                                if (highNibble208 > 0 && highNibble208 < 3)
                                 {
                                     wertString = String.Format("{0:0.0}", (wertInt - 32768) / 100.0);
                                 }
@@ -679,9 +679,9 @@ namespace XamarinDatalayerPCL.Misc
                                         case EnumParaTyp.iTime_h_ast:
                                         case EnumParaTyp.iDate_d_m_y:
                                             String wo = "";
-                                            String mino = "";
-                                            String semin = "";
-                                            String tren = "";
+                                            String vorkomma = "";
+                                            String nachkomma = "";
+                                            String trenner = "";
                                             String se = "";
                                             String unit2 = "Ohm";
 
@@ -690,22 +690,22 @@ namespace XamarinDatalayerPCL.Misc
                                                 case "%3.1z":
                                                 case "%4.1z":
                                                 case "%5.1z":
-                                                    tren = ",";//Trenner
-                                                    mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + Math.Round((wert1 % 1.0) * 10.0); //Nachkommastelle
+                                                    trenner = ",";//Trenner
+                                                    vorkomma = "" + (Math.Floor(wert1)); //Vorkommastelle
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 10.0); //Nachkommastelle
                                                     break;
 
                                                 case "%3.2z":
-                                                    tren = ",";//Trenner
-                                                    mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + Math.Round((wert1 % 1.0) * 100.0); //Nachkommastelle
+                                                    trenner = ",";//Trenner
+                                                    vorkomma = "" + (Math.Floor(wert1)); //Vorkommastelle
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 100.0); //Nachkommastelle
                                                     break;
 
                                                 case "%6.1z":
-                                                    tren = ",";//Trenner
+                                                    trenner = ",";//Trenner
                                                     wo = "" + (Math.Floor(wert1 / 60.0));
-                                                    mino = "" + (Math.Floor(wert1 % 60.0));
-                                                    semin = "" + ((wert1 % 1.0) * 10.0);
+                                                    vorkomma = "" + (Math.Floor(wert1 % 60.0));
+                                                    nachkomma = "" + ((wert1 % 1.0) * 10.0);
                                                     if (para.GetEinheit() == 1)
                                                     {
                                                         se = GetLocalizedString("e_Hour");
@@ -718,10 +718,10 @@ namespace XamarinDatalayerPCL.Misc
 
                                                 case "%6.2z":
                                                 case "%7.2z":
-                                                    tren = ",";//Trenner
+                                                    trenner = ",";//Trenner
                                                     wo = "" + (Math.Floor(wert1 / 60.0));
-                                                    mino = "" + (Math.Floor(wert1 % 60.0));
-                                                    semin = "" + (Math.Floor((wert1 % 1.0) * 100.0));
+                                                    vorkomma = "" + (Math.Floor(wert1 % 60.0));
+                                                    nachkomma = "" + (Math.Floor((wert1 % 1.0) * 100.0));
                                                     if (para.GetEinheit() == 1)
                                                     {
                                                         se = GetLocalizedString("e_Hour");
@@ -737,40 +737,40 @@ namespace XamarinDatalayerPCL.Misc
                                                 case "%4z":
                                                     if (para.GetEinheit() == 1)
                                                     {
-                                                        tren = GetLocalizedString("e_Hour");
+                                                        trenner = GetLocalizedString("e_Hour");
                                                     }
                                                     else
                                                     {
-                                                        tren = GetLocalizedString("e_Minute");
+                                                        trenner = GetLocalizedString("e_Minute");
                                                     }
                                                     wo = "" + (Math.Floor(wert1 / 3600.0));
-                                                    mino = "" + (Math.Floor(wert1 % 3600.0 / 60.0));
-                                                    semin = "" + (wert1 % 60.0);
+                                                    vorkomma = "" + (Math.Floor(wert1 % 3600.0 / 60.0));
+                                                    nachkomma = "" + (wert1 % 60.0);
                                                     break;
 
                                                 case "%5z":
                                                 case "%6z":
                                                     if (para.GetEinheit() == 1)
                                                     {
-                                                        tren = GetLocalizedString("e_Hour");
+                                                        trenner = GetLocalizedString("e_Hour");
                                                         se = GetLocalizedString("e_Day");
                                                     }
                                                     else
                                                     {
-                                                        tren = GetLocalizedString("e_Minute");
+                                                        trenner = GetLocalizedString("e_Minute");
                                                         se = GetLocalizedString("e_Hour");
                                                     }
                                                     wo = "" + (Math.Floor(wert1 / 3600.0));
-                                                    mino = "" + (Math.Floor(wert1 % 3600.0 / 60.0));
-                                                    semin = "" + (wert1 % 60.0);
+                                                    vorkomma = "" + (Math.Floor(wert1 % 3600.0 / 60.0));
+                                                    nachkomma = "" + (wert1 % 60.0);
                                                     break;
 
                                                 case "%2d":
                                                 case "%3d":
                                                 case "%4d":
                                                 case "%5d":
-                                                    tren = "";
-                                                    semin = "" + wert1;
+                                                    trenner = "";
+                                                    nachkomma = "" + wert1;
                                                     break;
 
                                                 case "%2.1f":
@@ -778,35 +778,35 @@ namespace XamarinDatalayerPCL.Misc
                                                 case "%4.1f":
                                                 case "%5.1f":
                                                 case "%6.1f":
-                                                    tren = ",";//Trenner
-                                                    mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + Math.Round((wert1 % 1.0) * 10.0); //Nachkommastelle
+                                                    trenner = ",";//Trenner
+                                                    vorkomma = "" + (Math.Floor(wert1)); //Vorkommastelle
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 10.0); //Nachkommastelle
                                                     break;
 
                                                 case "%4.2h":
-                                                    int ido = (int)(wert1 * 100);
-                                                    semin = "" + ((ido & 0xFF00) >> 8) + "." + String.Format("{0:D2}", (ido & 0xFF));
+                                                    int hundertstel = (int)(wert1 * 100);
+                                                    nachkomma = "" + ((hundertstel & 0xFF00) >> 8) + "." + String.Format("{0:D2}", (hundertstel & 0xFF));
                                                     break;
 
                                                 case "%4.2f":
                                                 case "%5.2f":
                                                 case "%6.2f":
-                                                    tren = ",";//Trenner
-                                                    mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + Math.Round((wert1 % 1.0) * 100.0); //Nachkommastelle
+                                                    trenner = ",";//Trenner
+                                                    vorkomma = "" + (Math.Floor(wert1)); //Vorkommastelle
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 100.0); //Nachkommastelle
                                                     break;
 
                                                 case "%6.3f":
-                                                    tren = ",";//Trenner
-                                                    mino = "" + (Math.Floor(wert1)); //Vorkommastelle
-                                                    semin = "" + Math.Round((wert1 % 1.0) * 1000.0); //Nachkommastelle
+                                                    trenner = ",";//Trenner
+                                                    vorkomma = "" + (Math.Floor(wert1)); //Vorkommastelle
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 1000.0); //Nachkommastelle
                                                     break;
 
                                                 case "%1s":
                                                 case "%2s":
                                                     //ASCII
-                                                    semin = ((char)(para.GetWert() & 0xFF)) + "";
-                                                    mino = ((char)(para.GetWert() >> 8 & 0xFF)) + "";
+                                                    nachkomma = ((char)(para.GetWert() & 0xFF)) + "";
+                                                    vorkomma = ((char)(para.GetWert() >> 8 & 0xFF)) + "";
                                                     break;
 
                                                 default:
@@ -815,28 +815,28 @@ namespace XamarinDatalayerPCL.Misc
                                             }
 
                                             se = se + " ";
-                                            tren = tren + " ";
+                                            trenner = trenner + " ";
 
                                             if (wo == "0")
                                             {
                                                 wo = "";
                                                 se = "";
-                                                if (mino == "0" && tren != ", ")
+                                                if (vorkomma == "0" && trenner != ", ")
                                                 {
-                                                    mino = "";
-                                                    tren = "";
+                                                    vorkomma = "";
+                                                    trenner = "";
                                                 }
                                             }
-                                            if (tren == ", ")
+                                            if (trenner == ", ")
                                             {
-                                                tren = ",";
+                                                trenner = ",";
                                             }
                                             if (para.GetEinheit() != 5)
                                             {
                                                 unit2 = IdUnitToUnitText(para.GetEinheit(), GetActualDevice());
                                             }
 
-                                            displayPara.Wert = wo + se + mino + tren + semin + unit2;
+                                            displayPara.Wert = wo + se + vorkomma + trenner + nachkomma + unit2;
 
                                             if ((EnumParaTyp)datentypTemp == EnumParaTyp.time_w && wert1 == 65535)
                                             {
@@ -879,9 +879,9 @@ namespace XamarinDatalayerPCL.Misc
                                             break;
 
                                         case EnumParaTyp.doubleArray:
-                                            String[] tempa2 = formatierungString.Split('/');
+                                            String[] formatTeile = formatierungString.Split('/');
 
-                                            foreach (String _var in tempa2)
+                                            foreach (String _var in formatTeile)
                                             {
                                                 DAOParaRegister? paraReg = paraGroupOrderedList.FirstOrDefault(a => a.paraObj.Parameter_ID == Convert.ToInt32(_var));
 
@@ -900,9 +900,9 @@ namespace XamarinDatalayerPCL.Misc
                                             break;
 
                                         case EnumParaTyp.doubleArrayPunkt:
-                                            tempa2 = formatierungString.Split('/');
+                                            formatTeile = formatierungString.Split('/');
 
-                                            foreach (String _var in tempa2)
+                                            foreach (String _var in formatTeile)
                                             {
                                                 DAOParaRegister? paraReg = paraGroupOrderedList.FirstOrDefault(a => a.paraObj.Parameter_ID == Convert.ToInt32(_var));
 

@@ -30,7 +30,6 @@ namespace XamarinDatalayerPCL.Misc
                 DeviceSimple.Visu_ID = Helpers.GetHighByte(ResultData.GetDiagnoseRegisterAtIndex(0).GetValue1());
                 DeviceSimple.dAODevice.DeviceTyp = EnumDeviceTyp.UndefinedDevice;
                 int artHnr = Helpers.GetArtHNr(ResultData.GetDiagnoseRegisterAtIndex(0).GetValue2());
-                long rauwachs = ResultData.GetDiagnoseRegisterAtIndex(7).GetValue2();
                 INTError.LogEintragen("Byte fuer visuID + ArtikelNr: "+Helpers.Message2string(ResultData.GetDiagnoseRegisterAtIndex(0).GetLastMessage()));
                 if (artHnr >= 0 && artHnr <= 999)
                 {
@@ -122,7 +121,6 @@ namespace XamarinDatalayerPCL.Misc
                 DeviceSimple.Visu_ID = Helpers.GetHighByte(ResultData.GetDiagnoseRegisterAtIndex(0).GetValue1());
                 DeviceSimple.dAODevice.DeviceTyp = EnumDeviceTyp.oldES;
                 int artHnr = Helpers.GetArtHNr(ResultData.GetDiagnoseRegisterAtIndex(0).GetValue2());
-                long rauwachs = ResultData.GetDiagnoseRegisterAtIndex(7).GetValue2();
                 INTError.LogEintragen("Byte fuer visuID + ArtikelNr: "+Helpers.Message2string(ResultData.GetDiagnoseRegisterAtIndex(0).GetLastMessage()));
                 
                 daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion = diagnosticDB.GetParaDeviceVersionViaVisuID(DeviceSimple.Visu_ID, DeviceSimple.dAODevice.DP_ID);
@@ -437,7 +435,6 @@ namespace XamarinDatalayerPCL.Misc
                 DAODeviceRawData dDR = new DAODeviceRawData();
                 dDs.dAODeviceRawData = dDR;
 
-                long rauwachs = dDR.GetDiagnoseRegisterAtIndex(7).GetValue2();
                 int artHnr = Helpers.GetArtHNr(dDR.GetDiagnoseRegisterAtIndex(0).GetValue2());
                 
                 DAODevice dD = new DAODevice()

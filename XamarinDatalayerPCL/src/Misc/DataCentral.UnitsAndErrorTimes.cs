@@ -651,10 +651,10 @@ namespace XamarinDatalayerPCL.Misc
         public string GetTimeLastError(long i72v1, long i72v2)
         {
             string temp_str = "";
-            int gesten;
+            int minuten;
             try
             {
-                gesten = Offset;
+                minuten = Offset;
                 if (i72v1 == long.MaxValue || i72v2 == long.MaxValue)
                 {
                     temp_str = GetLocalizedString("b_KeineAngabe");
@@ -664,22 +664,22 @@ namespace XamarinDatalayerPCL.Misc
                 {
                     if (i72v1 > 120)
                     {
-                        gesten += (int)(i72v1 - 118) * 60;
+                        minuten += (int)(i72v1 - 118) * 60;
                     }
                     else if (i72v1 >= 0)
                     {
-                        gesten += (int)i72v1;
+                        minuten += (int)i72v1;
                     }
 
                     if (i72v2 > 0)
                     {
-                        gesten += (int)(i72v2 + 5) * 24 * 60;
+                        minuten += (int)(i72v2 + 5) * 24 * 60;
                     }
-                    temp_str = Convert.ToString(gesten / 1440) + " " + GetLocalizedString("e_Day") + " ";
-                    gesten = gesten % 1440;
-                    temp_str = temp_str + Convert.ToString(gesten / 60) + " " + GetLocalizedString("e_Hour") + " ";
-                    gesten = gesten % 60;
-                    temp_str = temp_str + Convert.ToString(gesten) + " " + GetLocalizedString("e_Minute");
+                    temp_str = Convert.ToString(minuten / 1440) + " " + GetLocalizedString("e_Day") + " ";
+                    minuten = minuten % 1440;
+                    temp_str = temp_str + Convert.ToString(minuten / 60) + " " + GetLocalizedString("e_Hour") + " ";
+                    minuten = minuten % 60;
+                    temp_str = temp_str + Convert.ToString(minuten) + " " + GetLocalizedString("e_Minute");
                 }
             }
             catch (Exception E)

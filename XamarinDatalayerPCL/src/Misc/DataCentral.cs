@@ -885,8 +885,8 @@ namespace XamarinDatalayerPCL.Misc
             {
                 bool ISHauptnr_subnr = false;
                 bool THauptnr_subnr = true;
-                string afssaf = daoFactory.GetDAOGeraetSimpleAtIndex(GeräteIndex).ArticleNr;
-                if (afssaf.Contains("A 000") || afssaf.Contains("S 000"))
+                string artikelNr = daoFactory.GetDAOGeraetSimpleAtIndex(GeräteIndex).ArticleNr;
+                if (artikelNr.Contains("A 000") || artikelNr.Contains("S 000"))
                 {
                     THauptnr_subnr = false;
                 }

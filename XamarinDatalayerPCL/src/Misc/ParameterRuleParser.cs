@@ -176,20 +176,20 @@ namespace XamarinDatalayerPCL.Misc
                             {
                                 firstPart = els[i].Substring(0, start);
                             }
-                            int countraus = 0;
-                            while (els[i].Length > start + 1 + countraus && Char.IsDigit(Convert.ToChar(els[i].Substring(start + 1 + countraus, 1))))
+                            int ziffernAnzahl = 0;
+                            while (els[i].Length > start + 1 + ziffernAnzahl && Char.IsDigit(Convert.ToChar(els[i].Substring(start + 1 + ziffernAnzahl, 1))))
                             {
-                                pid += els[i].Substring(start + 1 + countraus, 1);
-                                countraus += 1;
+                                pid += els[i].Substring(start + 1 + ziffernAnzahl, 1);
+                                ziffernAnzahl += 1;
                             }
-                            DAOParaRegister ppp = GetParaFromList(paraListe, Int32.Parse(pid));
-                            if (ppp == null)
+                            DAOParaRegister para = GetParaFromList(paraListe, Int32.Parse(pid));
+                            if (para == null)
                             {
                                 return -1;
                             }
                             else
                             {
-                                els[i] = firstPart + ppp.GetNeuerWert().ToString() + els[i].Substring(start + 1 + countraus);
+                                els[i] = firstPart + para.GetNeuerWert().ToString() + els[i].Substring(start + 1 + ziffernAnzahl);
                             }
                         }
                         String vergleich = "";
