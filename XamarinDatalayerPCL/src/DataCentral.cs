@@ -711,11 +711,11 @@ namespace XamarinDatalayerPCL
                             || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions == null
                             || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion == null)
                         {
-                            daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, false);
+                            daoFactory.SetDeviceListedInDatabase(DeviceIndex, false);
                         }
                         else
                         {
-                            daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, true);
+                            daoFactory.SetDeviceListedInDatabase(DeviceIndex, true);
                             if(daoFactory.GetAktivesDAOGeraetSimple() == null)
                             {
                                 daoFactory.SetAktivesDAOGeraetSimple(0);

@@ -93,7 +93,7 @@ namespace XamarinDatalayerPCL.DAO
         /// </summary>
         /// <param name="index"></param>
         /// <param name="isListed"></param>
-        public void SetDeviceNotListedInDatabase(int index, bool isListed)
+        public void SetDeviceListedInDatabase(int index, bool isListed)
         {
             try
             {
@@ -101,7 +101,7 @@ namespace XamarinDatalayerPCL.DAO
             }
             catch (Exception ex)
             {
-                INTError.ErrEintrag(TAG + ".SetDeviceNotListedInDatabase", ex);
+                INTError.ErrEintrag(TAG + ".SetDeviceListedInDatabase", ex);
             }
         }
 

@@ -463,7 +463,7 @@ namespace XamarinDatalayerPCL.DBs
             }
             catch (Exception ex)
             {
-                Misc.INTError.ErrEintrag(TAG + ".GetDeviceFamilyViaFamArtikel", ex);
+                Misc.INTError.ErrEintrag(TAG + ".GetDeviceFamilyViaGeraeteFamID", ex);
 
             }
 
@@ -1660,7 +1660,7 @@ namespace XamarinDatalayerPCL.DBs
             }
             catch (Exception exe)
             {
-                Misc.INTError.ErrEintrag(TAG + ".GetTelegrammInfoOhneBerechnung", exe);
+                Misc.INTError.ErrEintrag(TAG + ".GetTelegrammInfoBerechnung", exe);
             }
 
             return telInfo;
@@ -1684,7 +1684,7 @@ namespace XamarinDatalayerPCL.DBs
             return telInfo;
         }
 
-        public bool GetTelegrammInfoZuDisplayTyp(int DP_ID, int VisuID, int DisplayTyp)
+        public bool HasTelegrammInfoZuDisplayTyp(int DP_ID, int VisuID, int DisplayTyp)
         {
             bool telInfo = false;
 
@@ -1696,7 +1696,7 @@ namespace XamarinDatalayerPCL.DBs
             }
             catch (Exception exe)
             {
-                Misc.INTError.ErrEintrag(TAG + ".GetTelegrammInfoZuID", exe);
+                Misc.INTError.ErrEintrag(TAG + ".HasTelegrammInfoZuDisplayTyp", exe);
             }
 
             return telInfo;
@@ -2078,7 +2078,7 @@ namespace XamarinDatalayerPCL.DBs
             }
             catch (Exception exe)
             {
-                Misc.INTError.ErrEintrag(TAG + ".GetParaFormat", exe);
+                Misc.INTError.ErrEintrag(TAG + ".GetParaDisable", exe);
             }
 
             return null;

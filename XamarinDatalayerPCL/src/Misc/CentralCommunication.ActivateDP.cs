@@ -145,9 +145,9 @@ namespace XamarinDatalayerPCL.Misc
                 {
                     case EnumDisplayTyp.Wert:
                     case EnumDisplayTyp.RelativeFillingHeight:
-                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Kelvin = 7
+                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Celsius = 7
                         {
-                            //Werte bei KELVIN in Fahrenheit umrechnen
+                            //Werte bei Celsius in Fahrenheit umrechnen
                             double dValue = Convert.ToDouble(Value);
                             dValue = dValue * 1.8 + 32; // ° F
                             Erg = dValue.ToString("N2");
@@ -159,9 +159,9 @@ namespace XamarinDatalayerPCL.Misc
                         break;
                     case EnumDisplayTyp.MaterialNr:
 
-                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Kelvin = 7
+                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Celsius = 7
                         {
-                            //Werte bei KELVIN in Fahrenheit umrechnen
+                            //Werte bei Celsius in Fahrenheit umrechnen
                             double dVal = Convert.ToDouble(Value);
 
                             dVal = dVal * 1.8 + 32; // ° F

@@ -310,7 +310,7 @@ namespace XamarinDatalayerPCL.Misc
             }
             catch (Exception ex)
             {
-                INTError.ErrEintrag(TAG + ".IsNewWriteParameter", ex);
+                INTError.ErrEintrag(TAG + ".IsWriteParameterInList", ex);
                 isInList = false;
             }
             return isInList;

@@ -89,11 +89,11 @@ namespace XamarinDatalayerPCL.Misc
                 }
                 if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion == null)
                 {
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, false);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, false);
                 }
                 else
                 {
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, true);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, true);
                     if (daoFactory.GetAktivesDAOGeraetSimple() == null)
                     {
                         daoFactory.SetAktivesDAOGeraetSimple(0);
@@ -138,11 +138,11 @@ namespace XamarinDatalayerPCL.Misc
                 }
                 if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion == null)
                 {
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, false);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, false);
                 }
                 else
                 {
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, true);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, true);
                     if (daoFactory.GetAktivesDAOGeraetSimple() == null)
                     {
                         daoFactory.SetAktivesDAOGeraetSimple(0);
@@ -187,14 +187,14 @@ namespace XamarinDatalayerPCL.Misc
                 }
                 if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamilyVersions == null || daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion == null)
                 {
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, false);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, false);
                 }
                 else
                 {
                     DeviceSimple.dAODevice.DP_ID = daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion.DP_ID;
                     DeviceSimple.Visu_ID = daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion.VISU_ID;
                     DeviceSimple.dAODevice.PE_Filenummer = daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAOParaDeviceVersion.ConfigFile_PE.ToString();
-                    daoFactory.SetDeviceNotListedInDatabase(DeviceIndex, true);
+                    daoFactory.SetDeviceListedInDatabase(DeviceIndex, true);
                     if (daoFactory.GetAktivesDAOGeraetSimple() == null)
                     {
                         daoFactory.SetAktivesDAOGeraetSimple(0);
@@ -520,7 +520,7 @@ namespace XamarinDatalayerPCL.Misc
             }
             catch(Exception ex)
             {
-                INTError.ErrEintrag(TAG + ".GetIsParameterisable", ex);
+                INTError.ErrEintrag(TAG + ".GetIsDeviceListItem", ex);
             }
             return isDeviceListItem;
         }

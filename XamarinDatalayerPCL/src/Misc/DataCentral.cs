@@ -177,7 +177,7 @@ namespace XamarinDatalayerPCL.Misc
             }
             catch (Exception ex)
             {
-                INTError.ErrEintrag("XamarinDatalayerPCL.Misc.DataCentral.ChangeAccessLevel", ex);
+                INTError.ErrEintrag("XamarinDatalayerPCL.Misc.DataCentral.SetAccessLevel", ex);
             }
         }
 

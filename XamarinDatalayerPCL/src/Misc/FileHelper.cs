@@ -1078,7 +1078,7 @@ public class FileHelper
                     }
                     if (isCorrectEnding || ending == ".kpd" || ending == ".kdd" || ending == ".kpf" || ending == ".csv")
                     {
-                        bool isNewFolder = false;
+                        bool isExistingFolder = false;
                         string export = fEH.FileName.Replace(".csv", "");
                         string ext = "";
                         if (isCorrectEnding)
@@ -1102,7 +1102,7 @@ public class FileHelper
                         {
                             if (s4.Contains(deviceIdentifier))
                             {
-                                isNewFolder = true;
+                                isExistingFolder = true;
                                 deviceDirectory = s4.Substring(s4.IndexOf(deviceIdentifier));
                                 break;
                             }
@@ -1139,7 +1139,7 @@ public class FileHelper
                             ret = pt + "/" + export + ext;
                         }
 
-                        if (!isNewFolder)
+                        if (!isExistingFolder)
                         {
                             AddDeviceToLocalDatabase(dc, famName, serialNumber, "", "", "", "");
                         }
@@ -1260,18 +1260,18 @@ public class FileHelper
                 .Select(f => Path.GetFileName(f));
             string deviceIdentifier = famName + "_" + serialNumber + "_";
             string foundDir = "";
-            bool isNewFolder = false;
+            bool isExistingFolder = false;
             bool isFolderExists = false;
             foreach (string folderName in folderNames)
             {
                 if (folderName.Contains(deviceIdentifier))
                 {
-                    isNewFolder = true;
+                    isExistingFolder = true;
                     foundDir = folderName;
                     break;
                 }
             }
-            if (isNewFolder)
+            if (isExistingFolder)
             {
                 if (!isFolderExists && foundDir != DirectoryName)
                 {
