@@ -82,8 +82,7 @@ namespace XamarinDatalayerPCL.Misc
         {
             try
             {
-                EnumDisplayTyp temptyp = (EnumDisplayTyp)info.Anzeigetyp_ID;
-                switch (temptyp)
+                switch ((EnumDisplayTyp)info.Anzeigetyp_ID)
                 {
                     case EnumDisplayTyp.Modulstatus:
                         mDataCentral.RefreshCollectLEDValues(geraeteIndex, info, w);
@@ -140,8 +139,7 @@ namespace XamarinDatalayerPCL.Misc
             string Erg = "--";
             try
             {
-                EnumDisplayTyp temptyp = (EnumDisplayTyp)info.Anzeigetyp_ID;
-                switch (temptyp)
+                switch ((EnumDisplayTyp)info.Anzeigetyp_ID)
                 {
                     case EnumDisplayTyp.Wert:
                     case EnumDisplayTyp.RelativeFillingHeight:

@@ -1273,7 +1273,7 @@ namespace XamarinDatalayerPCL.Misc
                         }
                         break;
                     case EnumDisplayTyp.Datum:
-                        if ((int)wx > 0)
+                        if (wx > 0)
                         {
                             DateTime x = new DateTime(1970, 01, 01).AddSeconds((double)wx); // Set date and time to this instance of DateTime
                             value = x.ToString("yyyy-MMM-dd HH:mm:ss");
@@ -1288,7 +1288,7 @@ namespace XamarinDatalayerPCL.Misc
                             long a = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(index).GetValue();
                             uint b = (uint)wx;
                             long x = (a << 32) + b;
-                            if ((long)x > 0)
+                            if (x > 0)
                             {
                                 DateTime y = new DateTime(1970, 01, 01).AddSeconds((double)x); // Set date and time to this instance of DateTime
                                 value = y.ToString("yyyy-MMM-dd HH:mm:ss");
@@ -1302,7 +1302,7 @@ namespace XamarinDatalayerPCL.Misc
                     case EnumDisplayTyp.Datum_Ereignisspeicher:
                         if (dAOPYF != null)
                         {
-                            if ((int)wx > 0)
+                            if (wx > 0)
                             {
                                 DateTime x = new DateTime(1970, 01, 01).AddSeconds((double)wx); // Set date and time to this instance of DateTime
                                 value = x.ToString("yyyy-MMM-dd HH:mm:ss");

@@ -21,7 +21,7 @@ namespace XamarinDatalayerPCL.Misc
                 {
 
                     int fehlercode = (int)mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue1();
-                    int fehleroffset = (int)mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue2();
+                    int fehleroffset = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue2();
                     int Position = (telegrammBlock - 0x50) / 2;
 
                     if (w.ErrorData.ElementAt(Position).ErrorCode != fehlercode.ToString() || w.ErrorData.ElementAt(Position).TimeAbsolut == "--") // wenn im Wert ein Wechsel auftritt,
@@ -57,7 +57,7 @@ namespace XamarinDatalayerPCL.Misc
                         mDataCentral.SetErrorDetails(w.ErrorData.ElementAt(position), info.DP_ID, telegrammBlock);
                     }
 
-                    zusatzspeicher = (int)mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue2();
+                    zusatzspeicher = mDataCentral.daoFactory.GetDAORohdatenAtIndex(geraeteIndex).GetDiagnoseRegisterAtIndex(telegrammBlock).GetValue2();
                     if (zusatzspeicher > 0)
                     {
                         double am = ((zusatzspeicher & 0x7F00) >> 8) / 5.0;
@@ -67,7 +67,7 @@ namespace XamarinDatalayerPCL.Misc
                         string MotorStehtText = am.ToString("#0.0", System.Globalization.CultureInfo.InvariantCulture) + "s";
                         if (MotorStehtText == "25.4s") { MotorStehtText = ">25s"; }
                         string ZeitverhaltenText;
-                        if (((int)zusatzspeicher & 0x0080) > 0 && ((int)zusatzspeicher & 0x8000) > 0)
+                        if ((zusatzspeicher & 0x0080) > 0 && (zusatzspeicher & 0x8000) > 0)
                         {
                             ZeitverhaltenText = mDataCentral.GetLocalizedString("Motor runs") + " " + MotorLaeuftText;
                             if (MotorStehtText != "0.0s")
@@ -75,7 +75,7 @@ namespace XamarinDatalayerPCL.Misc
                                 ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorStehtText + " " + mDataCentral.GetLocalizedString("Motor stands");
                             }
                         }
-                        else if (((int)zusatzspeicher & 0x0080) > 0 && ((int)zusatzspeicher & 0x8000) == 0)
+                        else if ((zusatzspeicher & 0x0080) > 0 && (zusatzspeicher & 0x8000) == 0)
                         {
                             ZeitverhaltenText = mDataCentral.GetLocalizedString("Startphase") + ", " + MotorStehtText + " " + mDataCentral.GetLocalizedString("Motor stands");
                             if (MotorLaeuftText != "0.0s")
@@ -83,7 +83,7 @@ namespace XamarinDatalayerPCL.Misc
                                 ZeitverhaltenText = ZeitverhaltenText + ", " + mDataCentral.GetLocalizedString("before") + " " + MotorLaeuftText + " " + mDataCentral.GetLocalizedString("Motor runs");
                             }
                         }
-                        else if (((int)zusatzspeicher & 0x0080) == 0 && ((int)zusatzspeicher & 0x8000) > 0)
+                        else if ((zusatzspeicher & 0x0080) == 0 && (zusatzspeicher & 0x8000) > 0)
                         {
                             ZeitverhaltenText = mDataCentral.GetLocalizedString("Stopphase") + ", " + MotorLaeuftText + " " + mDataCentral.GetLocalizedString("Motor runs");
                             if (MotorStehtText != "0.0s")

@@ -127,7 +127,7 @@ namespace XamarinDatalayerPCL.Misc
                         else if (displayValue.anzeigeTyp == EAnzeigeTyp.DIAGRAM_UNIVERSELL2)
                         {
                             DiagrammUniversell diagramm = mDataCentral.diagnosticDB.GetDiagrammUniversellObj(displayValue.AuswahlListeID);
-                            double multiplikator = (double)diagramm.Multiplikator / (double)diagramm.Divisor;
+                            double multiplikator = diagramm.Multiplikator / diagramm.Divisor;
                             if (diagramm.AnzahlBalken == 6)
                             {
                                 if ((telegrammBlock - displayValue.TelegrammBlock >= 0) && (telegrammBlock - displayValue.TelegrammBlock <= 2))

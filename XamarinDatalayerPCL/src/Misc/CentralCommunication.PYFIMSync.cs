@@ -75,10 +75,7 @@ namespace XamarinDatalayerPCL.Misc
 
                 if (ParameterStatus == PARASTATUS.AUS)
                 {
-                    var DT = DateTime.Now;
-                    var timeString = DT.ToString();
-                    var Info = PYFStatus.ToString();
-                    INTError.DatEintragen("PYFTimer -: " + Info + " " + timeString);
+                    INTError.DatEintragen("PYFTimer -: " + PYFStatus.ToString() + " " + DateTime.Now.ToString());
 
                     switch (PYFStatus)
                     {
@@ -560,9 +557,7 @@ namespace XamarinDatalayerPCL.Misc
         {
             try
             {
-                var DT = DateTime.Now;
-                var timeString = DT.ToString();
-                INTError.DatEintragen("IMTimer -: " + timeString);
+                INTError.DatEintragen("IMTimer -: " + DateTime.Now.ToString());
 
                 switch (IMStatus)
                 {
@@ -818,9 +813,7 @@ namespace XamarinDatalayerPCL.Misc
             var continueRepeat = false;
             try
             {
-                var DT = DateTime.Now;
-                var timeString = DT.ToString();
-                INTError.DatEintragen("SyncTimer -: " + timeString);
+                INTError.DatEintragen("SyncTimer -: " + DateTime.Now.ToString());
 
                 switch (SyncStatus)
                 {

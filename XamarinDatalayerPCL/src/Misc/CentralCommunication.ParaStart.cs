@@ -479,9 +479,7 @@ namespace XamarinDatalayerPCL.Misc
         {
             try
             {
-                DateTime jetztzeit = DateTime.Now;
-                string Zeitmerk = jetztzeit.ToString();
-                INTError.DatEintragen("Timer -: " + Zeitmerk + " " + ParameterStatus.ToString());
+                INTError.DatEintragen("Timer -: " + DateTime.Now.ToString() + " " + ParameterStatus.ToString());
                 switch (ParameterStatus)
                 {
                     case Helpers.PARASTATUS.START:

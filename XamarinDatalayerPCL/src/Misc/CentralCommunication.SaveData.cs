@@ -785,8 +785,7 @@ namespace XamarinDatalayerPCL.Misc
                                 if (telegrammInfoZuID.Tel_Val == 10)
                                 {
                                     wert.timestamp = DateTime.Now.Ticks;
-                                    int rohwert = (int)Helpers.GetValue1(byteExtra, 8);
-                                    wert.Wert = HandleDisplayValue(geraeteIndex, telegrammInfoZuID, wert, rohwert);
+                                    wert.Wert = HandleDisplayValue(geraeteIndex, telegrammInfoZuID, wert, (int)Helpers.GetValue1(byteExtra, 8));
                                     wert.Einheit = mDataCentral.IdUnitToUnitText(telegrammInfoZuID.Einheit_ID, geraeteIndex);
                                 }
                             }

@@ -30,7 +30,7 @@ public partial class DataCentral
                     Tel_Data = (int)daoFactory.GetDAORohdatenAtIndex(GeräteIndex).GetDiagnoseRegisterAtIndex(Tel_ID).GetValue1();
                     break;
                 case 3:
-                    Tel_Data = (int)daoFactory.GetDAORohdatenAtIndex(GeräteIndex).GetDiagnoseRegisterAtIndex(Tel_ID).GetValue2();
+                    Tel_Data = daoFactory.GetDAORohdatenAtIndex(GeräteIndex).GetDiagnoseRegisterAtIndex(Tel_ID).GetValue2();
                     break;
                 case 308:
                     Tel_Data = daoFactory.GetDAORohdatenAtIndex(GeräteIndex).GetDiagnoseRegisterAtIndex(Tel_ID).Get4BitStatus1(1);
@@ -128,8 +128,7 @@ public partial class DataCentral
 
         try
         {
-            var anz = (EnumDisplayTyp)info.Anzeigetyp_ID;
-            switch (anz)
+            switch ((EnumDisplayTyp)info.Anzeigetyp_ID)
             {
                 case EnumDisplayTyp.StatusUniversell:
                     if (statusUniversell == null)
@@ -661,7 +660,7 @@ public partial class DataCentral
                     ret = GetLocalizedString("datF_high");
                 else
                 {
-                    double tempWert = (double)widerstand / 1;
+                    double tempWert = widerstand;
                     int Temperatur = (int)(-2.180289e-07 * Math.Pow(tempWert, 3) + 0.0008129642 * Math.Pow(tempWert, 2) -
                         0.7221421 * tempWert + 106.689);
                     ret = TemperatureOutput(Temperatur, w);

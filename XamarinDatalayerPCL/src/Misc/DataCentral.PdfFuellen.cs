@@ -184,12 +184,10 @@ namespace XamarinDatalayerPCL.Misc
                                     wertInt = wertInt - 65535 - 1;
                                 }
 
-                                double werttemp1 = wertInt / 100.0;
-                                wertString = "" + werttemp1;
+                                wertString = "" + wertInt / 100.0;
                                 break;
                             case EnumDisplayTyp.eVergleichspannung:
-                                double werttemp2 = wertInt / 1000.0;
-                                wertString = "" + werttemp2;
+                                wertString = "" + wertInt / 1000.0;
                                 break;
                             case EnumDisplayTyp.eLaufzeit_in_1secE:
                             case EnumDisplayTyp.eLaufzeit_in_10secE:
@@ -201,16 +199,13 @@ namespace XamarinDatalayerPCL.Misc
                             case EnumDisplayTyp.eLaufzeit_in_h:
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_4secE:
-                                int iw5 = wertInt * 4;
-                                wertString = "" + iw5;
+                                wertString = "" + wertInt * 4;
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_10secE:
-                                int iw6 = wertInt * 10;
-                                wertString = "" + iw6;
+                                wertString = "" + wertInt * 10;
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_1minE:
-                                int iw7 = wertInt * 60;
-                                wertString = "" + iw7;
+                                wertString = "" + wertInt * 60;
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_10minE:
                                 long lw8 = wertInt * 10;
@@ -225,12 +220,10 @@ namespace XamarinDatalayerPCL.Misc
 
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_10hE:
-                                int iw9 = wertInt * 3600;
-                                wertString = "" + iw9;
+                                wertString = "" + wertInt * 3600;
                                 break;
                             case EnumDisplayTyp.eLaufzeit_aus_h:
-                                int iw10 = wertInt / 3600;
-                                wertString = "" + iw10;
+                                wertString = "" + wertInt / 3600;
                                 break;
                             case EnumDisplayTyp.eGesamtarbeitszeit_in_secE:
                             case EnumDisplayTyp.eGesamtarbeitszeit_in_hE:
@@ -351,8 +344,7 @@ namespace XamarinDatalayerPCL.Misc
                             case EnumDisplayTyp.eEventspeicher_Pumpenstromunterbrechungen:
                                 break;
                             case EnumDisplayTyp.eTMax:
-                                double werttemp15 = wertInt * 0.25;
-                                wertString = "" + werttemp15;
+                                wertString = "" + wertInt * 0.25;
                                 break;
                             case EnumDisplayTyp.eClusterspeicher:
                             case EnumDisplayTyp.eCathodeType_Sens17:
@@ -361,8 +353,7 @@ namespace XamarinDatalayerPCL.Misc
                             case EnumDisplayTyp.eDauerbetrieb_Schalter_ein:
                             case EnumDisplayTyp.e0_10V_Aktuell:
                             case EnumDisplayTyp.e0_10V_OFF:
-                                int iw22 = wertInt / 50;
-                                wertString = "" + iw22;
+                                wertString = "" + wertInt / 50;
                                 break;
                             case EnumDisplayTyp.e0_10V_Min:
                                 if (wertInt == 0)
@@ -375,8 +366,7 @@ namespace XamarinDatalayerPCL.Misc
                                 }
                                 else
                                 {
-                                    double werttemp19 = wertInt / 10.0;
-                                    wertString = "" + werttemp19;
+                                    wertString = "" + wertInt / 10.0;
                                 }
 
                                 break;

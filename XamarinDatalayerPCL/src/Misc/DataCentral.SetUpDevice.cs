@@ -551,8 +551,7 @@ namespace XamarinDatalayerPCL.Misc
             double val = double.MaxValue;
             try
             {
-                int tmpVal = GetTel_Val(GeräteIndex, info.Tel_ID, info.Tel_Val);
-                val = CalculateValueForLog(tmpVal, info);
+                val = CalculateValueForLog(GetTel_Val(GeräteIndex, info.Tel_ID, info.Tel_Val), info);
             }
             catch (Exception ex)
             {
