@@ -318,9 +318,9 @@ namespace XamarinDatalayerPCL
                             legendenText.Add(this.GetLocalizedString(info.Uebersetzungs_ID));
                             listWerte.Add(new ObservableCollectionUpdate<DiagrammValues>());
                             Params.Add(info.Parameter_ID);
-                            if (info.Einheit_ID == 23)
+                            if (info.Einheit_ID == (int)EnumUnit.Digital)
                             {
-                                einheiten.Add(23);
+                                einheiten.Add((int)EnumUnit.Digital);
                             }
                             else
                             {

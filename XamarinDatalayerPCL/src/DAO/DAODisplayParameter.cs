@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Misc;
 
 namespace XamarinDatalayerPCL.DAO
@@ -386,11 +387,11 @@ namespace XamarinDatalayerPCL.DAO
                     wert = (int)Number2Wert(valueArr);
                 }
 
-                if ((dAOParaRegister.paraObj.Datentypen_ID == 4) || (dAOParaRegister.paraObj.Datentypen_ID == 27)) //Ascii Text /Ascii Kette
+                if ((dAOParaRegister.paraObj.Datentypen_ID == (int)Helpers.PARATYP.T_Text) || (dAOParaRegister.paraObj.Datentypen_ID == (int)Helpers.PARATYP.T_Multi_Enum16pos)) //Ascii Text /Ascii Kette
                 {
                     dAOParaRegister.SetNeuerText(val);
                 }
-                else if ((dAOParaRegister.paraObj.Datentypen_ID != 23) && (dAOParaRegister.paraObj.Datentypen_ID != 22)) //keine Uhrzeit(23) und kein Datum(22)
+                else if ((dAOParaRegister.paraObj.Datentypen_ID != 23) && (dAOParaRegister.paraObj.Datentypen_ID != (int)EnumParaTyp.iDate_d_m_y)) //keine Uhrzeit(23) und kein Datum(22)
                 {
                     dAOParaRegister.SetNeuerWert(wert);
                 }
@@ -875,19 +876,19 @@ namespace XamarinDatalayerPCL.DAO
                     }
 
                     //Fahrenheit
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 7) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && Helpers.isFahrenheit)
                     {
                         wert = ((int)((wert - 32) * (5)) / 9);
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 8) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Bar) && Helpers.isFahrenheit)
                     {
                         wert = (int)(wert * (200) / (2901));
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 43) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Millimeter_pro_Sekunde) && Helpers.isFahrenheit)
                     {
                         wert = (int)(wert * (5) / (127));
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 21) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Meter_pro_Sekunde) && Helpers.isFahrenheit)
                     {
                         wert = ((int)(wert) * (127) / (5000));
                     }
@@ -1160,11 +1161,11 @@ namespace XamarinDatalayerPCL.DAO
                             break;
                         case "%2d":
                             {
-                                if ((dAOParaRegister.paraObj.Einheit_ID != 7) && (value[0].Length <= 2))
+                                if ((dAOParaRegister.paraObj.Einheit_ID != (int)EnumUnit.Celsius) && (value[0].Length <= 2))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
-                                else if ((dAOParaRegister.paraObj.Einheit_ID == 7) && (value[0].Length <= 3))
+                                else if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && (value[0].Length <= 3))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
@@ -1173,11 +1174,11 @@ namespace XamarinDatalayerPCL.DAO
                             break;
                         case "%3d":
                             {
-                                if ((dAOParaRegister.paraObj.Einheit_ID != 7) && (value[0].Length <= 3))
+                                if ((dAOParaRegister.paraObj.Einheit_ID != (int)EnumUnit.Celsius) && (value[0].Length <= 3))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
-                                else if ((dAOParaRegister.paraObj.Einheit_ID == 7) && (value[0].Length <= 4))
+                                else if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && (value[0].Length <= 4))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
@@ -1186,11 +1187,11 @@ namespace XamarinDatalayerPCL.DAO
                             break;
                         case "%4d":
                             {
-                                if ((dAOParaRegister.paraObj.Einheit_ID != 7) && (value[0].Length <= 4))
+                                if ((dAOParaRegister.paraObj.Einheit_ID != (int)EnumUnit.Celsius) && (value[0].Length <= 4))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
-                                else if ((dAOParaRegister.paraObj.Einheit_ID == 7) && (value[0].Length <= 5))
+                                else if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && (value[0].Length <= 5))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
@@ -1199,11 +1200,11 @@ namespace XamarinDatalayerPCL.DAO
                             break;
                         case "%5d":
                             {
-                                if ((dAOParaRegister.paraObj.Einheit_ID != 7) && (value[0].Length <= 5))
+                                if ((dAOParaRegister.paraObj.Einheit_ID != (int)EnumUnit.Celsius) && (value[0].Length <= 5))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
-                                else if ((dAOParaRegister.paraObj.Einheit_ID == 7) && (value[0].Length <= 6))
+                                else if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && (value[0].Length <= 6))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
@@ -1212,11 +1213,11 @@ namespace XamarinDatalayerPCL.DAO
                             break;
                         case "%10d":
                             {
-                                if ((dAOParaRegister.paraObj.Einheit_ID != 7) && (value[0].Length <= 10))
+                                if ((dAOParaRegister.paraObj.Einheit_ID != (int)EnumUnit.Celsius) && (value[0].Length <= 10))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
-                                else if ((dAOParaRegister.paraObj.Einheit_ID == 7) && (value[0].Length <= 11))
+                                else if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && (value[0].Length <= 11))
                                 {
                                     sekunden = Convert.ToInt32(value[0]);
                                 }
@@ -1538,19 +1539,19 @@ namespace XamarinDatalayerPCL.DAO
                     }
 
                     //Fahrenheit
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 7) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Celsius) && Helpers.isFahrenheit)
                     {
                         wert = ((int)((wert - 32) * (5)) / 9);
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 8) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Bar) && Helpers.isFahrenheit)
                     {
                         wert = (int)(wert * (200) / (2901));
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 43) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Millimeter_pro_Sekunde) && Helpers.isFahrenheit)
                     {
                         wert = (int)(wert * (5) / (127));
                     }
-                    if ((dAOParaRegister.paraObj.Einheit_ID == 21) && Helpers.isFahrenheit)
+                    if ((dAOParaRegister.paraObj.Einheit_ID == (int)EnumUnit.Meter_pro_Sekunde) && Helpers.isFahrenheit)
                     {
                         wert = ((int)(wert) * (127) / (5000));
                     }

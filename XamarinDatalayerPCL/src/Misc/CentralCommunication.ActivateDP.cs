@@ -143,7 +143,7 @@ namespace XamarinDatalayerPCL.Misc
                 {
                     case EnumDisplayTyp.Wert:
                     case EnumDisplayTyp.RelativeFillingHeight:
-                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Celsius = 7
+                        if (info.Einheit_ID == (int)EnumUnit.Celsius && Helpers.isFahrenheit == true) //Celsius = 7
                         {
                             //Werte bei Celsius in Fahrenheit umrechnen
                             double dValue = Convert.ToDouble(Value);
@@ -157,7 +157,7 @@ namespace XamarinDatalayerPCL.Misc
                         break;
                     case EnumDisplayTyp.MaterialNr:
 
-                        if (info.Einheit_ID == 7 && Helpers.isFahrenheit == true) //Celsius = 7
+                        if (info.Einheit_ID == (int)EnumUnit.Celsius && Helpers.isFahrenheit == true) //Celsius = 7
                         {
                             //Werte bei Celsius in Fahrenheit umrechnen
                             double dVal = Convert.ToDouble(Value);

@@ -348,7 +348,7 @@ namespace XamarinDatalayerPCL.Misc
                             break;
 
                         case IMSTATUS.LESEN_PARA:
-                            if (GetKommando(byteExtra) == 0x33 && GetValue1(byteExtra, 4) == IMParameter)
+                            if (GetKommando(byteExtra) == (int)Helpers.KOMMANDO.ParaLesen && GetValue1(byteExtra, 4) == IMParameter)
                             {
                                 SendenWiederholung = 0;
                                 switch (IMParameter)

@@ -725,7 +725,7 @@ namespace XamarinDatalayerPCL.Misc
                             {
                                 TelegrammInfo telegrammInfoZuID =
                                     mDataCentral.diagnosticDB.GetTelegrammInfoZuID(wert.id);
-                                if (telegrammInfoZuID.Einheit_ID == 24 || telegrammInfoZuID.Einheit_ID == 38)
+                                if (telegrammInfoZuID.Einheit_ID == (int)EnumUnit.Berechnung4 || telegrammInfoZuID.Einheit_ID == (int)EnumUnit.Berechnung4_p)
                                 {
                                     wert.Einheit = mDataCentral.IdUnitToUnitText(telegrammInfoZuID.Einheit_ID,
                                         geraeteIndex);

@@ -14,7 +14,7 @@ namespace XamarinDatalayerPCL.Misc
             try
             {
                 List<Seite> lSeiten = null;
-                if (mDataCentral.GetAccessLevel() >= 3)
+                if (mDataCentral.GetAccessLevel() >= (int)EnumAppAccessLevel.Updater)
                 {
                     lSeiten = mDataCentral.diagnosticDB.GetSeitenZuGeraetExt(mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(geraeteIndex).dAODevice.DP_ID, mDataCentral.daoFactory.GetDAOGeraetSimpleAtIndex(geraeteIndex).Visu_ID, 1);
                 }
@@ -107,7 +107,7 @@ namespace XamarinDatalayerPCL.Misc
                             case EnumDisplayTyp.PieDiagrammUniversell:
                             {
                                 DiagrammData diagramData = new DiagrammData();
-                                if (lDAODisplayValue.ElementAt(oTelegrammInfo.PositionAufSeite - 1).anzeigeTyp != 147)
+                                if (lDAODisplayValue.ElementAt(oTelegrammInfo.PositionAufSeite - 1).anzeigeTyp != (int)EnumDisplayTyp.PieDiagrammUniversell)
                                 { // Reset List if neccessary
                                     liste = new List<string>();
                                     actIndex = oTelegrammInfo.PositionAufSeite;
@@ -173,7 +173,7 @@ namespace XamarinDatalayerPCL.Misc
 
                             case EnumDisplayTyp.Diagramm1:
                                 int myIndex = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex).anzeigeTyp != 9)
+                                if (lDAODisplayValue.ElementAt(myIndex).anzeigeTyp != (int)EnumDisplayTyp.Diagramm1)
                                 {//-1 funktioniert nur bei Modul-aufbau //else nur bei check-out
                                     myIndex = oTelegrammInfo.PositionAufSeite;
                                 }
@@ -212,7 +212,7 @@ namespace XamarinDatalayerPCL.Misc
 
                             case EnumDisplayTyp.Diagramm1_1:
                                 int myIndex1_1 = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex1_1).anzeigeTyp != 151)
+                                if (lDAODisplayValue.ElementAt(myIndex1_1).anzeigeTyp != (int)EnumDisplayTyp.Diagramm1_1)
                                 {
                                     myIndex1_1 = oTelegrammInfo.PositionAufSeite;
                                 }
@@ -240,7 +240,7 @@ namespace XamarinDatalayerPCL.Misc
 
                             case EnumDisplayTyp.Diagramm1_2:
                                 int myIndex1_2 = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex1_2).anzeigeTyp != 152)
+                                if (lDAODisplayValue.ElementAt(myIndex1_2).anzeigeTyp != (int)EnumDisplayTyp.Diagramm1_2)
                                 {
                                     myIndex1_2 = oTelegrammInfo.PositionAufSeite;
                                 }
@@ -272,7 +272,7 @@ namespace XamarinDatalayerPCL.Misc
 
                             case EnumDisplayTyp.Diagramm4:
                                 int myIndex2 = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex2).anzeigeTyp != 50)
+                                if (lDAODisplayValue.ElementAt(myIndex2).anzeigeTyp != (int)EnumDisplayTyp.Diagramm4)
                                 {
                                     myIndex2 = oTelegrammInfo.PositionAufSeite;
                                 }
@@ -310,7 +310,7 @@ namespace XamarinDatalayerPCL.Misc
                                 if (diagUni.AnzahlBalken < 8 && diagUni.AnzahlBalken > 0)
                                 {
                                     int myIndex2_1 = oTelegrammInfo.PositionAufSeite - 1;
-                                    if (lDAODisplayValue.ElementAt(myIndex2_1).anzeigeTyp != 148)
+                                    if (lDAODisplayValue.ElementAt(myIndex2_1).anzeigeTyp != (int)EnumDisplayTyp.ColumnDiagrammUniversell)
                                     {
                                         myIndex2_1 = oTelegrammInfo.PositionAufSeite;
                                     }
@@ -466,7 +466,7 @@ namespace XamarinDatalayerPCL.Misc
                                     }
 
                                     int myIndex2_1 = oTelegrammInfo.PositionAufSeite - 1;
-                                    if (lDAODisplayValue.ElementAt(myIndex2_1).anzeigeTyp != 148)
+                                    if (lDAODisplayValue.ElementAt(myIndex2_1).anzeigeTyp != (int)EnumDisplayTyp.ColumnDiagrammUniversell)
                                     {
                                         myIndex2_1 = oTelegrammInfo.PositionAufSeite;
                                     }
@@ -585,17 +585,17 @@ namespace XamarinDatalayerPCL.Misc
                                 String[] barNames = new String[] { "<1", "<5" };
                                 int barnr = 0;
 
-                                if (oTelegrammInfo.Anzeigetyp_ID == 11)
+                                if (oTelegrammInfo.Anzeigetyp_ID == (int)EnumDisplayTyp.Diagramm3)
                                 {
                                     barnr = 1;
                                 }
-                                else if (oTelegrammInfo.Anzeigetyp_ID == 91)
+                                else if (oTelegrammInfo.Anzeigetyp_ID == (int)EnumDisplayTyp.Diagramm3_1min)
                                 {
                                     barnr = 0;
                                 }
 
                                 int myIndex4 = oTelegrammInfo.PositionAufSeite - 1;
-                                if (lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != 11 && lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != 91)
+                                if (lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != (int)EnumDisplayTyp.Diagramm3 && lDAODisplayValue.ElementAt(myIndex4).anzeigeTyp != (int)EnumDisplayTyp.Diagramm3_1min)
                                 {
                                     myIndex4 = oTelegrammInfo.PositionAufSeite;
                                 }
@@ -620,7 +620,7 @@ namespace XamarinDatalayerPCL.Misc
                                     DAODisplayValue barDisplayValue = lDAODisplayValue.ElementAt(myIndex4);
                                     barDisplayValue.DiagrammData = barData;
 
-                                    if (oTelegrammInfo.Anzeigetyp_ID == 91)
+                                    if (oTelegrammInfo.Anzeigetyp_ID == (int)EnumDisplayTyp.Diagramm3_1min)
                                     {
                                         barDisplayValue.DiagrammData.werte.ElementAt(0).Add(new DiagrammValues("1-5", 0));
                                     }

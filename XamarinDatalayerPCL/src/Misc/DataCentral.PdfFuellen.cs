@@ -598,7 +598,7 @@ namespace XamarinDatalayerPCL.Misc
                             IOrderedEnumerable<DAOParaRegister> paraGroupOrderedList = paraGroup.OrderBy(x => x.GetSortorder());
                             foreach (DAOParaRegister para in paraGroupOrderedList)
                             {
-                                if (para.GetControlVisible() && para.GetParaTyp() != 14 && para.GetParaTyp() != 24 && para.GetParaTyp() != 25)
+                                if (para.GetControlVisible() && para.GetParaTyp() != (int)EnumParaTyp.hiddenByte_n && para.GetParaTyp() != (int)EnumParaTyp.hiddenTwoByte_n && para.GetParaTyp() != (int)EnumParaTyp.doubleArrayPunkt)
                                 {
                                     DAODisplay displayPara = new DAODisplay();
                                     displayPara.ParameterID = para.GetId();

@@ -574,7 +574,7 @@ namespace XamarinDatalayerPCL.Misc
                 {
                     string tmpres = null;
 
-                    if (inf.Anzeigetyp_ID == 6)//Ampel
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.Modulstatus)//Ampel
                     {
                         int val = GetIDTelegrammPart(GeräteIndex, inf.Tel_ID, inf.Tel_Val);
                         if (Helpers.GetBitStatus(val, 0) && val >= 0)
@@ -612,7 +612,7 @@ namespace XamarinDatalayerPCL.Misc
                             tmpres = "grau.png";
                         }
                     }
-                    if (inf.Anzeigetyp_ID == 59)//_Fehlerbitauswertung gruen, gelb, rot
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.StatusNetzüberwachung)//_Fehlerbitauswertung gruen, gelb, rot
                     {
                         int val = GetIDTelegrammPart(GeräteIndex, inf.Tel_ID, inf.Tel_Val);
                         if (val == 0)//gruen
@@ -628,7 +628,7 @@ namespace XamarinDatalayerPCL.Misc
                             tmpres = "rot.png";
                         }
                     }
-                    if (inf.Anzeigetyp_ID == 118)//__Fehler rot, nix gruen
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.StatusOelniveau)//__Fehler rot, nix gruen
                     {
                         int val = GetIDTelegrammPart(GeräteIndex, inf.Tel_ID, inf.Tel_Val);
                         if (val == 0)//nix
@@ -640,7 +640,7 @@ namespace XamarinDatalayerPCL.Misc
                             tmpres = "gruen.png";
                         }
                     }
-                    if (inf.Anzeigetyp_ID == 19)//_Fehler rot, nix gruen
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.StatusNetz)//_Fehler rot, nix gruen
                     {
                         int val = GetIDTelegrammPart(GeräteIndex, inf.Tel_ID, inf.Tel_Val);
                         if (val == 0)//nix
@@ -652,7 +652,7 @@ namespace XamarinDatalayerPCL.Misc
                             tmpres = "gruen.png";
                         }
                     }
-                    if (inf.Anzeigetyp_ID == 17)//0=ok, 2=STB4
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.StatusRUN)//0=ok, 2=STB4
                     {
                         int val = GetIDTelegrammPart(GeräteIndex, inf.Tel_ID, inf.Tel_Val);
                         if (val == 0)//nix
@@ -664,7 +664,7 @@ namespace XamarinDatalayerPCL.Misc
                             tmpres = "gruen.png";
                         }
                     }
-                    if (inf.Anzeigetyp_ID == 124)//____Rot, Gruen, kein Bild fuer bei ganz bestimmte Auswahlliste
+                    if (inf.Anzeigetyp_ID == (int)EnumDisplayTyp.StatusUniversell)//____Rot, Gruen, kein Bild fuer bei ganz bestimmte Auswahlliste
                     {
                         int val = 0;
                         switch (inf.Auswahlliste_ID)

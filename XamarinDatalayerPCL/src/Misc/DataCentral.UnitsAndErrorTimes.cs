@@ -973,7 +973,7 @@ namespace XamarinDatalayerPCL.Misc
                     bool goodFlag = false;
                     foreach (DAODisplayValue pw in p.werte)
                     {
-                        if (pw.anzeigeTyp == 1 || pw.anzeigeTyp == 162 || pw.anzeigeTyp == 164)
+                        if (pw.anzeigeTyp == (int)EnumDisplayTyp.Verweis || pw.anzeigeTyp == (int)EnumDisplayTyp.Verweis_INTerpreter || pw.anzeigeTyp == (int)EnumDisplayTyp.Verweis_INTstaller)
                         {
                             TelegrammInfo infoTemp = diagnosticDB.GetTelegrammInfoZuID(pw.id);
                             if (infoTemp.Tel_ID == info.Seite_ID)

@@ -6,6 +6,7 @@ using CommunityToolkit.Maui.Storage;
 using ICSharpCode.SharpZipLib.Zip;
 using XamarinDatalayerPCL.DAO;
 using XamarinDatalayerPCL.DBs;
+using XamarinDatalayerPCL.Enums;
 using XamarinDatalayerPCL.Interfaces;
 using Environment = System.Environment;
 
@@ -1146,7 +1147,7 @@ public class FileHelper
                     }
                     else if (ending == ".zip" && !isArchivFile)
                     {
-                        if (AccessLevel == 3)
+                        if (AccessLevel == (int)EnumAppAccessLevel.Updater)
                         {
                             pt = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                         }
@@ -1172,7 +1173,7 @@ public class FileHelper
                     else if (ending == ".zip" & isArchivFile)
                     {
                         string Fname = "_dataArchiv";
-                        if (AccessLevel == 3)
+                        if (AccessLevel == (int)EnumAppAccessLevel.Updater)
                         {
                             pt = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, "Updater");
                         }
