@@ -695,7 +695,7 @@ namespace XamarinDatalayerPCL.Misc
                                                     trenner = ",";//Trenner
                                                     wo = "" + (Math.Floor(wert1 / 60.0));
                                                     vorkomma = "" + (Math.Floor(wert1 % 60.0));
-                                                    nachkomma = "" + ((wert1 % 1.0) * 10.0);
+                                                    nachkomma = "" + Math.Round((wert1 % 1.0) * 10.0);
                                                     if (para.GetEinheit() == 1)
                                                     {
                                                         se = GetLocalizedString("e_Hour");
