@@ -97,6 +97,42 @@ public class DeviceLinkTests
     static DAODisplayParameter Find(List<DAODisplayParameter> parameters, int id) =>
         parameters.Single(p => p.dAOParaRegister.GetId() == id);
 
+    // The line to the device: notes each telegram sent, and loses those that lose names.
+    internal sealed class NotedLine(ICommUSB line, Func<string, bool>? lose = null) : ICommUSB
+    {
+        public readonly List<string> Sent = new();
+        public Task sendDataAsync(string data) { Sent.Add(data); return lose?.Invoke(data) == true ? Task.CompletedTask : line.sendDataAsync(data); }
+        public void USBConnect(uint baudRate) => line.USBConnect(baudRate);
+        public int GetBaudRate() => line.GetBaudRate();
+    }
+
+    [Fact]
+    public async Task A_write_the_device_does_not_answer_is_reported_as_not_written()
+    {
+        DependencyService.RegisterSingleton<IMessage>(new Alerts());
+        var (_, file) = await PlugIn();
+        var monitoring = await ReadParameters(2);
+        var line = DataCentral.comm!;
+        DataCentral.comm = new NotedLine(line, data => data.Substring(1, 2) == "32");     // the writes are lost
+        await StartedApp.OnUi(() =>
+        {
+            Find(monitoring, 112).Value = "85";
+            ((ParameterDataVM)StartedApp.TopPage.BindingContext).ButtonCommand.Execute("send");
+            return Task.CompletedTask;
+        });
+        await StartedApp.Until(() => MopupService.Instance.PopupStack.LastOrDefault() is HelpPopup, 30);
+        await StartedApp.OnUi(async () =>
+        {
+            var popup = (HelpPopupVm)MopupService.Instance.PopupStack.Last().BindingContext;
+            Assert.Contains(App.mDataCentral.GetLocalizedString("p_b_00112"), popup.Text);
+            await MopupService.Instance.PopAsync();
+            DataCentral.comm = line;
+            await App.Navigation.PopToRootAsync();
+            App.USBDeviceDetached();
+        });
+        File.Delete(file);
+    }
+
     [Fact]
     public async Task Parameters_sent_from_the_parameter_page_are_in_the_device_and_a_refused_one_is_reported()
     {

@@ -33,4 +33,33 @@ public class UpdaterTests
         });
         File.Delete(file);
     }
+
+    [Fact]
+    public async Task Scan_of_a_protected_device_sends_the_erase_command_before_programming()
+    {
+        DependencyService.RegisterSingleton<IMessage>(new DeviceLinkTests.Alerts());
+        var (_, file) = await DeviceLinkTests.PlugIn(("parameter 504 12 ", "parameter 504 56 "));     // Proofstate 50: the firmware is protected
+        string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Updater", "56");
+        Directory.CreateDirectory(Path.Combine(folder, "parametrisation"));
+        File.WriteAllText(Path.Combine(folder, "parametrisation", "pe_56.kpd"), "100:8|");
+        var line = new DeviceLinkTests.NotedLine(DataCentral.comm!);
+        DataCentral.comm = line;
+        var page = await StartedApp.OnUi(async () =>
+        {
+            var updater = new UpdaterStartSeite();
+            await App.Navigation.PushAsync(updater);
+            updater.FindByName<Button>("buUSB").SendClicked();
+            return updater;
+        });
+        await StartedApp.Until(() => page.FindByName<Button>("buUSB").IsEnabled, 120);     // the run has ended
+        await StartedApp.OnUi(async () =>
+        {
+            Assert.Contains(line.Sent, s => s.StartsWith(App.mDataCentral.cC.KENNUNG + "ABADCAFE69"));
+            DataCentral.isLogAktiv = false;
+            App.USBDeviceDetached();
+            await App.Navigation.PopToRootAsync();
+        });
+        Directory.Delete(folder, true);
+        File.Delete(file);
+    }
 }

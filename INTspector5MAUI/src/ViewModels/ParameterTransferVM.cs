@@ -40,6 +40,7 @@ public class ParameterTransferVM : INotifyPropertyChanged
             case ParaTransferTyp.TransferKPF: _transferTask = TransferParameterKPF(toTransfer); break;
             case ParaTransferTyp.TranferVelledexDeviceData: _transferTask = TransferVelledex(toTransfer); break;
         }
+        AwaitTransfer();
         Clicked = new Microsoft.Maui.Controls.Command(async () =>
         {
             await App.Navigation.PopAsync();
@@ -47,6 +48,21 @@ public class ParameterTransferVM : INotifyPropertyChanged
         });
     }
     public System.Windows.Input.ICommand Clicked { get; }
+    /// <summary>
+    /// Wartet auf den Übertrag; bricht er mit einem Fehler ab, wird der Fehler eingetragen und der Button gezeigt.
+    /// </summary>
+    private async void AwaitTransfer()
+    {
+        try
+        {
+            await _transferTask!;
+        }
+        catch (Exception ex)
+        {
+            INTError.ErrEintrag("ParameterTransferVM.Transfer", ex);
+            IsVisibleButton = true;
+        }
+    }
     private async Task TransferParameter(List<DAOParaRegister> toTransfer, bool IsFile)
     {
         foreach (DAOParaRegister p in toTransfer)
@@ -154,7 +170,10 @@ public class ParameterTransferVM : INotifyPropertyChanged
                 while (App.mDataCentral.cC.GetFlowControl() == EnumFlowControl.WriteShortSend)
                 {
                     if (count >= 100)
+                    {
+                        App.mDataCentral.cC.SetFlowControl(EnumFlowControl.WriteLongError);
                         break;
+                    }
                     await Task.Delay(100);
                     count = count + 1;
                 }

@@ -62,7 +62,7 @@ namespace XamarinDatalayerPCL.Misc
 
                                 if (GetFlowControl() == EnumFlowControl.WaitAufParaWechsel)
                                 {
-                                    Task.Delay(2000);
+                                    Task.Delay(2000).Wait();
                                     SetFlowControl(EnumFlowControl.ParaWechsel);
                                 }
                                 else if

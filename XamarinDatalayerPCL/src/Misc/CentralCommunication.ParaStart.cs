@@ -68,7 +68,7 @@ namespace XamarinDatalayerPCL.Misc
                             }
                             else if (GetFlowControl() == EnumFlowControl.WaitAufReset)
                             {
-                                Task.Delay(1000);
+                                Task.Delay(1000).Wait();
                                 ParameterStatus = Helpers.PARASTATUS.CLOSE_Para;
 
                             }

@@ -45,7 +45,7 @@ namespace XamarinDatalayerPCL.Misc
                 daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily = diagnosticDB.GetDeviceFamilyViaFamArtikel(DeviceSimple.FamArtikel);
                 if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily != null)
                 {
-                   daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList = diagnosticDB.GetDeviceViaFamID(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID,appVariante);
+                   daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList = diagnosticDB.GetDevice(DeviceSimple.ArticleNr, daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID,appVariante);
                     if (daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList == null)
                     {
                         daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceList = diagnosticDB.GetDeviceViaFamID(daoFactory.GetDAOGeraetSimpleAtIndex(DeviceIndex).dAODeviceFamily.GeraeteFam_ID, appVariante);

@@ -259,6 +259,7 @@ public partial class UpdaterStartSeite : ContentPage
 
                         string CommandString = App.mDataCentral.cC.KENNUNG + string.Format("{0:X2}", 171) + "ADCAFE69";
                         CommandString = App.mDataCentral.cC.CompleteSendString(CommandString);
+                        await DataCentral.comm.sendDataAsync(CommandString);
 
                         buFirmware.IsVisible = true;
                         Delete.BackgroundColor = Colors.Transparent;
